@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CameraFlash : MonoBehaviour
+{
+    public void EndOfFlashAnimation()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,6 @@
+public class CookieCollect
+{
+	public int CollectNum;
+
+	public int SpawnRate;
+}

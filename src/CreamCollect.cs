@@ -1,0 +1,8 @@
+public class CreamCollect
+{
+	public int CollectNum;
+
+	public int SpawnNum;
+
+	public int SpawnRate;
+}

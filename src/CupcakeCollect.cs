@@ -1,0 +1,4 @@
+public class CupcakeCollect
+{
+	public int CollectNum;
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class SimpleSpriteButtonBehaviour : MonoBehaviour
+{
+    public UnityEvent touchEvent;
+    public UnityEvent releaseEvent;
+    bool IsTouchable = true;
+    public void setOnTouch(UnityAction action)
+    {
+        touchEvent.AddListener (action);
+    }
+
+    void OnMouseDown ()
+    {
+        if (IsTouchable)
+        {
+            touchEvent.Invoke ();
+        }
+    }
+
+    void OnMouseUp ()
+    {
+        if (IsTouchable)
+        {
+            releaseEvent.Invoke ();
+        }
+    }
+
+
+    public void disableTouch()
+    {
+        IsTouchable = false;
+    }
+    public void enableTouch()
+    {
+        IsTouchable = true;
+    }
+}

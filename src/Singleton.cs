@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class ClassSingleton<T> where T: new() {
+  private static T _instance;
+
+  public static T Instance {
+    get {
+      if (_instance == null)
+        _instance = new T();
+      return _instance;
+    }
+  }
+    
+}
+
+public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour {
+
+  public bool Persistence;
+
+  protected static T _instance;
+
+  public static T Instance {
+    get { return _instance; }
+  }
+
+
+  protected virtual void Awake(){
+    _instance = this as T;
+    if (Persistence) {
+      DontDestroyOnLoad(gameObject);
+    }
+  }
+    
+  protected virtual void OnDestroy() {
+    _instance = null;
+  }
+}
