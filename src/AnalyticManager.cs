@@ -127,14 +127,14 @@ public class AnalyticManager : Singleton<AnalyticManager>
         DDNA.Instance.RecordEvent(levelOfUserBuilder);
     }
 
-    public void SetRatingEvent(string decisionPoint, bool state)
+    public void SetRatingEvent(string decisionPoint, bool isRating)
     {
         if (!GameSetting.Instance.AllowTrack || Application.isEditor) return;
 
         GameEvent levelOfUserBuilder = new GameEvent("fd_userRating")
             .AddParam("ratingDecisionPoint", decisionPoint)
             .AddParam("currentVersion", Version.strVersionNumber)
-            .AddParam("resultOfDialog", state ? 1 : 2);
+            .AddParam("resultOfDialog", isRating ? 1 : 2);
         DDNA.Instance.RecordEvent(levelOfUserBuilder);
     }
 

@@ -341,7 +341,7 @@ public class AppManager : MonoSingleton<AppManager>
 		SafeCall (action, texture);
 	}
 
-	public void TakeScreenshotWithReadPixel(Action<Texture2D> finishAction, float multiplyResolution)
+	public void TakeScreenshotWithReadPixel(Action<Texture2D> finishAction, float multiplyResolution = 1f)
 	{
 		StartCoroutine (TakeScreenshotReadPixelProcess (finishAction, multiplyResolution));
 	}
@@ -593,6 +593,19 @@ public class AppManager : MonoSingleton<AppManager>
 		return SafeGetChildComponent<T> (child, indexgrandchild, indexgrandv2child, indexgrandv3child);
 	}
 
+	public static T SafeGetChildComponent<T>(Transform parent, params int[] path)
+	{
+		foreach (int index in path)
+		{
+			if (index >= parent.childCount)
+			{
+				return default (T);
+			}
+			parent = parent.GetChild (index);
+		}
+		return parent.GetComponent<T> ();
+	}
+
 	public static void SafeSetText(Text text, string value)
 	{
 		if (text != null)
@@ -703,7 +716,7 @@ public class AppManager : MonoSingleton<AppManager>
 		dialog.Show (title, desc, type, ok, close);
 	}
 
-	public static Dialog ShowYesNo(string title, string desc, Action yes = null, Action no = null, Action close = null, string yestxt = "", string notxt  = "", int sortingOrder = 0, string sortingName = "overlay")
+	public static Dialog ShowYesNo(string title, string desc, Action yes = null, Action no = null, Action close = null, string yestxt = "", string notxt  = "", int sortingOrder = 0, string layerName = "overlay")
 	{
 		if (yestxt == string.Empty)
 		{
@@ -716,7 +729,7 @@ public class AppManager : MonoSingleton<AppManager>
 		DialogYesNo dialog = AppManager.ShowDialog<DialogYesNo>("prefabs/simulation/DialogYesNo");
 		dialog.Show (title, desc, yes, no, close, yestxt, notxt);
         dialog.ChangeSortingOrder(sortingOrder);
-        dialog.ChangeSortingName(sortingName);
+        dialog.ChangeSortingName(layerName);
         return dialog;
 	}
 

@@ -1745,7 +1745,7 @@ public class BoardBehaviours : MonoBehaviour
 
 	#region EXPLODE
 
-	protected void neutralCandy(CandyBehaviour candy, int id, int col, int row, int bonus)
+	protected void neutralCandy(CandyBehaviour candy, int id, int col, int row, int bonus = 0)
 	{
 		if (candy.mPow == 2)
 		{
@@ -1765,7 +1765,7 @@ public class BoardBehaviours : MonoBehaviour
 		}
 	}
 
-	public void explodeCandy(CandyBehaviour candy, int id, int col, int row, int bonus)
+	public void explodeCandy(CandyBehaviour candy, int id, int col, int row, int bonus = 0)
 	{
 		if (candy.mPow < 2 || candy.mPow > 5)
 		{
@@ -4174,7 +4174,7 @@ public class BoardBehaviours : MonoBehaviour
 		}
 	}
 
-	public void generateJamjar(ref GameObject[][] candies, int col, int row, int iceCubeLv)
+	public void generateJamjar(ref GameObject[][] candies, int col, int row, int iceCubeLv = 0)
 	{
 		GameObject jam = (GameObject)Instantiate(Resources.Load("prefabs/puzzle/jamjar"));
 		jam.transform.SetParent(this.transform);
@@ -4210,7 +4210,7 @@ public class BoardBehaviours : MonoBehaviour
 		candy.setAlpha(0);
 	}
 
-	protected void initCandyGen(CandyBehaviour candy, int id, int col, int row, float starty, bool isFish)
+	protected void initCandyGen(CandyBehaviour candy, int id, int col, int row, float starty, bool isFish = false)
 	{
 		setObjectPosition(candy.transform, col, row, starty);
 		candy.gameObject.SetActive(true);

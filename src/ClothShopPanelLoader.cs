@@ -227,7 +227,7 @@ public class ClothShopPanelLoader : MonoBehaviour
         UpdateName(item.mID, item.mType, item.mName);
     }
 
-    public void UpdateName(ButtonSlotBehaviour slot)
+    public void UpdateName(ButtonSlotBehaviour slot, params bool[] flags)
     {
         UpdateName(slot.itemId, slot.itemType);
     }

@@ -49,7 +49,7 @@ public class DialogUnlockGarden : Dialog
 	{
 		base.Awake();
 
-		if (!ReferenceEquals(obj: this.UIUnlock, obj2: null))
+		if (!ReferenceEquals(this.UIUnlock, null))
 		{
 			this.UIUnlock.onClick.AddListener(call: this.Unlock);
 		}
@@ -68,7 +68,7 @@ public class DialogUnlockGarden : Dialog
 
 		try
 		{
-			if (!ReferenceEquals(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden, obj2: null))
+			if (!ReferenceEquals(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden, null))
 			{
 				if (this.UITitle)
 				{
@@ -240,7 +240,7 @@ public class DialogUnlockGarden : Dialog
 
 	protected void Unlock()
 	{
-		if (!ReferenceEquals(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden, obj2: null) && this.IsReadyForUnlock)
+		if (!ReferenceEquals(MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden, null) && this.IsReadyForUnlock)
 		{
 			try
 			{

@@ -948,7 +948,8 @@ public class DressingRoomBehaviour : Singleton<DressingRoomBehaviour>
 	{
 		Disappear,
 		AppearPanel,
-		ShowShop
+		ShowShop,
+		DEFAULT = Disappear
 	}
 
 	public enum GetValue

@@ -1299,11 +1299,11 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
         if (isMoreTurn)
         {
             //Ban khi da out hoac moi chi con 1 chan
-            dialogOffer.SetDialogData(GameConsts.CachedOffer, isSmartOffer: true, hasTimer: true, isMoreTurn: true);
+            dialogOffer.SetDialogData(GameConsts.CachedOffer, true, true, true);
         }
         else
         {
-            dialogOffer.SetDialogData(GameConsts.CachedOffer, isSmartOffer: true, hasTimer: true);
+            dialogOffer.SetDialogData(GameConsts.CachedOffer, true, true);
         }
     }
 

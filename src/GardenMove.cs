@@ -41,7 +41,7 @@ public class GroundMove : MonoBehaviour {
 			return;
 		}
 
-		if (Singleton<DressingRoomBehaviour>.Instance.state != DressingRoomBehaviour.State.DISAPPEAR) {
+		if (Singleton<DressingRoomBehaviour>.Instance.state != DressingRoomBehaviour.DressingRoomState.Disappear) {
 			Singleton<DressingRoomBehaviour>.Instance.HidePanel (true);
 		}
 

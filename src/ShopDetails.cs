@@ -16,6 +16,7 @@ public class ShopDetails : Dialog
     {
         Coins,
         Diamonds,
+        Diamond = Diamonds,
     }
 
     #region PRPERTIES

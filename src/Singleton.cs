@@ -35,3 +35,20 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour {
     _instance = null;
   }
 }
+
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
+
+  private static T _instance;
+
+  public static T Instance {
+    get {
+      if (_instance == null)
+        _instance = FindObjectOfType<T>();
+      return _instance;
+    }
+  }
+
+  protected virtual void Awake(){
+    _instance = this as T;
+  }
+}

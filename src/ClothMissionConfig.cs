@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// The campaign cloth missions in order (PlayerData.clothMissionIndex walks them).
+public class ClothMissionConfig : ScriptableObject
+{
+    public ClothMission[] clothMission;
+}

@@ -1,0 +1,6 @@
+// The description shown under a Monetizr item (TEXT_MONERTIZR_DES_<NAME>).
+public enum DescriptionsMonertizr
+{
+    Size,
+    Color
+}

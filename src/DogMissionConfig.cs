@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// The campaign dog missions in order (PlayerData.dogMissionIndex walks them).
+public class DogMissionConfig : ScriptableObject
+{
+    public DogMission[] dogMission;
+}

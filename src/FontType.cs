@@ -1,0 +1,9 @@
+/// <summary>
+/// Index of a font in FontManager.fontGenerals / fontVi.
+/// </summary>
+public enum FontType
+{
+    PoesenOne,
+    ChaleOne,
+    Pony
+}

@@ -1,0 +1,7 @@
+// The kind of item a chest reward gives.
+public enum ItemRewardType
+{
+    Cloth,
+    Powerup,
+    Toy
+}

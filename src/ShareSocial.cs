@@ -1,0 +1,10 @@
+namespace GameSpace
+{
+    // Where the player last shared the game (GameConsts.shareSocial).
+    public enum ShareSocial
+    {
+        Facebook,
+        Twitter,
+        Other
+    }
+}

@@ -1,0 +1,6 @@
+public enum TutorialBoxPosition
+{
+    Bot,
+    Mid,
+    Top
+}

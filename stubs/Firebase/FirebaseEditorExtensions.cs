@@ -1,0 +1,11 @@
+// Stand-in for Firebase.Unity.Editor: the editor-only setting of the database URL.
+namespace Firebase.Unity.Editor
+{
+    public static class FirebaseEditorExtensions
+    {
+        public static void SetEditorDatabaseUrl(this FirebaseApp app, string url)
+        {
+            app.DatabaseUrl = url;
+        }
+    }
+}

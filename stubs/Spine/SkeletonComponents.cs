@@ -1,0 +1,197 @@
+// Stand-in for spine-unity's components (Spine.Unity.SkeletonDataAsset, SkeletonRenderer, SkeletonAnimation, SkeletonGraphic), advanced on UnityEngine.Engine.Tick.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Spine.Unity
+{
+    public class SkeletonDataAsset : ScriptableObject
+    {
+        SkeletonData data;
+
+        public SkeletonData GetSkeletonData(bool quiet) => data ?? (data = new SkeletonData(name));
+    }
+
+    // Advances the live skeleton components once a frame, like their Update in Unity.
+    internal static class SkeletonTicker
+    {
+        static readonly List<Func<bool>> live = new List<Func<bool>>();
+        static bool hooked;
+
+        internal static void Add(Func<bool> tick)
+        {
+            if (!hooked)
+            {
+                hooked = true;
+                Engine.Tick += () => live.RemoveAll(t => !t());
+            }
+            live.Add(tick);
+        }
+
+        // Builds a skeleton and its animation state, with the initial skin.
+        internal static void Build(SkeletonDataAsset asset, string name, string skinName, ref Skeleton skeleton, ref AnimationState state)
+        {
+            SkeletonData data = asset != null ? asset.GetSkeletonData(false) : new SkeletonData(name);
+            skeleton = new Skeleton(data);
+            state = new AnimationState(data);
+            if (!string.IsNullOrEmpty(skinName) && skinName != "default") skeleton.SetSkin(skinName);
+        }
+    }
+
+    public class SkeletonRenderer : MonoBehaviour
+    {
+        public SkeletonDataAsset skeletonDataAsset;
+        public string initialSkinName = "default";
+        public bool initialFlipX, initialFlipY;
+        [NonSerialized] public Skeleton skeleton;
+        [NonSerialized] public bool valid;
+        [NonSerialized] internal AnimationState mState;
+
+        public Skeleton Skeleton
+        {
+            get
+            {
+                Initialize(false);
+                return skeleton;
+            }
+        }
+
+        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
+
+        public virtual void Awake() => Initialize(false);
+
+        public virtual void Initialize(bool overwrite)
+        {
+            if (valid && !overwrite) return;
+            SkeletonTicker.Build(skeletonDataAsset, name, initialSkinName, ref skeleton, ref mState);
+            skeleton.FlipX = initialFlipX;
+            skeleton.FlipY = initialFlipY;
+            if (!valid) SkeletonTicker.Add(Tick);
+            valid = true;
+        }
+
+        internal virtual bool Tick() => this != null;
+    }
+
+    public class SkeletonAnimation : SkeletonRenderer
+    {
+        [NonSerialized] public Spine.AnimationState state;
+        [SerializeField] protected string _animationName;
+        public bool loop;
+        public float timeScale = 1f;
+
+        public Spine.AnimationState AnimationState
+        {
+            get
+            {
+                Initialize(false);
+                return state;
+            }
+        }
+
+        public string AnimationName
+        {
+            get
+            {
+                if (!valid) return _animationName;
+                TrackEntry entry = state.GetCurrent(0);
+                return entry == null ? null : entry.Animation.Name;
+            }
+            set
+            {
+                _animationName = value;
+                if (!valid || AnimationName == value) return;
+                if (string.IsNullOrEmpty(value)) state.ClearTrack(0);
+                else state.SetAnimation(0, value, loop);
+            }
+        }
+
+        public override void Initialize(bool overwrite)
+        {
+            if (valid && !overwrite) return;
+            base.Initialize(overwrite);
+            state = mState;
+            if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
+        }
+
+        // Plays an animation on track 0.
+        public void SetAnimation(string animationName, bool loop)
+        {
+            this.loop = loop;
+            _animationName = animationName;
+            AnimationState.SetAnimation(0, animationName, loop);
+        }
+
+        public void Update(float deltaTime)
+        {
+            if (valid) state.Update(deltaTime * timeScale);
+        }
+
+        internal override bool Tick()
+        {
+            if (this == null) return false;
+            if (isActiveAndEnabled) Update(Time.deltaTime);
+            return true;
+        }
+    }
+
+    public class SkeletonGraphic : MaskableGraphic
+    {
+        public SkeletonDataAsset skeletonDataAsset;
+        public string initialSkinName = "default";
+        public string startingAnimation;
+        public bool startingLoop;
+        public float timeScale = 1f;
+        public bool freeze;
+        public bool unscaledTime;
+        Skeleton skeleton;
+        Spine.AnimationState state;
+
+        public bool IsValid => skeleton != null;
+        public SkeletonData SkeletonData => Skeleton.Data;
+
+        public Skeleton Skeleton
+        {
+            get
+            {
+                Initialize(false);
+                return skeleton;
+            }
+        }
+
+        public Spine.AnimationState AnimationState
+        {
+            get
+            {
+                Initialize(false);
+                return state;
+            }
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            Initialize(false);
+        }
+
+        public void Initialize(bool overwrite)
+        {
+            if (IsValid && !overwrite) return;
+            bool first = !IsValid;
+            SkeletonTicker.Build(skeletonDataAsset, name, initialSkinName, ref skeleton, ref state);
+            if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
+            if (first) SkeletonTicker.Add(() =>
+            {
+                if (this == null) return false;
+                if (isActiveAndEnabled && !freeze) Update(unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+                return true;
+            });
+        }
+
+        public void Update(float deltaTime)
+        {
+            if (IsValid) state.Update(deltaTime * timeScale);
+        }
+    }
+}

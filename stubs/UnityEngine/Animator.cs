@@ -1,0 +1,41 @@
+// Stand-in for UnityEngine.Animator: no clips or state machine (the art is missing); it keeps the state played and the
+// parameters. The animation events that the missing clips held can be given per state (clipEvents, e.g. from a prefab
+// manifest's "values"): playing the state calls the method on the object's scripts after the event's time, as Unity does.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        [Serializable]
+        public class ClipEvent
+        {
+            public string state;
+            public float time;
+            public string functionName;
+        }
+
+        Dictionary<string, object> mParameters = new Dictionary<string, object>();
+
+        public List<ClipEvent> clipEvents = new List<ClipEvent>();
+        public float speed { get; set; } = 1f;
+        // The state last given to Play (null before any).
+        public string playedState { get; private set; }
+
+        public void Play(string stateName)
+        {
+            playedState = stateName;
+            if (!isActiveAndEnabled) return;
+            foreach (ClipEvent e in clipEvents)
+                if (e.state == stateName)
+                    foreach (Component c in gameObject.mComponents.ToArray())
+                        if (c is MonoBehaviour mb && Engine.FindMethod(mb.GetType(), e.functionName, 0) != null)
+                            mb.Invoke(e.functionName, speed > 0f ? e.time / speed : e.time);
+        }
+
+        public void SetBool(string name, bool value) { mParameters[name] = value; }
+        public void SetTrigger(string name) { mParameters[name] = true; }
+        public bool GetBool(string name) => mParameters.TryGetValue(name, out object v) && v is bool b && b;
+    }
+}

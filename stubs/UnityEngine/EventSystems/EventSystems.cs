@@ -1,0 +1,65 @@
+// Stand-in for UnityEngine.EventSystems: handler interfaces, event data, EventSystem (the host's input calls the handlers).
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        // Unity's hooks for the UI classes that derive from it.
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
+
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
+        public EventSystem eventSystem { get; }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public int clickCount { get; set; }
+        public InputButton button { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerDrag { get; set; }
+    }
+
+    public abstract class BaseRaycaster : UIBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        static readonly List<EventSystem> all = new List<EventSystem>();
+
+        public static EventSystem current
+        {
+            get { all.RemoveAll(e => e == null); return all.Count > 0 ? all[all.Count - 1] : null; }
+            set { all.Remove(value); if (value != null) all.Add(value); }
+        }
+
+        protected override void OnEnable() { current = this; }
+        protected override void OnDisable() { all.Remove(this); }
+    }
+}
