@@ -2,6 +2,8 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -19,12 +21,37 @@ namespace Host
         public static void Boot(string dataPath, int maxFrames = 300)
         {
             Engine.Reset();
+            ResetStatics();
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
             Engine.SceneBuilder = Scenes.Build;
             Engine.LoadScene(FirstScene);
             for (int i = 0; i < maxFrames && SceneName == FirstScene; i++) Engine.Step();
             Engine.Step(30);
+        }
+
+        // A new start of the program within this process (the tests boot many times): the game's static state
+        // (singletons, caches) back to what the process starts with.
+        static void ResetStatics()
+        {
+            foreach (Type t in typeof(AppManager).Assembly.GetTypes())
+            {
+                if (t.IsGenericTypeDefinition) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                if (t.TypeInitializer != null) RunTypeInitializer(t.TypeInitializer);
+            }
+            typeof(ClassSingleton<FBSocialProvider>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        // Reflection's Invoke does not run a type initializer twice; a call from IL does.
+        static void RunTypeInitializer(ConstructorInfo cctor)
+        {
+            DynamicMethod run = new DynamicMethod("cctor", null, Type.EmptyTypes, typeof(GameHost).Module, true);
+            ILGenerator il = run.GetILGenerator();
+            il.Emit(OpCodes.Call, cctor);
+            il.Emit(OpCodes.Ret);
+            ((Action)run.CreateDelegate(typeof(Action)))();
         }
 
         public static string SceneName => SceneManager.GetActiveScene().name;

@@ -1,6 +1,7 @@
 // The scenes that Unity held: host/scenes/<name>.json lists a scene's root objects in the prefab manifest format
 // (DESIGN.md "Prefabs") and the links between roots, as the scene file did:
 // { "roots": [ node, ... ], "links": { "Root/path:Component.field": "Root/path" | "Root/path:Component" | [ ... ] } }
+// A link's value may also be "res:<Resources path>" (a prefab, data asset or art).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,6 +16,7 @@ namespace Host
     {
         public static string Folder = Path.Combine(AppContext.BaseDirectory, "scenes");
 
+        // A scene may be kept in parts: <name>.json and <name>.<part>.json. All roots are made, then all links set.
         public static void Build(string name)
         {
             string file = Path.Combine(Folder, name + ".json");
@@ -23,12 +25,22 @@ namespace Host
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
-            JObject scene = JObject.Parse(File.ReadAllText(file));
-            foreach (JObject root in scene["roots"])
-                Engine.Spawn(name + "/" + root["name"], root.ToString());
-            if (scene["links"] is JObject links)
-                foreach (JProperty link in links.Properties())
-                    Link(name, link.Name, link.Value);
+            List<string> files = new List<string> { file };
+            string[] parts = Directory.GetFiles(Folder, name + ".*.json");
+            Array.Sort(parts, StringComparer.Ordinal);
+            files.AddRange(parts);
+            List<JObject> scenes = new List<JObject>();
+            foreach (string f in files)
+            {
+                JObject scene = JObject.Parse(File.ReadAllText(f));
+                scenes.Add(scene);
+                foreach (JObject root in scene["roots"] ?? new JArray())
+                    Engine.Spawn(name + "/" + root["name"], root.ToString());
+            }
+            foreach (JObject scene in scenes)
+                if (scene["links"] is JObject links)
+                    foreach (JProperty link in links.Properties())
+                        Link(name, link.Name, link.Value);
         }
 
         static void Link(string scene, string spec, JToken value)
@@ -60,6 +72,8 @@ namespace Host
         // "Root/path" as a GameObject, Transform or the wanted component; "Root/path:Type" as that component.
         static object Find(string scene, string path, Type type)
         {
+            if (path.StartsWith("res:"))
+                return Resources.Load(path.Substring(4), type) ?? throw new InvalidDataException("scene " + scene + ": no resource " + path);
             int colon = path.IndexOf(':');
             GameObject go = Engine.Find(colon < 0 ? path : path.Substring(0, colon));
             if (go == null) throw new InvalidDataException("scene " + scene + ": no object " + path);

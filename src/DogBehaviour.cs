@@ -358,7 +358,7 @@ public class DogBehaviour : MonoBehaviour
         GetStateMachine().ChangeState<DogStandState>();
         PlayAnim(DogAnimation.Happy, false);
         ShowEffect(EffectPool.effectsIndex.heartFly, 1.5f, TALK_OFFSET);
-        ShowTalkText(RandomLine(Singleton<GameText>.Instance.MEOW_CLOTH_SPEECH), false, 3f, true, true);
+        ShowTalkText(RandomLine(Texts == null ? null : Texts.MEOW_CLOTH_SPEECH), false, 3f, true, true);
     }
     #endregion
 
@@ -411,17 +411,22 @@ public class DogBehaviour : MonoBehaviour
 
     public void TalkGreeting()
     {
-        ShowTalkText(RandomLine(Singleton<GameText>.Instance.MEOW_TAP_CHAT_BOX), false, 3f, true, true);
+        ShowTalkText(RandomLine(Texts == null ? null : Texts.MEOW_TAP_CHAT_BOX), false, 3f, true, true);
     }
 
     // Speech for an item used on the dog: GameText.MEOW_EFFECT_SPEECH[key] ("Dog", "Spring", ...).
     public void TalkEffect(string key)
     {
         string[] lines;
-        if (Singleton<GameText>.Instance.MEOW_EFFECT_SPEECH != null && Singleton<GameText>.Instance.MEOW_EFFECT_SPEECH.TryGetValue(key, out lines))
+        if (Texts != null && Texts.MEOW_EFFECT_SPEECH != null && Texts.MEOW_EFFECT_SPEECH.TryGetValue(key, out lines))
         {
             ShowTalkText(RandomLine(lines), false, 3f, true, false);
         }
+    }
+
+    private static GameText Texts
+    {
+        get { return Singleton<GameText>.Instance; }
     }
 
     private static string RandomLine(string[] lines)

@@ -26,11 +26,9 @@ public class DogProperties
     public DogProperties(string id)
     {
         DogSkin parsed;
-        if (Enum.TryParse(id, true, out parsed))
-        {
-            skin = parsed;
-        }
-        name = skin.ToString();
+        bool known = Enum.TryParse(id, true, out parsed);
+        skin = parsed;
+        name = known ? parsed.ToString() : id;
         stomach = MAX_STOMACH;
         startDigestionTime = GameUtils.getCurrentTimeSecond();
     }

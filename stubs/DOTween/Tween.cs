@@ -22,6 +22,9 @@ namespace DG.Tweening
         internal Sequence parent;
         internal TweenCallback onComplete;
 
+        // Float steps of 1/30 s add up to just under a round time: closer than this counts as there.
+        internal const float Eps = 1e-4f;
+
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
 
         // Moves to `pos` seconds after the delay; returns false when the tween must be killed silently (target destroyed).
@@ -32,11 +35,11 @@ namespace DG.Tweening
                 started = true;
                 if (!Startup()) return false;
             }
-            bool done = loops >= 0 && (duration <= 0f || pos >= duration * loops);
+            bool done = loops >= 0 && (duration <= 0f || pos >= duration * loops - Eps);
             int k = 0;
             float t = 0f;
             if (done) { k = Math.Max(loops, 1) - 1; t = duration; }
-            else if (duration > 0f) { k = (int)(pos / duration); t = pos - k * duration; }
+            else if (duration > 0f) { k = (int)((pos + Eps) / duration); t = Math.Max(pos - k * duration, 0f); }
             if (loopType == LoopType.Yoyo && k % 2 == 1) t = duration - t;
             if (!Apply(t, k)) return false;
             if (!done) completeFired = false;
@@ -62,12 +65,13 @@ namespace DG.Tweening
             if (delayElapsed < delay)
             {
                 delayElapsed += dt;
-                if (delayElapsed < delay) return;
-                dt = delayElapsed - delay;
+                if (delayElapsed < delay - Eps) return;
+                dt = Math.Max(delayElapsed - delay, 0f);
+                delayElapsed = delay;
             }
             position += dt;
             Run(() => Goto(position));
-            if (active && position >= FullDuration) DoKill();
+            if (active && position >= FullDuration - Eps) DoKill();
         }
 
         internal void Run(Func<bool> step)
@@ -106,6 +110,8 @@ namespace DG.Tweening
         object start, end;
         internal Func<Tweener, object> startup;
 
+        internal Tweener() { }
+
         internal static Tweener Create<T>(object target, Func<T> getter, Action<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
             Tweener t = new Tweener();
@@ -140,6 +146,8 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         internal readonly List<Tween> children = new List<Tween>();
+        float lastLocal;
+        int lastLoop;
 
         internal Sequence()
         {
@@ -159,14 +167,28 @@ namespace DG.Tweening
 
         internal override bool Startup() => true;
 
+        // Updates the children whose span the play head crossed since the last update (a new Restart loop rewinds them first).
         internal override bool Apply(float t, int k)
         {
-            float local = Eased(t) * duration;
-            foreach (Tween c in children.ToArray())
+            float to = Eased(t) * duration, from = lastLocal;
+            if (k != lastLoop && loopType != LoopType.Yoyo)
+            {
+                for (int i = children.Count - 1; i >= 0; i--)
+                {
+                    if (children[i].started && !children[i].Goto(0f)) return false;
+                }
+                from = 0f;
+            }
+            lastLoop = k;
+            lastLocal = to;
+            float lo = Math.Min(from, to), hi = Math.Max(from, to);
+            Tween[] list = children.ToArray();
+            if (to < from) Array.Reverse(list);
+            foreach (Tween c in list)
             {
                 if (!active) break;
-                float cpos = local - c.insertTime - c.delay;
-                if (cpos < 0f && !c.started) continue;
+                float cpos = to - c.insertTime - c.delay;
+                if (c.insertTime > hi || c.insertTime + c.delay + c.FullDuration < lo || cpos < 0f && !c.started) continue;
                 if (!c.Goto(Math.Max(cpos, 0f))) return false;
             }
             return true;

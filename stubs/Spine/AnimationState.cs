@@ -16,6 +16,8 @@ namespace Spine
 
         public string Name { get; }
         public float Duration { get; set; }
+        // Event keys, from the skeleton data asset.
+        public List<Event> Events { get; } = new List<Event>();
 
         public override string ToString() => Name;
     }
@@ -60,8 +62,8 @@ namespace Spine
 
         public event AnimationState.TrackEntryDelegate Start, Interrupt, End, Complete;
 
-        // Spine events are keyed in the missing art, so none is ever raised; handlers are only held.
-        AnimationState.TrackEntryEventDelegate onEvent;
+        // Raised for the animation's event keys (SkeletonDataAsset.events) as its time passes them.
+        internal AnimationState.TrackEntryEventDelegate onEvent;
         public event AnimationState.TrackEntryEventDelegate Event { add => onEvent += value; remove => onEvent -= value; }
 
         internal void Fire(int kind)
@@ -77,9 +79,11 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Event e);
 
+        // Float steps of 1/30 s add up to just under a round time: closer than this counts as there.
+        const float Eps = 1e-4f;
         static readonly Animation EmptyAnimation = new Animation("<empty>", 0f);
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
-        readonly Queue<Action> queue = new Queue<Action>();
+        readonly List<Action> queue = new List<Action>();
         bool draining;
 
         public AnimationState(SkeletonData data) { Data = data; }
@@ -89,7 +93,7 @@ namespace Spine
 
         public event TrackEntryDelegate Start, Interrupt, End, Complete;
 
-        // See TrackEntry.Event: no event keys without the art.
+        // See TrackEntry.Event.
         TrackEntryEventDelegate onEvent;
         public event TrackEntryEventDelegate Event { add => onEvent += value; remove => onEvent -= value; }
 
@@ -177,21 +181,23 @@ namespace Spine
                 }
                 float last = current.TrackTime, time = last + dt, d = current.Animation.Duration;
                 current.TrackTime = time;
-                if (current.Loop ? d <= 0f || (int)(time / d) > (int)(last / d) : time >= d && (last < d || !current.completed))
+                foreach (Event e in current.Animation.Events)
+                    for (int n = Passes(e.Time, last, time, d, current.Loop); n > 0; n--) QueueEvent(current, e);
+                if (current.Loop ? d <= 0f || (int)((time + Eps) / d) > (int)((last + Eps) / d) : time >= d - Eps && (last < d - Eps || !current.completed))
                 {
                     current.completed = true;
                     Queue(current, 3);
                 }
                 TrackEntry next = current.next;
-                if (next != null && time >= next.Delay)
+                if (next != null && time >= next.Delay - Eps)
                 {
-                    next.TrackTime = (time - next.Delay) * next.TimeScale;
+                    next.TrackTime = Math.Max(time - next.Delay, 0f) * next.TimeScale;
                     next.Delay = 0f;
                     current.next = null;
                     Queue(current, 2);
                     SetCurrent(next);
                 }
-                else if (time >= current.TrackEnd)
+                else if (time >= current.TrackEnd - Eps)
                 {
                     tracks[i] = null;
                     Queue(current, 2);
@@ -199,6 +205,21 @@ namespace Spine
             }
             Drain();
         }
+
+        // How often an event key at t is passed going from last to time (each loop of a looping animation).
+        static int Passes(float t, float last, float time, float d, bool loop)
+        {
+            bool first = last == 0f && t < Eps;
+            if (!loop || d <= 0f) return (first || last < t - Eps) && time >= t - Eps ? 1 : 0;
+            int n = (int)Math.Floor((time - t + Eps) / d) - (int)Math.Floor((last - t + Eps) / d);
+            return first ? n + 1 : n;
+        }
+
+        void QueueEvent(TrackEntry entry, Event e) => queue.Add(() =>
+        {
+            entry.onEvent?.Invoke(entry, e);
+            onEvent?.Invoke(entry, e);
+        });
 
         TrackEntry NewEntry(int trackIndex, Animation animation, bool loop) =>
             new TrackEntry { TrackIndex = trackIndex, Animation = animation, Loop = loop };
@@ -210,7 +231,7 @@ namespace Spine
             Queue(entry, 0);
         }
 
-        void Queue(TrackEntry entry, int kind) => queue.Enqueue(() =>
+        void Queue(TrackEntry entry, int kind) => queue.Add(() =>
         {
             entry.Fire(kind);
             (kind == 0 ? Start : kind == 1 ? Interrupt : kind == 2 ? End : Complete)?.Invoke(entry);
@@ -222,7 +243,12 @@ namespace Spine
             draining = true;
             try
             {
-                while (queue.Count > 0) queue.Dequeue()();
+                while (queue.Count > 0)
+                {
+                    Action a = queue[0];
+                    queue.RemoveAt(0);
+                    a();
+                }
             }
             finally
             {

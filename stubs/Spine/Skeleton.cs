@@ -6,10 +6,25 @@ namespace Spine
 {
     public class SkeletonData
     {
-        readonly Dictionary<string, Animation> animations = new Dictionary<string, Animation>();
-        readonly Dictionary<string, Skin> skins = new Dictionary<string, Skin>();
+        // Lists, not dictionaries, so that Instantiate's copy of a skeleton keeps them.
+        readonly List<Animation> animations = new List<Animation>();
+        readonly List<Skin> skins = new List<Skin>();
 
-        public SkeletonData(string name) { Name = name; }
+        [Serializable]
+        public class EventKey
+        {
+            public string animation;
+            public string name;
+            public float time;
+        }
+
+        readonly List<EventKey> eventKeys;
+
+        public SkeletonData(string name, List<EventKey> events = null)
+        {
+            Name = name;
+            eventKeys = events ?? new List<EventKey>();
+        }
 
         public string Name { get; }
         public Skin DefaultSkin => FindSkin("default");
@@ -17,9 +32,12 @@ namespace Spine
         public Animation FindAnimation(string animationName)
         {
             if (animationName == null) throw new ArgumentNullException(nameof(animationName));
-            if (!animations.TryGetValue(animationName, out Animation a))
+            Animation a = animations.Find(x => x.Name == animationName);
+            if (a == null)
             {
-                animations[animationName] = a = new Animation(animationName, Animation.DefaultDuration);
+                animations.Add(a = new Animation(animationName, Animation.DefaultDuration));
+                foreach (EventKey key in eventKeys)
+                    if (key.animation == animationName) a.Events.Add(new Event(key.time, new EventData(key.name)));
             }
             return a;
         }
@@ -27,7 +45,8 @@ namespace Spine
         public Skin FindSkin(string skinName)
         {
             if (skinName == null) throw new ArgumentNullException(nameof(skinName));
-            if (!skins.TryGetValue(skinName, out Skin s)) skins[skinName] = s = new Skin(skinName);
+            Skin s = skins.Find(x => x.Name == skinName);
+            if (s == null) skins.Add(s = new Skin(skinName));
             return s;
         }
     }
@@ -108,8 +127,8 @@ namespace Spine
 
     public class Skeleton
     {
-        readonly Dictionary<string, Bone> bones = new Dictionary<string, Bone>();
-        readonly Dictionary<string, Slot> slots = new Dictionary<string, Slot>();
+        readonly List<Bone> bones = new List<Bone>();
+        readonly List<Slot> slots = new List<Slot>();
 
         public Skeleton(SkeletonData data) { Data = data; }
 
@@ -132,13 +151,15 @@ namespace Spine
 
         public Bone FindBone(string boneName)
         {
-            if (!bones.TryGetValue(boneName, out Bone b)) bones[boneName] = b = new Bone(new BoneData(boneName), this);
+            Bone b = bones.Find(x => x.Data.Name == boneName);
+            if (b == null) bones.Add(b = new Bone(new BoneData(boneName), this));
             return b;
         }
 
         public Slot FindSlot(string slotName)
         {
-            if (!slots.TryGetValue(slotName, out Slot s)) slots[slotName] = s = new Slot(new SlotData(slotName), FindBone(slotName));
+            Slot s = slots.Find(x => x.Data.Name == slotName);
+            if (s == null) slots.Add(s = new Slot(new SlotData(slotName), FindBone(slotName)));
             return s;
         }
 
@@ -158,12 +179,12 @@ namespace Spine
 
         public void SetBonesToSetupPose()
         {
-            foreach (Bone b in bones.Values) b.SetToSetupPose();
+            foreach (Bone b in bones) b.SetToSetupPose();
         }
 
         public void SetSlotsToSetupPose()
         {
-            foreach (Slot s in slots.Values) s.SetToSetupPose();
+            foreach (Slot s in slots) s.SetToSetupPose();
         }
     }
 }

@@ -6,11 +6,14 @@ using UnityEngine.UI;
 
 namespace Spine.Unity
 {
+    // The skeleton's data; of the missing art only the event keys are kept: Resources/<path>.asset.json
+    // { "events": [ { "animation": "attack", "name": "hit", "time": 0.5 } ] }, linked from a prefab manifest.
     public class SkeletonDataAsset : ScriptableObject
     {
+        public List<SkeletonData.EventKey> events = new List<SkeletonData.EventKey>();
         SkeletonData data;
 
-        public SkeletonData GetSkeletonData(bool quiet) => data ?? (data = new SkeletonData(name));
+        public SkeletonData GetSkeletonData(bool quiet) => data ?? (data = new SkeletonData(name, events));
     }
 
     // Advances the live skeleton components once a frame, like their Update in Unity.
@@ -47,6 +50,8 @@ namespace Spine.Unity
         [NonSerialized] public Skeleton skeleton;
         [NonSerialized] public bool valid;
         [NonSerialized] internal AnimationState mState;
+        // Set once built; a copy made by Instantiate has none and builds its own in Awake, as in Unity.
+        [NonSerialized] Func<bool> mTicker;
 
         public Skeleton Skeleton
         {
@@ -63,11 +68,11 @@ namespace Spine.Unity
 
         public virtual void Initialize(bool overwrite)
         {
-            if (valid && !overwrite) return;
+            if (mTicker != null && !overwrite) return;
             SkeletonTicker.Build(skeletonDataAsset, name, initialSkinName, ref skeleton, ref mState);
             skeleton.FlipX = initialFlipX;
             skeleton.FlipY = initialFlipY;
-            if (!valid) SkeletonTicker.Add(Tick);
+            if (mTicker == null) SkeletonTicker.Add(mTicker = Tick);
             valid = true;
         }
 
@@ -109,8 +114,8 @@ namespace Spine.Unity
 
         public override void Initialize(bool overwrite)
         {
-            if (valid && !overwrite) return;
             base.Initialize(overwrite);
+            if (state == mState) return;
             state = mState;
             if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
         }
@@ -147,8 +152,9 @@ namespace Spine.Unity
         public bool unscaledTime;
         Skeleton skeleton;
         Spine.AnimationState state;
+        Func<bool> mTicker;
 
-        public bool IsValid => skeleton != null;
+        public bool IsValid => mTicker != null;
         public SkeletonData SkeletonData => Skeleton.Data;
 
         public Skeleton Skeleton
@@ -178,10 +184,9 @@ namespace Spine.Unity
         public void Initialize(bool overwrite)
         {
             if (IsValid && !overwrite) return;
-            bool first = !IsValid;
             SkeletonTicker.Build(skeletonDataAsset, name, initialSkinName, ref skeleton, ref state);
             if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
-            if (first) SkeletonTicker.Add(() =>
+            if (mTicker == null) SkeletonTicker.Add(mTicker = () =>
             {
                 if (this == null) return false;
                 if (isActiveAndEnabled && !freeze) Update(unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);

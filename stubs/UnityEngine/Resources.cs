@@ -27,7 +27,7 @@ namespace UnityEngine
 
         internal static void ClearCache() => sCache.Clear();
 
-        internal static Object Load(string path, Type type)
+        public static Object Load(string path, Type type)
         {
             bool any = type == typeof(Object);
             string name = Path.GetFileName(path.TrimEnd('/'));

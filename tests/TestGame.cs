@@ -1,0 +1,57 @@
+// Test helpers: a fresh save folder and the host's boot, as the program starts the game.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public static class TestGame
+    {
+        // A folder for a new player's save.
+        public static string NewSave()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // Starts the game as the host does, with the save in dir (a new player when dir is new).
+        public static void Start(string dir = null)
+        {
+            Engine.LogToConsole = false;
+            GameHost.Boot(dir ?? NewSave());
+        }
+
+        // Starts a saved player: a new player's save, changed by edit and saved, then the game started again on it.
+        public static string StartWith(Action<PlayerData> edit)
+        {
+            string dir = NewSave();
+            Start(dir);
+            edit(PlayerDataManager.Instance.Current);
+            PlayerDataManager.Instance.Save();
+            PlayerPrefs.Save();
+            Start(dir);
+            return dir;
+        }
+
+        // A player who has done the basic tutorial (every step recorded), with what edit changes.
+        public static string StartPlayer(Action<PlayerData> edit = null)
+        {
+            return StartWith(p =>
+            {
+                foreach (TutorialStep step in Enum.GetValues(typeof(TutorialStep))) p.SetFinishTutorial(step);
+                edit?.Invoke(p);
+            });
+        }
+
+        // Runs the host's input commands, as a player types them.
+        public static void Input(params string[] commands)
+        {
+            foreach (string c in commands) GameHost.Run(c);
+        }
+    }
+}
