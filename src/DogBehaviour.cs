@@ -9,7 +9,8 @@ public class DogBehaviour : MonoBehaviour
     public const float WALK_SPEED = 2f;
     public const float RUN_SPEED = 5f;
     private const float FIND_FOOD_INTERVAL = 5f;
-    private static readonly Vector2 WANDER_HALF_SIZE = new Vector2(6f, 3f);
+    // Dogs stay on the screen of their garden (the view is about 7 units wide).
+    private static readonly Vector2 WANDER_HALF_SIZE = new Vector2(3f, 2.5f);
     private static readonly Vector3 WANDER_OFFSET = new Vector3(0f, -3f, 0f);
     private static readonly Vector3 TALK_OFFSET = new Vector3(0f, 3f, 0f);
 
