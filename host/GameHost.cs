@@ -142,9 +142,17 @@ namespace Host
             return hits.Length > 0 ? hits[0].gameObject : null;
         }
 
+        // The player leaves the game: Unity pauses the app (OnApplicationPause(true) to every object), then it ends.
         public static void Quit()
         {
+            foreach (GameObject root in Engine.RootObjects()) Pause(root.transform);
             PlayerPrefs.Save();
+        }
+
+        static void Pause(Transform t)
+        {
+            Engine.Send(t.gameObject, "OnApplicationPause", true);
+            foreach (Transform child in t) Pause(child);
         }
     }
 }

@@ -1,6 +1,9 @@
 // Stand-in for the AndroidSync plug-in (Google Play sign-in and cloud save): nobody is signed in, so a sign-in
-// fails through its callback and a load finds no save. A test may set SignedIn and CloudSave.
+// fails through its callback and a load finds no save. A test may set SignedIn and CloudSave. As on the device,
+// the answers come on a later frame.
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace AndroidSync
 {
@@ -11,6 +14,7 @@ namespace AndroidSync
         public static string dataSave;
         private static Action onLoaded;
         private static Action onLoadFailed;
+        private static readonly List<Action> answers = new List<Action>();
 
         public static void RegisterActionLoading(Action loaded, Action loadFailed)
         {
@@ -25,20 +29,32 @@ namespace AndroidSync
 
         public static void Login(Action success, Action failure)
         {
-            Action done = SignedIn ? success : failure;
-            if (done != null)
-            {
-                done();
-            }
+            Later(() => (SignedIn ? success : failure)?.Invoke());
         }
 
         public static void LoadGame()
         {
-            dataSave = SignedIn ? CloudSave : null;
-            Action done = dataSave != null ? onLoaded : onLoadFailed;
-            if (done != null)
+            Later(() =>
             {
-                done();
+                dataSave = SignedIn ? CloudSave : null;
+                (dataSave != null ? onLoaded : onLoadFailed)?.Invoke();
+            });
+        }
+
+        private static void Later(Action answer)
+        {
+            answers.Add(answer);
+            Engine.Tick -= Answer;
+            Engine.Tick += Answer;
+        }
+
+        private static void Answer()
+        {
+            Action[] due = answers.ToArray();
+            answers.Clear();
+            foreach (Action a in due)
+            {
+                a();
             }
         }
     }
