@@ -7,7 +7,16 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class StartTests
+    // Keeps the exceptions the game logs during a test (Unity logs and goes on; a job's path must have none).
+    public abstract class LogWatch : System.IDisposable
+    {
+        protected readonly System.Collections.Generic.List<string> exceptions = new System.Collections.Generic.List<string>();
+        protected LogWatch() { Engine.Logged += Keep; }
+        void Keep(string kind, string text) { if (kind == "Exception") exceptions.Add(text); }
+        public void Dispose() => Engine.Logged -= Keep;
+    }
+
+    public class StartTests : LogWatch
     {
         static GameObject Find(string path) => Engine.Find(path);
 
@@ -22,6 +31,7 @@ namespace Game.Tests
             Assert.Equal("State_Simulation", GameHost.SceneName);
             Assert.Equal("WooferDelta", PlayerDataManager.Instance.Current.currentSpaceLoading);
             Assert.True(System.IO.File.Exists(PlayerDataManager.Instance.SaveFilePath));
+            Assert.Empty(exceptions);
         }
 
         [Fact]
