@@ -290,7 +290,7 @@ public class DialogOptionBehaviour : Dialog
 			Singleton<SoundController>.Instance.playButtonSound();
 			AppManager.ShowAlert(Singleton<GameText>.Instance.TEXT_RESTORE_PURCHASE, Singleton<GameText>.Instance.TEXT_RESTORE_SUCCESSFUL, delegate
 			{
-				hideWithAction(delegate
+				AppManager.SafeCall(delegate
 				{
 					Singleton<SoundController>.Instance.playButtonSound();
 					destroy();
@@ -298,7 +298,7 @@ public class DialogOptionBehaviour : Dialog
 				});
 			}, delegate
 			{
-				hideWithAction(delegate
+				AppManager.SafeCall(delegate
 				{
 					Singleton<SoundController>.Instance.playButtonSound();
 					destroy();
