@@ -34,6 +34,8 @@ namespace Host
             {
                 JObject scene = JObject.Parse(File.ReadAllText(f));
                 scenes.Add(scene);
+                if (scene["executionOrder"] is JObject order)
+                    foreach (JProperty p in order.Properties()) Engine.ExecutionOrder[p.Name] = (int)p.Value;
                 foreach (JObject root in scene["roots"] ?? new JArray())
                     Engine.Spawn(name + "/" + root["name"], root.ToString());
             }

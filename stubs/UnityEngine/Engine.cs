@@ -22,6 +22,9 @@ namespace UnityEngine
         // Every Debug line (kind: Log, Warning, Error, Exception; text) goes here and, if LogToConsole, to the console.
         public static event Action<string, string> Logged;
         public static bool LogToConsole = true;
+        // Unity's Script Execution Order (a project setting): scripts named here run their Start after (positive) or
+        // before (negative) the others of the same frame; the host fills it from the scene files ("executionOrder").
+        public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>();
         internal static void RaiseLogged(string kind, string text) => Logged?.Invoke(kind, text);
 
         internal const int NoScene = -1, DontDestroyScene = -2;
@@ -94,6 +97,8 @@ namespace UnityEngine
         {
             Behaviour[] queue = sStartQueue.ToArray();
             sStartQueue.Clear();
+            if (ExecutionOrder.Count > 0)
+                queue = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(queue, b => ExecutionOrder.TryGetValue(b.GetType().Name, out int o) ? o : 0));
             foreach (Behaviour b in queue)
             {
                 if (b.mDestroyed) continue;
