@@ -495,7 +495,7 @@ public class DialogDailyReward : Dialog
                 break;
             case "Food":
                 PlayerDataManager.Instance.Current.fish += numberOfQuality;
-                SimulationInstanceBehaviour.Instance.foodBowl.UpdateFoodNumber();
+                SimulationInstanceBehaviour.Instance.foodBowl.UpdateFoodNumber(PlayerDataManager.Instance.Current.fish);
                 break;
         }
     }

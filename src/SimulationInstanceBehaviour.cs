@@ -126,11 +126,11 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         Singleton<SoundController>.Instance.playBackgroundMusic(GardenMusic, true, true);
         Singleton<SoundController>.Instance.playEnviromentSound();
 
+        whatNew.ShowIfUpdated();
         if (Data.IsFinishBasicTutorial)
         {
             ShowDailyReward();
         }
-        whatNew.ShowIfUpdated();
         CheckUnlockChest(true);
         StartTutorial();
     }

@@ -19,6 +19,8 @@ namespace UnityEngine
         Dictionary<string, object> mParameters = new Dictionary<string, object>();
 
         public List<ClipEvent> clipEvents = new List<ClipEvent>();
+        // The controller's default state, played whenever the object is enabled (as Unity's Animator does).
+        public string defaultState;
         public float speed { get; set; } = 1f;
         // The state last given to Play (null before any).
         public string playedState { get; private set; }
@@ -32,6 +34,11 @@ namespace UnityEngine
                     foreach (Component c in gameObject.mComponents.ToArray())
                         if (c is MonoBehaviour mb && Engine.FindMethod(mb.GetType(), e.functionName, 0) != null)
                             mb.Invoke(e.functionName, speed > 0f ? e.time / speed : e.time);
+        }
+
+        void OnEnable()
+        {
+            if (!string.IsNullOrEmpty(defaultState)) Play(defaultState);
         }
 
         public void SetBool(string name, bool value) { mParameters[name] = value; }
