@@ -41,6 +41,9 @@ namespace Game.Tests
 
         static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 
+        // A text of a mission row (the row moves between the dialog and the notification holder).
+        static string RowText<T>(string name) where T : Component => Object.FindObjectOfType<T>().transform.Find(name).GetComponent<Text>().text;
+
         [Fact]
         public void DailyReward_ClaimsToday_NextDayAfterTheLastClaimIsADayOld()
         {
@@ -84,6 +87,119 @@ namespace Game.Tests
             TestGame.Start(dir);
             InGarden();
             Assert.Null(Engine.Find("DialogDailyReward(Clone)"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DailyMission_NewOneEachDay_ProgressFromEvents_RewardClaimed()
+        {
+            string dir = Player(p => p.dailyMissionData = null);
+            DailyMissionData generated = Data.dailyMissionData;
+            Assert.False(generated.isFinish);
+            Assert.Equal(0, generated.progress);
+            Assert.Equal(GameUtils.getTomorrowTimeSecond(), Data.timeToRefreshDailyMission);
+            Assert.NotEqual("", RowText<DailyMissionItemBehaviour>("txtMissionContent"));
+
+            Data.dailyMissionData = Mission(DailyMissionType.UseToy, 1);
+            Data.coin = 0;
+            PlayerDataManager.Instance.Save();
+            TestGame.Start(dir);
+            InGarden();
+            EventDispatcher.Instance.PostEvent(EventID.OnUseToy);
+            TestGame.Input("frames 60");
+            Assert.Equal("2/3", RowText<DailyMissionItemBehaviour>("txtProgress"));
+            EventDispatcher.Instance.PostEvent(EventID.OnUseToy);
+            TestGame.Input("frames 300");
+            Assert.True(Data.dailyMissionData.isFinish);
+            Assert.Equal(300, Data.coin);
+            EventDispatcher.Instance.PostEvent(EventID.OnUseToy);
+            Assert.Equal(3, Data.dailyMissionData.progress);
+
+            Data.timeToRefreshDailyMission -= 86400;
+            PlayerDataManager.Instance.Save();
+            TestGame.Start(dir);
+            InGarden();
+            Assert.False(Data.dailyMissionData.isFinish);
+            Assert.Equal(GameUtils.getTomorrowTimeSecond(), Data.timeToRefreshDailyMission);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DressUpMission_DogWearingTheOutfit_CompletesAndPaysDiamonds()
+        {
+            Player(p =>
+            {
+                p.diamond = 0;
+                p.dailyMissionData = Mission(DailyMissionType.BuyComboCloth);
+                p.dressUpMissionId = 1;
+                p.timeToRefreshDailyMission = GameUtils.getTomorrowTimeSecond();
+                foreach (DogProperties dog in p.gardens[0].dogList.Values) { dog.hatId = "Crown"; dog.faceId = "PurpleGlasses"; }
+            });
+            TestGame.Input("frames 300");
+            Assert.Equal(10, Data.diamond);
+            Assert.True(Data.dailyMissionData.isFinish);
+            Assert.Contains(1, Data.listFinishDressUpMission);
+            Assert.Equal(0, Data.dressUpMissionId);
+            Assert.True(Engine.Find("Mission/Dialog/List/Daily/DressUp/Slot1/tick").activeSelf);
+            Assert.False(Engine.Find("Mission/Dialog/List/Daily/DressUp/Slot2").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DogMission_CharmsFromTheDailyReward_GiveTheMissionDog()
+        {
+            TestGame.StartPlayer(p => { p.currentDay = 6; p.dogCharm = 3; });
+            InGarden();
+            int dogs = Data.dogs.Count;
+            TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 400");
+            Assert.Equal(1, Data.dogMissionIndex);
+            Assert.Equal(1, Data.dogCharm);
+            Assert.Equal(dogs + 1, Data.dogs.Count);
+            Assert.Equal(((DogSkin)8).ToString(), Data.dogs[Data.dogs.Count - 1].skin.ToString());
+            Assert.Equal("1/10", RowText<DogMissionItemBehaviour>("txtProgress"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ClothMission_RowShowsTheSpoolsCollected()
+        {
+            Player(p => p.clothCharm = 3);
+            TestGame.Input("tap HUD/Buttons/Mid/Mission", "frames 60");
+            Assert.Equal("Dialog", AppManager.mCurrentActiveDialog.name);
+            Assert.Equal("3/5", RowText<ClothMissionItemBehaviour>("txtProgress"));
+            Assert.True(MissionCenterController.Instance.IsHaveClothMission);
+            TestGame.Input("tap Mission/Dialog/Close", "frames 60");
+            Assert.Equal("scene: State_Simulation | dialog: none", GameHost.Status());
+            Assert.True(Engine.Find("HUD/Buttons/Mid").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void SpinWheel_StopsOnTheItemDrawn()
+        {
+            Player(p => { });
+            Transform wheel = Engine.Find("SpinWheel/Wheel").transform;
+            TestGame.Input("tap SpinWheel/Spin", "frames 1500");
+            float angle = wheel.rotation.eulerAngles.z;
+            TestGame.Input("frames 60");
+            Assert.Equal(angle, wheel.rotation.eulerAngles.z);
+            int item = (int)typeof(SpinWheelController).GetField("currentItem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(wheel.GetComponent<SpinWheelController>());
+            Assert.InRange(angle, 45f * (item - 1), 45f * item);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Achievements_NotSignedIn_AskToSignInAndShowNothing()
+        {
+            Player(p => { });
+            System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+            System.Action<string, string> keep = (kind, text) => log.Add(text);
+            Engine.Logged += keep;
+            TestGame.Input("tap HUD/Buttons/Top/Achievement", "frames 30");
+            Engine.Logged -= keep;
+            Assert.False(AndroidSync.AndroidService.IsLogin());
+            Assert.DoesNotContain(log, l => l.StartsWith("[Achievements]"));
+            Assert.Equal("scene: State_Simulation | dialog: none", GameHost.Status());
             Assert.Empty(exceptions);
         }
     }
