@@ -53,7 +53,7 @@ public class TouchGardenBehaviour : Singleton<TouchGardenBehaviour>
 		case NameOfSpace.BarkleyBay:
 			touchEffect = MonoSingleton<EffectPool>.Instance.getFromPool(EffectPool.effectsIndex.touch_II);
 			break;
-		case NameOfSpace.BarksPark:
+		case NameOfSpace.WooferDelta:
 			touchEffect = MonoSingleton<EffectPool>.Instance.getFromPool(EffectPool.effectsIndex.touch);
 			break;
 		}
@@ -98,7 +98,7 @@ public class TouchGardenBehaviour : Singleton<TouchGardenBehaviour>
 				case NameOfSpace.BarkleyBay:
 					MonoSingleton<EffectPool>.Instance.returnToPool(touchEffect, EffectPool.effectsIndex.touch_II);
 					break;
-				case NameOfSpace.BarksPark:
+				case NameOfSpace.WooferDelta:
 					MonoSingleton<EffectPool>.Instance.returnToPool(touchEffect, EffectPool.effectsIndex.touch);
 					break;
 				}
@@ -153,7 +153,7 @@ public class TouchGardenBehaviour : Singleton<TouchGardenBehaviour>
 			case NameOfSpace.BarkleyBay:
 				MonoSingleton<EffectPool>.Instance.returnToPool(go, EffectPool.effectsIndex.touch_II);
 				break;
-			case NameOfSpace.BarksPark:
+			case NameOfSpace.WooferDelta:
 				MonoSingleton<EffectPool>.Instance.returnToPool(go, EffectPool.effectsIndex.touch);
 				break;
 			}

@@ -25,6 +25,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
+            InputField.Deselect(this);
             if (IsActive() && IsInteractable()) m_OnClick.Invoke();
         }
     }
@@ -45,6 +46,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
+            InputField.Deselect(this);
             if (IsActive() && IsInteractable()) isOn = !isOn;
         }
     }
@@ -86,9 +88,15 @@ namespace UnityEngine.UI
             onEndEdit.Invoke(m_Text);
         }
 
+        // A click on another selectable takes the selection: the field being edited ends its edit, as in Unity.
+        internal static void Deselect(Selectable by)
+        {
+            if (sFocused != null && sFocused != by) sFocused.DeactivateInputField();
+        }
+
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (sFocused != null && sFocused != this) sFocused.DeactivateInputField();
+            Deselect(this);
             ActivateInputField();
         }
     }

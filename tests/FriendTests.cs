@@ -1,0 +1,88 @@
+// Friends and social: publishing the player's house, visiting another player's gardens, reviews, the friend and visitor
+// panels, asking friends for lives, deep links, web sign-in and the nickname. The Firebase stand-in is the server.
+using System;
+using Firebase.Database;
+using GetSocialSdk.Core;
+using Host;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.TestGame;
+
+namespace Game.Tests
+{
+    public class FriendTests : IDisposable
+    {
+        static FirebaseDatabase Server => FirebaseDatabase.DefaultInstance;
+
+        // Another player's house in the shape FirebaseManager publishes it.
+        static void PutPlayer(string id, string name, string space = "WooferDelta", int level = 7, int rating = 12)
+        {
+            string gardens = "[{\"mID\":\"River Side\",\"mIndex\":0,\"isUnblock\":true},{\"mID\":\"Tea House\",\"mIndex\":1,\"isUnblock\":true},{\"mID\":\"River City\",\"mIndex\":2}]";
+            string progress = "[{\"progress\":[1,2,0,3]},{\"progress\":[0,1,0,0]},{\"progress\":[0,0,0,0]}]";
+            Server.LoadJson("getsocial_user/" + id, "{\"gardens\":" + gardens + ",\"listBuildingProgress\":" + progress + ",\"gardens2\":" + gardens.Replace("River Side", "Royal Backyard")
+                + ",\"listBuildingProgress2\":" + progress + ",\"displayName\":\"" + name + "\",\"level\":" + level + ",\"totalRating\":" + rating
+                + ",\"totalDog\":0,\"getSocialId\":\"" + id + "\",\"lastGarden\":\"Tea House\",\"currentSpaceLoading\":\"" + space + "\"}");
+            Server.LoadJson("basic_user_info/" + id, "{\"displayName\":\"" + name + "\",\"avatarUrl\":\"\",\"level\":" + level + ",\"totalRating\":" + rating
+                + ",\"totalDog\":0,\"getSocialId\":\"" + id + "\",\"lastGarden\":\"Tea House\"}");
+        }
+
+        static void SignIn(string id, string name)
+        {
+            GetSocial.User.Id = id;
+            GetSocial.User.DisplayName = name;
+            GetSocial.User.IsAnonymous = false;
+        }
+
+        public void Dispose()
+        {
+            Server.LoadJson("", "null");
+            GetSocial.User.Id = GetSocial.User.DisplayName = GetSocial.User.AvatarUrl = string.Empty;
+            GetSocial.User.IsAnonymous = true;
+        }
+
+        static T Find<T>(string path) where T : Component => Engine.Find(path).GetComponent<T>();
+
+        static string Anim(string path) => Find<SpineAnimationBehaviour>(path).skeletonAnimation.AnimationName;
+
+        // What a friend row's Visit button does: fetch the house, then the loading screen into the friend zone.
+        static void Visit(string id)
+        {
+            Singleton<FirebaseManager>.Instance.FetchPlayerDataGetsocialFromId(id);
+            Input("frames 150");
+        }
+
+        [Fact]
+        public void RateAndCommentAVisitedGarden()
+        {
+            SignIn("me", "Me");
+            PutPlayer("rex", "Rex");
+            StartPlayer();
+            Engine.LogToConsole = true;
+            Visit("rex");
+            Input("tap FriendZone/UI/Review/Input", "frames 2");
+            Assert.True(Engine.Find("FriendZone/UI/Review/QuickMessages").activeSelf);
+            Input("tap FriendZone/UI/Review/QuickMessages/Message1", "tap FriendZone/UI/Review/Okie", "frames 30");
+            Assert.False(Engine.Find("FriendZone/UI/Review/QuickMessages").activeSelf);
+            Input("tap FriendZone/UI/Review/Paws/Paw3", "tap FriendZone/UI/Home", "frames 5");
+            VisitorReview review = JsonUtility.FromJson<VisitorReview>(Server.GetJson("review/rex/me"));
+            Assert.Equal(("Me", "So cute!", 4), (review.displayName, review.comment, review.rating));
+        }
+
+        [Fact]
+        public void VisitShowsTheFriendsGardensAndGoesHome()
+        {
+            PutPlayer("rex", "Rex");
+            StartPlayer();
+            Engine.LogToConsole = true;
+            Visit("rex");
+            Assert.Equal("State_FriendZone", GameHost.SceneName);
+            Assert.Equal("Rex", Find<UnityEngine.UI.Text>("FriendZone/UI/FriendInfo/txtName").text);
+            Assert.Equal("RS_Decor2_Lv3_Idle", Anim("Gardens/Garden0/Decor1"));
+            Input("swipe 600 640 100 640", "frames 20");
+            Assert.Equal(1, Singleton<FriendZoneController>.Instance.currentScreenIndex);
+            Input("swipe 360 900 360 900", "frames 5");
+            Input("tap FriendZone/UI/Home", "frames 90");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+        }
+    }
+}
