@@ -69,6 +69,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VisitTheSecondSpace()
+        {
+            PutPlayer("rex", "Rex", "BarkleyBay");
+            Server.LoadJson("getsocial_user/rex/gardens2", "[{\"mID\":\"Royal Backyard\",\"mIndex\":0,\"isUnblock\":true}]");
+            StartPlayer();
+            Engine.LogToConsole = true;
+            Visit("rex");
+            Assert.Equal("State_FriendZone_II", GameHost.SceneName);
+            Assert.Equal("RB_Decor2_Lv3_Idle", Anim("Gardens/Garden0/Decor1"));
+            FriendData friend = Singleton<FriendZoneController>.Instance.friendData;
+            Console.WriteLine(friend.gardens.Count + " " + friend.gardens2.Count + " " + friend.gardens[0].mID + " " + (friend.gardens == friend.gardens2) + " " + friend.gardens2[2].mID);
+        }
+
+        [Fact]
         public void VisitShowsTheFriendsGardensAndGoesHome()
         {
             PutPlayer("rex", "Rex");
@@ -81,6 +95,7 @@ namespace Game.Tests
             Input("swipe 600 640 100 640", "frames 20");
             Assert.Equal(1, Singleton<FriendZoneController>.Instance.currentScreenIndex);
             Input("swipe 360 900 360 900", "frames 5");
+            Assert.StartsWith("Japan_", Engine.Find("EffectPool").transform.GetChild((int)EffectPool.effectsIndex.touch).GetComponentInChildren<SpineAnimationBehaviour>().skeletonAnimation.AnimationName);
             Input("tap FriendZone/UI/Home", "frames 90");
             Assert.Equal("State_Simulation", GameHost.SceneName);
         }
