@@ -25,7 +25,7 @@ public class TabButtonVisitor : MonoBehaviour
         {
             return;
         }
-        foreach (TabButtonVisitor tab in transform.parent.GetComponentsInChildren<TabButtonVisitor>())
+        foreach (TabButtonVisitor tab in transform.parent.GetComponentsInChildren<TabButtonVisitor>(true))
         {
             tab.isSelected = tab == this;
             tab.imgTab.sprite = tab.isSelected ? tab.sprSelected : tab.sprNormal;

@@ -51,6 +51,37 @@ namespace Game.Tests
             Input("frames 150");
         }
 
+        // The garden scene the splash brings the player to (loaded as the splash does while the splash is not there).
+        static void InGarden(string scene = "State_Simulation")
+        {
+            for (int i = 0; i < 300 && GameHost.SceneName != scene; i++) Engine.Step();
+            if (GameHost.SceneName != scene) UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            Input("frames 60");
+        }
+
+        static Transform Rows(string page) => Engine.Find("VisitorAndFriend/Panel/" + page + "/Content").transform;
+
+        [Fact]
+        public void FriendPanelListsVisitorsFriendsAndSuggestions()
+        {
+            SignIn("me", "Me");
+            PutPlayer("rex", "Rex");
+            PutPlayer("ann", "Ann", level: 3);
+            Server.LoadJson("review/me/ann", "{\"getSocialId\":\"ann\",\"displayName\":\"Ann\",\"comment\":\"Wow\",\"rating\":5,\"level\":3}");
+            StartPlayer(p => { p.listFriendId.Add("rex"); p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400; });
+            Engine.LogToConsole = true;
+            InGarden();
+            Input("tap VisitorAndFriend/Navi", "frames 30");
+            Assert.Equal("Ann", Rows("Visitors").GetChild(0).Find("txtName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(5, PlayerDataManager.Instance.Current.totalRating);
+            Input("tap VisitorAndFriend/Panel/Tabs/Friends", "frames 5");
+            Transform friends = Rows("Friends");
+            Assert.Equal("Rex", friends.GetChild(0).Find("txtName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("Ann", friends.GetChild(2).Find("txtName").GetComponent<UnityEngine.UI.Text>().text);
+            GameHost.Tap(friends.GetChild(2).Find("AddFriend").gameObject);
+            Assert.Contains("ann", PlayerDataManager.Instance.Current.listFriendId);
+        }
+
         [Fact]
         public void RateAndCommentAVisitedGarden()
         {
