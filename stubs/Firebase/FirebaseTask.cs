@@ -2,8 +2,9 @@
 // (UnityEngine.Engine.Tick, on the engine thread), so results come back a frame after the call, as from a server.
 // Task.ContinueWith would run the game's `task => ...` on the thread pool, beside the single-threaded engine;
 // FirebaseTask hides it with a ContinueWith that queues the continuation on EngineScheduler, which runs it on the
-// engine thread in the same Tick, right after the task completes; an exception it throws is logged. (Only code
-// that holds the task as a FirebaseTask gets this; the game's `x.GetValueAsync().ContinueWith(task => ...)` does.)
+// engine thread in the same Tick, right after the task completes. An exception it throws stays in its task, unobserved,
+// as in Unity (where the continuation runs on the thread pool); it is shown as a warning. (Only code that holds the
+// task as a FirebaseTask gets this; the game's `x.GetValueAsync().ContinueWith(task => ...)` does.)
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -52,7 +53,7 @@ namespace Firebase
                 Instance.TryExecuteTask(continuation);
                 if (continuation.IsFaulted)
                 {
-                    UnityEngine.Debug.LogException(continuation.Exception.InnerException);
+                    UnityEngine.Debug.LogWarning("Firebase continuation faulted: " + continuation.Exception.InnerException);
                 }
             }
         }
