@@ -1,29 +1,31 @@
 // Friends and social: publishing the player's house, visiting another player's gardens, reviews, the friend and visitor
-// panels, asking friends for lives, deep links, web sign-in and the nickname. The Firebase stand-in is the server.
+// panel, the Facebook requests (nobody signed in), deep links, web sign-in and the nickname. The Firebase stand-in is the
+// server: each test puts the other players there in the shape FirebaseManager publishes them.
 using System;
 using Firebase.Database;
 using GetSocialSdk.Core;
 using Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.TestGame;
 
 namespace Game.Tests
 {
-    public class FriendTests : IDisposable
+    public class FriendTests : LogWatch, IDisposable
     {
         static FirebaseDatabase Server => FirebaseDatabase.DefaultInstance;
 
-        // Another player's house in the shape FirebaseManager publishes it.
-        static void PutPlayer(string id, string name, string space = "WooferDelta", int level = 7, int rating = 12)
+        // Another player's house: three gardens (a Beagle in the first), building levels, and the summary for lists.
+        static void PutPlayer(string id, string name, string space = "WooferDelta")
         {
-            string gardens = "[{\"mID\":\"River Side\",\"mIndex\":0,\"isUnblock\":true},{\"mID\":\"Tea House\",\"mIndex\":1,\"isUnblock\":true},{\"mID\":\"River City\",\"mIndex\":2}]";
+            string gardens = "[{\"mID\":\"River Side\",\"mIndex\":0,\"isUnblock\":true,\"dogList\":{\"keys\":[1],\"values\":[{\"id\":1,\"name\":\"Beagle\",\"skin\":5,\"stomach\":10}]}},"
+                + "{\"mID\":\"Tea House\",\"mIndex\":1,\"isUnblock\":true},{\"mID\":\"River City\",\"mIndex\":2}]";
             string progress = "[{\"progress\":[1,2,0,3]},{\"progress\":[0,1,0,0]},{\"progress\":[0,0,0,0]}]";
-            Server.LoadJson("getsocial_user/" + id, "{\"gardens\":" + gardens + ",\"listBuildingProgress\":" + progress + ",\"gardens2\":" + gardens.Replace("River Side", "Royal Backyard")
-                + ",\"listBuildingProgress2\":" + progress + ",\"displayName\":\"" + name + "\",\"level\":" + level + ",\"totalRating\":" + rating
-                + ",\"totalDog\":0,\"getSocialId\":\"" + id + "\",\"lastGarden\":\"Tea House\",\"currentSpaceLoading\":\"" + space + "\"}");
-            Server.LoadJson("basic_user_info/" + id, "{\"displayName\":\"" + name + "\",\"avatarUrl\":\"\",\"level\":" + level + ",\"totalRating\":" + rating
-                + ",\"totalDog\":0,\"getSocialId\":\"" + id + "\",\"lastGarden\":\"Tea House\"}");
+            string info = "\"displayName\":\"" + name + "\",\"avatarUrl\":\"\",\"level\":7,\"totalRating\":12,\"totalDog\":1,\"getSocialId\":\"" + id + "\",\"lastGarden\":\"Tea House\"";
+            Server.LoadJson("getsocial_user/" + id, "{\"gardens\":" + gardens + ",\"listBuildingProgress\":" + progress + ",\"gardens2\":" + gardens
+                + ",\"listBuildingProgress2\":" + progress + "," + info + ",\"currentSpaceLoading\":\"" + space + "\"}");
+            Server.LoadJson("basic_user_info/" + id, "{" + info + "}");
         }
 
         static void SignIn(string id, string name)
@@ -33,53 +35,128 @@ namespace Game.Tests
             GetSocial.User.IsAnonymous = false;
         }
 
-        public void Dispose()
+        public new void Dispose()
         {
+            base.Dispose();
             Server.LoadJson("", "null");
-            GetSocial.User.Id = GetSocial.User.DisplayName = GetSocial.User.AvatarUrl = string.Empty;
+            GetSocial.User.Id = GetSocial.User.DisplayName = string.Empty;
             GetSocial.User.IsAnonymous = true;
         }
 
-        static T Find<T>(string path) where T : Component => Engine.Find(path).GetComponent<T>();
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
 
-        static string Anim(string path) => Find<SpineAnimationBehaviour>(path).skeletonAnimation.AnimationName;
+        static string Anim(Component c) => c.GetComponentsInChildren<SpineAnimationBehaviour>(true)[0].skeletonAnimation.AnimationName;
 
-        // What a friend row's Visit button does: fetch the house, then the loading screen into the friend zone.
-        static void Visit(string id)
+        static PlayerData Player => PlayerDataManager.Instance.Current;
+
+        // A player who finished the tutorial, in the garden, in a week that has begun (a new week clears the reviews).
+        static void InGarden(Action<PlayerData> edit = null)
         {
-            Singleton<FirebaseManager>.Instance.FetchPlayerDataGetsocialFromId(id);
-            Input("frames 150");
-        }
-
-        // The garden scene the splash brings the player to (loaded as the splash does while the splash is not there).
-        static void InGarden(string scene = "State_Simulation")
-        {
-            for (int i = 0; i < 300 && GameHost.SceneName != scene; i++) Engine.Step();
-            if (GameHost.SceneName != scene) UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            StartPlayer(p =>
+            {
+                p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
+                edit?.Invoke(p);
+            });
             Input("frames 60");
         }
 
         static Transform Rows(string page) => Engine.Find("VisitorAndFriend/Panel/" + page + "/Content").transform;
 
+        // The row of that player on the panel's Friends page (friends first, then suggested players).
+        static Transform Row(string name)
+        {
+            foreach (Transform row in Rows("Friends"))
+                if (row.Find("txtName") != null && row.Find("txtName").GetComponent<Text>().text == name) return row;
+            return null;
+        }
+
+        // Opens the visitors and friends panel, its Friends page, and taps that player's Visit.
+        static void Visit(string name)
+        {
+            Input("tap VisitorAndFriend/Navi", "tap VisitorAndFriend/Panel/Tabs/Friends", "frames 40");
+            GameHost.Tap(Row(name).Find("Visit").gameObject);
+            Input("frames 150");
+        }
+
         [Fact]
-        public void FriendPanelListsVisitorsFriendsAndSuggestions()
+        public void PublishHouseWhenTheGameIsLeft_OnlyWhenSignedIn()
+        {
+            InGarden(p => p.level = 9);
+            GameHost.Quit();
+            Input("frames 2");
+            Assert.Null(Server.GetJson("basic_user_info"));
+            SignIn("me", "Me");
+            GameHost.Quit();
+            Input("frames 2");
+            FriendInfo info = JsonUtility.FromJson<FriendInfo>(Server.GetJson("basic_user_info/me"));
+            Assert.Equal(("Me", 9, "me"), (info.displayName, info.level, info.getSocialId));
+            FriendData house = JsonUtility.FromJson<FriendData>(Server.GetJson("getsocial_user/me"));
+            Assert.Equal(Player.gardens[0].dogList.Keys, house.gardens[0].dogList.Keys);
+            Assert.Equal("WooferDelta", house.currentSpaceLoading);
+        }
+
+        [Fact]
+        public void PanelListsVisitorsFriendsAndSuggestions_AddSuggestedFriend()
         {
             SignIn("me", "Me");
             PutPlayer("rex", "Rex");
-            PutPlayer("ann", "Ann", level: 3);
+            PutPlayer("ann", "Ann");
             Server.LoadJson("review/me/ann", "{\"getSocialId\":\"ann\",\"displayName\":\"Ann\",\"comment\":\"Wow\",\"rating\":5,\"level\":3}");
-            StartPlayer(p => { p.listFriendId.Add("rex"); p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400; });
-            Engine.LogToConsole = true;
-            InGarden();
+            InGarden(p => p.listFriendId.Add("rex"));
             Input("tap VisitorAndFriend/Navi", "frames 30");
-            Assert.Equal("Ann", Rows("Visitors").GetChild(0).Find("txtName").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal(5, PlayerDataManager.Instance.Current.totalRating);
-            Input("tap VisitorAndFriend/Panel/Tabs/Friends", "frames 5");
-            Transform friends = Rows("Friends");
-            Assert.Equal("Rex", friends.GetChild(0).Find("txtName").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.Equal("Ann", friends.GetChild(2).Find("txtName").GetComponent<UnityEngine.UI.Text>().text);
-            GameHost.Tap(friends.GetChild(2).Find("AddFriend").gameObject);
-            Assert.Contains("ann", PlayerDataManager.Instance.Current.listFriendId);
+            Assert.Equal("Ann", Rows("Visitors").GetChild(0).Find("txtName").GetComponent<Text>().text);
+            Assert.Equal(5, Player.totalRating);
+            Input("tap VisitorAndFriend/Panel/Tabs/Friends", "frames 40");
+            Assert.Equal(0, Row("Rex").GetSiblingIndex());
+            Assert.False(Row("Rex").Find("AddFriend").gameObject.activeSelf);
+            GameHost.Tap(Row("Ann").Find("AddFriend").gameObject);
+            Assert.Equal(new[] { "rex", "ann" }, Player.listFriendId);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void VisitAFriend_GardensDogsBuildings_UnfriendAndGoHome()
+        {
+            PutPlayer("rex", "Rex");
+            InGarden(p => p.listFriendId.Add("rex"));
+            Visit("Rex");
+            Assert.Equal("State_FriendZone", GameHost.SceneName);
+            Assert.Equal(("Rex", "7", "12"), (Text("FriendZone/UI/FriendInfo/txtName"), Text("FriendZone/UI/FriendInfo/txtLevel"), Text("FriendZone/UI/FriendInfo/txtTotalRating")));
+            Assert.Equal("RS_Decor2_Lv3_Idle", Anim(Engine.Find("Gardens/Garden0/Decor1").transform));
+            Assert.NotNull(Engine.Find("Gardens/Garden0/MeowHolder/Beagle(Clone)"));
+            Input("swipe 600 640 100 640", "frames 20");
+            Assert.Equal(1, Singleton<FriendZoneController>.Instance.currentScreenIndex);
+            Input("swipe 360 900 360 900", "frames 5");
+            Assert.StartsWith("Japan_", Anim(Engine.Find("EffectPool").transform.GetChild((int)EffectPool.effectsIndex.touch)));
+            Input("tap FriendZone/UI/FriendInfo/Unfriend", "frames 10");
+            Assert.Empty(Player.listFriendId);
+            Assert.True(Engine.Find("FriendZone/UI/FriendInfo/AddFriend").activeSelf);
+            Input("tap FriendZone/UI/Home", "frames 90");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+            Assert.True(MonoSingleton<AppManager>.Instance.isJustVisitFriendHouse);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void VisitAPlayerInTheSecondSpace()
+        {
+            PutPlayer("rex", "Rex", "BarkleyBay");
+            InGarden();
+            Visit("Rex");
+            Assert.Equal("State_FriendZone_II", GameHost.SceneName);
+            Assert.Equal("RB_Decor2_Lv3_Idle", Anim(Engine.Find("Gardens/Garden0/Decor1").transform));
+        }
+
+        [Fact]
+        public void VisitAHouseNotPublishedYet_Alerts()
+        {
+            PutPlayer("rex", "Rex");
+            Server.LoadJson("getsocial_user/rex", "null");
+            InGarden();
+            Visit("Rex");
+            Assert.Equal("State_Simulation | dialog: Dialog", GameHost.Status().Substring(7));
+            Input("tap DialogAlert(Clone)/Dialog/Ok", "frames 30");
+            Assert.True(Engine.Find("VisitorAndFriend/Navi").activeSelf);
         }
 
         [Fact]
@@ -87,9 +164,8 @@ namespace Game.Tests
         {
             SignIn("me", "Me");
             PutPlayer("rex", "Rex");
-            StartPlayer();
-            Engine.LogToConsole = true;
-            Visit("rex");
+            InGarden();
+            Visit("Rex");
             Input("tap FriendZone/UI/Review/Input", "frames 2");
             Assert.True(Engine.Find("FriendZone/UI/Review/QuickMessages").activeSelf);
             Input("tap FriendZone/UI/Review/QuickMessages/Message1", "tap FriendZone/UI/Review/Okie", "frames 30");
@@ -97,38 +173,6 @@ namespace Game.Tests
             Input("tap FriendZone/UI/Review/Paws/Paw3", "tap FriendZone/UI/Home", "frames 5");
             VisitorReview review = JsonUtility.FromJson<VisitorReview>(Server.GetJson("review/rex/me"));
             Assert.Equal(("Me", "So cute!", 4), (review.displayName, review.comment, review.rating));
-        }
-
-        [Fact]
-        public void VisitTheSecondSpace()
-        {
-            PutPlayer("rex", "Rex", "BarkleyBay");
-            Server.LoadJson("getsocial_user/rex/gardens2", "[{\"mID\":\"Royal Backyard\",\"mIndex\":0,\"isUnblock\":true}]");
-            StartPlayer();
-            Engine.LogToConsole = true;
-            Visit("rex");
-            Assert.Equal("State_FriendZone_II", GameHost.SceneName);
-            Assert.Equal("RB_Decor2_Lv3_Idle", Anim("Gardens/Garden0/Decor1"));
-            FriendData friend = Singleton<FriendZoneController>.Instance.friendData;
-            Console.WriteLine(friend.gardens.Count + " " + friend.gardens2.Count + " " + friend.gardens[0].mID + " " + (friend.gardens == friend.gardens2) + " " + friend.gardens2[2].mID);
-        }
-
-        [Fact]
-        public void VisitShowsTheFriendsGardensAndGoesHome()
-        {
-            PutPlayer("rex", "Rex");
-            StartPlayer();
-            Engine.LogToConsole = true;
-            Visit("rex");
-            Assert.Equal("State_FriendZone", GameHost.SceneName);
-            Assert.Equal("Rex", Find<UnityEngine.UI.Text>("FriendZone/UI/FriendInfo/txtName").text);
-            Assert.Equal("RS_Decor2_Lv3_Idle", Anim("Gardens/Garden0/Decor1"));
-            Input("swipe 600 640 100 640", "frames 20");
-            Assert.Equal(1, Singleton<FriendZoneController>.Instance.currentScreenIndex);
-            Input("swipe 360 900 360 900", "frames 5");
-            Assert.StartsWith("Japan_", Engine.Find("EffectPool").transform.GetChild((int)EffectPool.effectsIndex.touch).GetComponentInChildren<SpineAnimationBehaviour>().skeletonAnimation.AnimationName);
-            Input("tap FriendZone/UI/Home", "frames 90");
-            Assert.Equal("State_Simulation", GameHost.SceneName);
         }
     }
 }
