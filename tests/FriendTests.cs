@@ -49,11 +49,13 @@ namespace Game.Tests
 
         static PlayerData Player => PlayerDataManager.Instance.Current;
 
-        // A player who finished the tutorial, in the garden, in a week that has begun (a new week clears the reviews).
+        // A player who finished the tutorial and saw this version's news, in the garden, in a week that has begun (a new
+        // week clears the reviews).
         static void InGarden(Action<PlayerData> edit = null)
         {
             StartPlayer(p =>
             {
+                PlayerPrefs.SetString("[WhatNew] Version", Version.strVersionNumber);
                 p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
                 edit?.Invoke(p);
             });
@@ -173,6 +175,58 @@ namespace Game.Tests
             Input("tap FriendZone/UI/Review/Paws/Paw3", "tap FriendZone/UI/Home", "frames 5");
             VisitorReview review = JsonUtility.FromJson<VisitorReview>(Server.GetJson("review/rex/me"));
             Assert.Equal(("Me", "So cute!", 4), (review.displayName, review.comment, review.rating));
+        }
+
+        // Typing: a tap on the field, the text, then the edit ends.
+        static void Type(string path, string text)
+        {
+            Input("tap " + path);
+            InputField field = Engine.Find(path).GetComponent<InputField>();
+            field.text = text;
+            field.DeactivateInputField();
+        }
+
+        [Fact]
+        public void ChangeNickname_ShortNameRevertsAndBadWordsMasked()
+        {
+            InGarden();
+            Input("tap HUD/Buttons/Top/Option", "frames 20", "tap DialogOption(Clone)/Dialog/Nickname", "frames 30");
+            Type("DialogChangeNickName(Clone)/Dialog/Name", "Al");
+            Assert.Equal(Singleton<GameText>.Instance.TEXT_DEFAULT_NICKNAME, Engine.Find("DialogChangeNickName(Clone)/Dialog/Name").GetComponent<InputField>().text);
+            Type("DialogChangeNickName(Clone)/Dialog/Name", "Rex shit");
+            Input("tap DialogChangeNickName(Clone)/Dialog/Yes", "frames 30");
+            Assert.Equal("Rex ****", PlayerPrefs.GetString("FBName"));
+            Assert.Null(Engine.Find("DialogChangeNickName(Clone)"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void WebSignIn_PageFailsToLoad_NoReward()
+        {
+            InGarden(p => p.coin = 100);
+            Input("tap HUD/Buttons/Top/Option", "frames 20", "tap DialogOption(Clone)/Dialog/WebView/SignIn", "frames 5");
+            DialogOptionBehaviour options = Engine.Find("DialogOption(Clone)/Dialog").GetComponent<DialogOptionBehaviour>();
+            Assert.True(options.isShowWebView);
+            Assert.Equal("https://www.channel4.com/login", Engine.Find("WebViewObject").GetComponent<WebViewObject>().Url);
+            Assert.Equal("Loading...", options.webView.txtClose.text);
+            Input("tap DialogOption(Clone)/Dialog/WebView/Close", "frames 2");
+            Assert.False(options.isShowWebView);
+            Assert.Null(Engine.Find("WebViewObject"));
+            Assert.Equal(100, Player.coin);
+        }
+
+        [Fact]
+        public void RequestsWithoutFacebook_LoginOfferedAndFails()
+        {
+            InGarden();
+            Assert.Equal("none", GameHost.Status().Split(": ")[2]);
+            Assert.Empty(Player.listRewardIdFromDeepLink ?? new System.Collections.Generic.List<string>());
+            Input("tap HUD/Buttons/Top/Mail", "frames 20");
+            Assert.NotNull(Engine.Find("DialogYesNo(Clone)"));
+            Input("tap DialogYesNo(Clone)/Dialog/Yes", "frames 30");
+            Assert.NotNull(Engine.Find("DialogAlert(Clone)"));
+            Assert.Null(ClassSingleton<FBSocialProvider>.Instance.MessagesData);
+            Assert.Empty(Facebook.Unity.FB.SentRequests);
         }
     }
 }

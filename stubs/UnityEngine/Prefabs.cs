@@ -5,6 +5,7 @@
 //   "fields": { "Comp.field": "child/path" | "child/path:CompType" | "res:<Resources path>" | [ ...those ] },
 //   "values": { "Comp.fieldOrProperty": <JSON value> },
 //   "onClick": "child/path:Comp.Method" | "Comp.Method" | "Comp.Method(argument)",
+//   "onEndEdit" / "onValueChanged": the same, for an InputField's events,
 //   "children": [ nodes ] }
 // Paths are relative to the manifest's root ("" or "." is the root). Types are found by simple name.
 using System;
@@ -68,7 +69,8 @@ namespace UnityEngine
                     (Component c, MemberInfo m) = Member(go, p.Name, path);
                     Set(c, m, JsonUtility.FromJsonToken(p.Value, MemberType(m)));
                 }
-            if (n["onClick"] != null) AddClick(go, (string)n["onClick"], root, path);
+            foreach (string e in ManifestClick.Events)
+                if (n[e] != null) AddClick(go, (string)n[e], root, path, e);
             if (n["children"] is JArray children)
                 for (int i = 0; i < children.Count; i++) Link((JObject)children[i], go.transform.GetChild(i).gameObject, root, path);
         }
@@ -119,7 +121,7 @@ namespace UnityEngine
             return t.gameObject.GetComponent(type) ?? throw Error(path, "no " + type.Name + " at " + s);
         }
 
-        static void AddClick(GameObject go, string spec, GameObject root, string path)
+        static void AddClick(GameObject go, string spec, GameObject root, string path, string evt)
         {
             int colon = spec.IndexOf(':');
             GameObject target = colon < 0 ? go : root.transform.Find(spec.Substring(0, colon))?.gameObject ?? throw Error(path, "no object for " + spec);
@@ -136,8 +138,10 @@ namespace UnityEngine
             Component c = FindComponent(target, call.Substring(0, dot)) ?? throw Error(path, "no component for " + spec);
             string method = call.Substring(dot + 1);
             if (Engine.FindMethod(c.GetType(), method, argument == null ? 0 : 1) == null) throw Error(path, "no method for " + spec);
-            if (go.GetComponent<Button>() == null) throw Error(path, go.name + " has onClick but no Button");
+            if (evt == "onClick" ? go.GetComponent<Button>() == null : go.GetComponent<InputField>() == null)
+                throw Error(path, go.name + " has " + evt + " but no " + (evt == "onClick" ? "Button" : "InputField"));
             ManifestClick click = go.AddComponent<ManifestClick>();
+            click.evt = evt;
             click.target = c;
             click.method = method;
             click.argument = argument;
@@ -183,10 +187,17 @@ namespace UnityEngine
         internal Component target;
         internal string method;
         internal string argument;
+        internal string evt;
+        internal static readonly string[] Events = { "onClick", "onEndEdit", "onValueChanged" };
 
-        void Awake() => GetComponent<Button>().onClick.AddListener(Click);
+        void Awake()
+        {
+            if (evt == "onClick") GetComponent<Button>().onClick.AddListener(() => Click(null));
+            else if (evt == "onEndEdit") GetComponent<InputField>().onEndEdit.AddListener(Click);
+            else GetComponent<InputField>().onValueChanged.AddListener(Click);
+        }
 
-        void Click()
+        void Click(string text)
         {
             MethodInfo m = Engine.FindMethod(target.GetType(), method, argument == null ? 0 : 1);
             object[] args = null;
