@@ -30,6 +30,7 @@ namespace Game.Tests
             TestGame.Input("tap Splash/RestorePanel/NewGame", "frames 30");
             Assert.Equal("State_Simulation", GameHost.SceneName);
             Assert.Equal("WooferDelta", PlayerDataManager.Instance.Current.currentSpaceLoading);
+            Assert.NotNull(MonoSingleton<SimulationInstanceBehaviour>.Instance);
             Assert.True(System.IO.File.Exists(PlayerDataManager.Instance.SaveFilePath));
             Assert.Empty(exceptions);
         }
@@ -40,6 +41,7 @@ namespace Game.Tests
             TestGame.StartPlayer(p => p.currentSpaceLoading = "BarkleyBay");
             Assert.Equal("State_Simulation_II", GameHost.SceneName);
             Assert.Equal(NameOfSpace.BarkleyBay, MonoSingleton<AppManager>.Instance.currentSpace);
+            Assert.NotNull(MonoSingleton<SimulationInstanceBehaviour>.Instance);
         }
 
         [Fact]
