@@ -47,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void DailyReward_ClaimsToday_NextDayAfterTheLastClaimIsADayOld()
         {
-            string dir = TestGame.StartPlayer(p => { p.currentDay = 3; p.fish = 50; });
+            string dir = TestGame.StartPlayer(p => { p.LastDayReceive = 0; p.currentDay = 3; p.fish = 50; });
             InGarden();
             TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120");
             Assert.Equal(140, Data.fish);
@@ -74,7 +74,7 @@ namespace Game.Tests
         [Fact]
         public void DailyReward_Day7StartsTheNextWeek_NoneAfterWeek12()
         {
-            string dir = TestGame.StartPlayer(p => { p.currentDay = 7; p.currentWeek = 2; p.diamond = 0; });
+            string dir = TestGame.StartPlayer(p => { p.LastDayReceive = 0; p.currentDay = 7; p.currentWeek = 2; p.diamond = 0; });
             InGarden();
             TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120");
             Assert.Equal(30, Data.diamond);
@@ -148,7 +148,7 @@ namespace Game.Tests
         [Fact]
         public void DogMission_CharmsFromTheDailyReward_GiveTheMissionDog()
         {
-            TestGame.StartPlayer(p => { p.currentDay = 6; p.dogCharm = 3; });
+            TestGame.StartPlayer(p => { p.LastDayReceive = 0; p.currentDay = 6; p.dogCharm = 3; });
             InGarden();
             int dogs = Data.dogs.Count;
             TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 400");
