@@ -202,5 +202,31 @@ namespace Game.Tests
             Assert.Equal("scene: State_Simulation | dialog: none", GameHost.Status());
             Assert.Empty(exceptions);
         }
+
+        [Fact]
+        public void RatingReward_LastWeeksMilestonesPaid_ThenANewWeek()
+        {
+            GetSocialSdk.Core.GetSocial.User.Id = "me";
+            for (int i = 0; i < 6; i++) Firebase.Database.FirebaseDatabase.DefaultInstance.LoadJson("review/me/v" + i, "{\"getSocialId\":\"v" + i + "\",\"rating\":5}");
+            Player(p => { p.coin = 0; p.diamond = 0; p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() - 60;
+                p.currentListRatingReward = new System.Collections.Generic.List<RatingReward>(Resources.Load<RatingRewardConfig>("RatingRewardConfig").listRatingReward); });
+            Firebase.Database.FirebaseDatabase.DefaultInstance.LoadJson("", "null");
+            GetSocialSdk.Core.GetSocial.User.Id = string.Empty;
+            Assert.Equal(30, Data.totalRating);
+            Singleton<DialogVisitorAndFriendController>.Instance.OpenRatingRewardDialog();
+            TestGame.Input("frames 60");
+            Assert.False(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward1/Cancel").activeSelf);
+            Assert.True(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward2/Cancel").activeSelf);
+            TestGame.Input("tap DialogRatingReward(Clone)/Dialog/Claim", "frames 90");
+            Assert.Equal(500, Data.coin);
+            Assert.Equal(10, Data.diamond);
+            Assert.Null(Engine.Find("DialogRatingReward(Clone)"));
+            Assert.True(Engine.Find("DialogRatingRewardReceiver(Clone)/Items2").activeSelf);
+            TestGame.Input("tap DialogRatingRewardReceiver(Clone)/Black", "frames 180");
+            Assert.Null(Engine.Find("DialogRatingRewardReceiver(Clone)"));
+            Assert.Equal(0, Data.totalRating);
+            Assert.True(Data.weekendTime > GameUtils.getCurrentTimeSecondLocalTime());
+            Assert.Empty(exceptions);
+        }
     }
 }
