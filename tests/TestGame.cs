@@ -38,12 +38,14 @@ namespace Game.Tests
             return dir;
         }
 
-        // A player who has done the basic tutorial (every step recorded), with what edit changes.
+        // A player who has done the basic tutorial (every step recorded) and claimed today's login reward, with what
+        // edit changes.
         public static string StartPlayer(Action<PlayerData> edit = null)
         {
             return StartWith(p =>
             {
                 foreach (TutorialStep step in Enum.GetValues(typeof(TutorialStep))) p.SetFinishTutorial(step);
+                p.LastDayReceive = GameUtils.getTomorrowTimeSecond();
                 edit?.Invoke(p);
             });
         }
