@@ -1,13 +1,19 @@
 // The player's gardens (State_Simulation, State_Simulation_II): through the host's scenes and input commands.
+using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class GardenTests
+    public class GardenTests : LogWatch
     {
+        const string Building = "Dialogs/Building/Dialog/Gardens/Garden0/";
+
+        static PlayerData Data => PlayerDataManager.Instance.Current;
+
         // Steps until the splash has brought the player into the garden scene (loads it as the splash does if it has not).
         static void InGarden(string scene)
         {
@@ -20,16 +26,108 @@ namespace Game.Tests
             TestGame.Input("frames 60");
         }
 
+        // A player past the tutorial, who has seen this version's news, in the first space's garden.
+        static string Garden(System.Action<PlayerData> edit = null)
+        {
+            string dir = TestGame.StartPlayer(p =>
+            {
+                PlayerPrefs.SetString("[WhatNew] Version", Version.strVersionNumber);
+                edit?.Invoke(p);
+            });
+            InGarden("State_Simulation");
+            return dir;
+        }
+
+        // Each command, then half a second.
+        static void Do(params string[] commands)
+        {
+            foreach (string c in commands) TestGame.Input(c, "frames 30");
+        }
+
+        static T Find<T>(string path) where T : Component => Engine.Find(path).GetComponent<T>();
+
         [Fact]
         public void PlayerStartsInGardenWithCoinsAndDogs()
         {
-            TestGame.StartPlayer(p => p.coin = 1234);
-            InGarden("State_Simulation");
-            Assert.Equal("1234", Engine.Find("HUD/Bar/Coin/Text").GetComponent<UnityEngine.UI.Text>().text);
+            Garden(p => p.coin = 1234);
+            Assert.Equal("1234", Find<Text>("HUD/Bar/Coin/Text").text);
             Assert.NotNull(Engine.Find("Gardens/Garden0/Dogs/Beagle(Clone)").GetComponent<DogBehaviour>());
-            int dogs = 0;
-            foreach (GardenInfo garden in PlayerDataManager.Instance.Current.gardens) dogs += garden.dogList.Count;
+            int dogs = Data.gardens.Sum(g => g.dogList.Count);
             Assert.Equal(dogs, Object.FindObjectsOfType<DogBehaviour>().Length);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Swipe_MovesCameraToNextGardenAndBack()
+        {
+            Garden(p => p.gardens[1].isUnblock = true);
+            Do("swipe 600 600 100 600");
+            Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
+            Assert.Equal(20, Camera.main.transform.position.x, 2);
+            Do("swipe 100 600 600 600");
+            Assert.Equal(0, SimulationInstanceBehaviour.currentScreenIndex);
+            Assert.Equal(0, Camera.main.transform.position.x, 2);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void LockedGarden_ShowsWhatUnlocksIt_StaysLocked()
+        {
+            Garden();
+            Do("swipe 600 600 100 600");
+            Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
+            Assert.True(Engine.Find("Dialogs/UnlockGarden").activeSelf);
+            Assert.False(Data.gardens[1].isUnblock);
+            Do("swipe 600 600 100 600");
+            Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Building_UpgradeDecorationWithCoins()
+        {
+            string dir = Garden(p => p.coin = 1000);
+            Do("tap HUD/Buttons/Mid/Building");
+            Assert.Equal("100", Find<Text>(Building + "Item0/Price/Text").text);
+            Do("tap " + Building + "Item0", "frames 120");
+            Assert.Equal(900, Data.coin);
+            Assert.Equal(1, Data.listBuildingProgress[0].progress[0]);
+            Assert.True(Engine.Find(Building + "Item0/L1/Check").activeSelf);
+            Assert.Equal("250", Find<Text>(Building + "Item0/Price/Text").text);
+            Assert.Equal("4", Find<Text>("HUD/Buttons/Mid/Building/Badge/Text").text);
+            Do("tap Dialogs/Building/Dialog/Close");
+            Assert.False(Engine.Find("Dialogs/Building").activeSelf);
+            TestGame.Start(dir);
+            Assert.Equal(1, Data.listBuildingProgress[0].progress[0]);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Building_NotEnoughCoins_OffersCoinShop()
+        {
+            Garden(p => p.coin = 50);
+            Do("tap HUD/Buttons/Mid/Building", "tap " + Building + "Item0", "tap DialogYesNo(Clone)/Dialog/Yes");
+            Assert.Equal(50, Data.coin);
+            Assert.Equal(0, Data.listBuildingProgress[0].progress[0]);
+            Assert.True(Engine.Find("Shop/Dialog").activeSelf);
+        }
+
+        [Fact]
+        public void Building_LastDecorationDone_UnlocksNextGarden()
+        {
+            Garden(p =>
+            {
+                p.coin = 1000;
+                p.listBuildingProgress[0].progress = new[] { 3, 3, 3, 2 };
+            });
+            Do("tap HUD/Buttons/Mid/Building", "tap " + Building + "Item3", "frames 150");
+            Assert.Equal(200, Data.coin);
+            Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
+            Assert.True(Data.gardens[1].isUnblock);
+            Assert.Equal("DialogCompletedUnlockGarden(Clone)", AppManager.mCurrentActiveDialog.transform.parent.name);
+            Do("tap DialogCompletedUnlockGarden(Clone)/Dialog/Close");
+            Assert.Null(AppManager.mCurrentActiveDialog);
+            Assert.Empty(exceptions);
         }
     }
 }
