@@ -138,8 +138,11 @@ namespace Host
         {
             if (Camera.main == null) return null;
             Vector3 world = Camera.main.ScreenToWorldPoint(screen);
-            Collider2D[] hits = Physics2D.OverlapCircleAll(world, 0.01f);
-            return hits.Length > 0 ? hits[0].gameObject : null;
+            // As Unity's ray from the camera: the collider nearest to it.
+            Collider2D hit = null;
+            foreach (Collider2D c in Physics2D.OverlapCircleAll(world, 0.01f))
+                if (hit == null || c.transform.position.z < hit.transform.position.z) hit = c;
+            return hit != null ? hit.gameObject : null;
         }
 
         // The player leaves the game: Unity pauses the app (OnApplicationPause(true) to every object), then it ends.

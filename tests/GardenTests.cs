@@ -61,10 +61,10 @@ namespace Game.Tests
         public void Swipe_MovesCameraToNextGardenAndBack()
         {
             Garden(p => p.gardens[1].isUnblock = true);
-            Do("swipe 600 600 100 600");
+            Do("swipe 600 1100 100 1100");
             Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
             Assert.Equal(20, Camera.main.transform.position.x, 2);
-            Do("swipe 100 600 600 600");
+            Do("swipe 100 1100 600 1100");
             Assert.Equal(0, SimulationInstanceBehaviour.currentScreenIndex);
             Assert.Equal(0, Camera.main.transform.position.x, 2);
             Assert.Empty(exceptions);
@@ -74,11 +74,11 @@ namespace Game.Tests
         public void LockedGarden_ShowsWhatUnlocksIt_StaysLocked()
         {
             Garden();
-            Do("swipe 600 600 100 600");
+            Do("swipe 600 1100 100 1100");
             Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
             Assert.True(Engine.Find("Dialogs/UnlockGarden").activeSelf);
             Assert.False(Data.gardens[1].isUnblock);
-            Do("swipe 600 600 100 600");
+            Do("swipe 600 1100 100 1100");
             Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
             Assert.Empty(exceptions);
         }
@@ -128,6 +128,77 @@ namespace Game.Tests
             Do("tap DialogCompletedUnlockGarden(Clone)/Dialog/Close");
             Assert.Null(AppManager.mCurrentActiveDialog);
             Assert.Empty(exceptions);
+        }
+
+        static DogBehaviour Beagle => Find<DogBehaviour>("Gardens/Garden0/Dogs/Beagle(Clone)");
+
+        // The garden's beagle, hungry (stomach 2 of 10).
+        static void HungryBeagle(PlayerData p) => p.gardens[0].dogList[0].stomach = 2;
+
+        [Fact]
+        public void Dogs_HungryDogBegs_EatsFoodDraggedFromBowl()
+        {
+            Garden(p => { HungryBeagle(p); p.fish = 100; });
+            TestGame.Input("frames 400");
+            Assert.True(Beagle.GetStateMachine().IsInState<DogBegForFoodState>());
+            Do("swipe 600 120 360 500");
+            Assert.Equal(70, Data.fish);
+            Assert.Equal("70", Find<Text>("HUD/FoodBowl/Text").text);
+            Assert.NotNull(Engine.Find("Gardens/Garden0/FishBowl(Clone)"));
+            TestGame.Input("frames 600");
+            Assert.Equal(DogProperties.MAX_STOMACH, Data.gardens[0].dogList[0].stomach);
+            Assert.Equal(22, Data.fishBowls[0].NumOfFood);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Food_DroppedBackOnBowl_StaysInBowl()
+        {
+            Garden(p => p.fish = 100);
+            Do("swipe 600 120 610 130");
+            Assert.Equal("100", Find<Text>("HUD/FoodBowl/Text").text);
+            Assert.Null(Engine.Find("Gardens/Garden0/FishBowl(Clone)"));
+        }
+
+        [Fact]
+        public void DogPoop_TapGivesCoin()
+        {
+            Garden(p => p.coin = 500);
+            Beagle.ShowEffect(EffectPool.effectsIndex.Dogshit, -1f, Vector3.zero); // as after a meal, one time in three
+            Do("tap EffectPool/Dogshit pool/Dogshit(Clone)", "frames 30");
+            Assert.Equal(501, Data.coin);
+            Assert.False(Engine.Find("EffectPool/Dogshit pool/Dogshit(Clone)").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Dog_Tapped_Notices()
+        {
+            Garden();
+            TestGame.Input("tap Gardens/Garden0/Dogs/Beagle(Clone)");
+            Assert.Equal(1, Data.numOfTapOnCat);
+            Assert.True(Engine.Find("EffectPool/heartFly pool/heartFly(Clone)").activeSelf);
+        }
+
+        [Fact]
+        public void MoreFood_EmptyBowlOffersFood_BoughtWithDiamonds()
+        {
+            Garden(p => { p.fish = 0; p.diamond = 100; });
+            Do("tap HUD/FoodBowl", "tap DialogMoreFood(Clone)/Dialog/Buy");
+            Assert.Equal(90, Data.fish);
+            Assert.Equal(100 - GameModel.Instance.PURCHASE_MORE_FOOD_DIAMOND_COST, Data.diamond);
+            Assert.Equal("90", Find<Text>("HUD/FoodBowl/Text").text);
+            Assert.Null(AppManager.mCurrentActiveDialog);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void MoreFood_NotEnoughDiamonds_OffersDiamondShop()
+        {
+            Garden(p => p.diamond = 0);
+            Do("tap HUD/Buttons/Bot/MoreFood", "tap DialogMoreFood(Clone)/Dialog/Buy", "tap DialogAlert(Clone)/Dialog/Ok");
+            Assert.Equal(0, Data.diamond);
+            Assert.True(Engine.Find("Shop/Dialog").activeSelf);
         }
     }
 }
