@@ -7,6 +7,7 @@ using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -115,9 +116,15 @@ namespace Host
         }
 
         // Press at from, move to to and release, in screen pixels over frames; the collider under the press gets
-        // OnMouseDown, OnMouseDrag and OnMouseUp as in Unity.
+        // OnMouseDown, OnMouseDrag and OnMouseUp as in Unity, unless a UI object there takes the press and the drag.
         public static void Swipe(Vector2 from, Vector2 to)
         {
+            GameObject ui = UIAt(from);
+            if (HandlerOf<IPointerDownHandler>(ui) != null || HandlerOf<IDragHandler>(ui) != null)
+            {
+                DragUI(ui, from, to);
+                return;
+            }
             GameObject pressed = ColliderAt(from);
             Input.SetMouse(from, true);
             Engine.Step();
@@ -132,6 +139,88 @@ namespace Host
             Engine.Step();
             if (pressed != null && pressed) Engine.Send(pressed, "OnMouseUp");
             Engine.Step(2);
+        }
+
+        // Unity's input module for a press on the UI: pointer down, begin drag and drag from the first move, then pointer up,
+        // drop on the UI object under the release and end drag; its EventSystem runs before the game's Updates.
+        static void DragUI(GameObject pressed, Vector2 from, Vector2 to)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerEnter = pressed };
+            Input.SetMouse(from, true);
+            Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(data));
+            Engine.Step();
+            data.pointerDrag = HandlerOf<IDragHandler>(pressed);
+            for (int i = 1; i <= SwipeFrames; i++)
+            {
+                Vector2 p = Vector2.Lerp(from, to, i / (float)SwipeFrames);
+                data.delta = p - data.position;
+                data.position = p;
+                Input.SetMouse(p, true);
+                if (i == 1) Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
+                Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
+                Engine.Step();
+            }
+            Input.SetMouse(to, false);
+            Execute<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));
+            Execute<IDropHandler>(UIAt(to), h => h.OnDrop(data));
+            Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
+            Engine.Step(3);
+        }
+
+        // The nearest object up from go with a T handler, as Unity's ExecuteEvents.GetEventHandler; its handlers get the call.
+        static GameObject HandlerOf<T>(GameObject go) where T : IEventSystemHandler
+        {
+            for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+                foreach (Component c in t.gameObject.GetComponents<Component>())
+                    if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+            return null;
+        }
+
+        static void Execute<T>(GameObject go, Action<T> call) where T : IEventSystemHandler
+        {
+            go = HandlerOf<T>(go);
+            if (go == null) return;
+            foreach (Component c in go.GetComponents<Component>())
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) call(h);
+        }
+
+        // The UI object under a screen point, as Unity's GraphicRaycaster: the last drawn active Graphic that is a raycast
+        // target, on the root canvas with the highest sorting order. A root canvas covers the screen, centred on its root.
+        static GameObject UIAt(Vector2 screen)
+        {
+            if (Camera.main == null) return null;
+            float unitsPerPixel = 2f * Camera.main.orthographicSize / Screen.height;
+            Vector3 offset = new Vector3((screen.x - Screen.width / 2f) * unitsPerPixel, (screen.y - Screen.height / 2f) * unitsPerPixel, 0f);
+            GameObject hit = null;
+            int order = int.MinValue;
+            foreach (GameObject root in Engine.RootObjects())
+            {
+                Canvas canvas = root.GetComponent<Canvas>();
+                if (canvas == null || !root.activeInHierarchy || canvas.sortingOrder < order) continue;
+                GameObject top = GraphicAt(root.transform, root.transform, root.transform.InverseTransformPoint(root.transform.position + offset));
+                if (top == null) continue;
+                hit = top;
+                order = canvas.sortingOrder;
+            }
+            return hit;
+        }
+
+        static GameObject GraphicAt(Transform root, Transform t, Vector3 point)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (!t.gameObject.activeInHierarchy || (group != null && !group.blocksRaycasts)) return null;
+            GameObject hit = null;
+            Graphic graphic = t.GetComponent<Graphic>();
+            if (graphic != null && graphic.enabled && graphic.raycastTarget && t is RectTransform rt)
+            {
+                Rect r = rt.rect;
+                Vector3 a = root.InverseTransformPoint(rt.TransformPoint(new Vector3(r.xMin, r.yMin, 0f)));
+                Vector3 b = root.InverseTransformPoint(rt.TransformPoint(new Vector3(r.xMax, r.yMax, 0f)));
+                if (point.x >= Math.Min(a.x, b.x) && point.x <= Math.Max(a.x, b.x) && point.y >= Math.Min(a.y, b.y) && point.y <= Math.Max(a.y, b.y))
+                    hit = t.gameObject;
+            }
+            foreach (Transform child in t) hit = GraphicAt(root, child, point) ?? hit;
+            return hit;
         }
 
         static GameObject ColliderAt(Vector2 screen)

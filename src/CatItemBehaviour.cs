@@ -47,6 +47,7 @@ public class CatItemBehaviour : Item, IPointerDownHandler
             return;
         }
         Vector3 world = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        world.z = garden.MeowHolder.position.z;
         PlaceMeowOnGarden(garden, meowProp.skin.ToString(), garden.MeowHolder.InverseTransformPoint(world), meowProp);
         PanelItemBehaviour.Instance.scrollRect.removeCatFromList(this);
         PanelItemBehaviour.Instance.scrollRect.updateNumOfItem();

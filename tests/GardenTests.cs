@@ -200,5 +200,51 @@ namespace Game.Tests
             Assert.Equal(0, Data.diamond);
             Assert.True(Engine.Find("Shop/Dialog").activeSelf);
         }
+
+        // The inventory's first item (screen 90,100) dragged up onto the garden.
+        const string DragFirstItemToGarden = "swipe 90 100 360 900";
+
+        static void Pug(PlayerData p) => p.dogs.Add(new DogProperties("Pug"));
+
+        [Fact]
+        public void Inventory_DogDraggedIntoGarden()
+        {
+            string dir = Garden(Pug);
+            Do("tap HUD/Buttons/Bot/Inventory");
+            Assert.Equal("1/" + Data.capacity, Find<Text>("HUD/InventoryPanel/Status").text);
+            Assert.Equal("1", Find<Text>("HUD/InventoryPanel/Tabs/Dogs/Text").text);
+            Do(DragFirstItemToGarden);
+            Assert.Empty(Data.dogs);
+            Assert.Contains(Data.gardens[0].dogList.Values, d => d.skin == DogSkin.Pug);
+            Assert.Equal(0, Find<DogBehaviour>("Gardens/Garden0/Dogs/Pug(Clone)").transform.position.x, 1);
+            Assert.Equal("0/" + Data.capacity, Find<Text>("HUD/InventoryPanel/Status").text);
+            TestGame.Start(dir);
+            Assert.Contains(Data.gardens[0].dogList.Values, d => d.skin == DogSkin.Pug);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Inventory_FullGarden_OffersMorePlaces()
+        {
+            Garden(p => { Pug(p); p.gardens[0].mCapacity = 1; });
+            Do("tap HUD/Buttons/Bot/Inventory", DragFirstItemToGarden);
+            Assert.Single(Data.dogs);
+            Assert.Single(Data.gardens[0].dogList);
+            Do("tap DialogExtendPopulation(Clone)/Dialog/Later");
+            Assert.Null(Engine.Find("DialogExtendPopulation(Clone)"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ExtendPopulation_BoughtWithDiamonds()
+        {
+            Garden(p => { Pug(p); p.gardens[0].mCapacity = 1; p.diamond = 100; });
+            Do("tap HUD/Buttons/Bot/Inventory", DragFirstItemToGarden, "tap DialogExtendPopulation(Clone)/Dialog/Buy");
+            Assert.Equal(20, Data.diamond);
+            Assert.Equal(2, Data.gardens[0].mCapacity);
+            Do("tap HUD/Buttons/Bot/Inventory", "tap HUD/InventoryPanel/Tabs/Dogs", DragFirstItemToGarden);
+            Assert.Equal(2, Data.gardens[0].dogList.Count);
+            Assert.Empty(exceptions);
+        }
     }
 }

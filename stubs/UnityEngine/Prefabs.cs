@@ -242,7 +242,11 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(t))
             {
                 GameObject child = Child(owner, name, Engine.NeedsRectTransform(t));
-                return typeof(Transform).IsAssignableFrom(t) ? child.transform : child.AddComponent(t);
+                if (typeof(Transform).IsAssignableFrom(t)) return child.transform;
+                Component made = child.AddComponent(t);
+                // Blank art catches no touch.
+                if (made is Graphic graphic) graphic.raycastTarget = false;
+                return made;
             }
             Object asset = (Object)Serialization.New(t);
             asset.name = name;
