@@ -246,5 +246,46 @@ namespace Game.Tests
             Assert.Equal(2, Data.gardens[0].dogList.Count);
             Assert.Empty(exceptions);
         }
+
+        const string BarkleyBayTile = "Dialogs/Building/Dialog/Locations/BarkleyBay";
+
+        [Fact]
+        public void Teleport_AllBuiltUp_TravelsToBarkleyBay()
+        {
+            Garden(p => { foreach (BuildingLevelProgress b in p.listBuildingProgress) b.progress = new[] { 3, 3, 3, 3 }; });
+            Do("tap HUD/Buttons/Mid/Building");
+            Assert.True(Data.SpaceStateUnlock[NameOfSpace.BarkleyBay.ToString()]);
+            Assert.False(Engine.Find(BarkleyBayTile + "/UIMask").activeSelf);
+            Do("tap " + BarkleyBayTile, "frames 400");
+            Assert.Equal("State_Simulation_II", GameHost.SceneName);
+            Assert.Equal("BarkleyBay", Data.currentSpaceLoading);
+            Assert.Equal(3, Data.gardens_II.Count);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Teleport_LockedSpace_StaysHere()
+        {
+            Garden(p => p.listBuildingProgress[0].progress = new[] { 3, 3, 3, 3 });
+            Do("tap HUD/Buttons/Mid/Building", "tap Dialogs/Building/Dialog/LocationsTab");
+            Do("tap " + BarkleyBayTile, "frames 100");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+            Assert.True(Engine.Find(BarkleyBayTile + "/UIMask").activeSelf);
+            Assert.True(Engine.Find(BarkleyBayTile + "/Descriptions").activeSelf);
+        }
+
+        [Fact]
+        public void BackKey_ClosesInventory_ThenAsksToQuit()
+        {
+            Garden();
+            Do("tap HUD/Buttons/Bot/Inventory", "key escape");
+            Assert.Equal(Panel.State.DISAPPEAR, PanelItemBehaviour.Instance.state);
+            Do("key escape");
+            Assert.NotNull(Engine.Find("DialogYesNo(Clone)/Dialog"));
+            Do("key escape");
+            Assert.Null(Engine.Find("DialogYesNo(Clone)"));
+            Assert.False(Application.quitRequested);
+            Assert.Empty(exceptions);
+        }
     }
 }
