@@ -185,19 +185,18 @@ namespace Host
         }
 
         // The UI object under a screen point, as Unity's GraphicRaycaster: the last drawn active Graphic that is a raycast
-        // target, on the root canvas with the highest sorting order. A root canvas covers the screen, centred on its root.
+        // target, on the root canvas with the highest sorting order. A root canvas covers the screen, laid out in pixels
+        // from the screen's centre.
         static GameObject UIAt(Vector2 screen)
         {
-            if (Camera.main == null) return null;
-            float unitsPerPixel = 2f * Camera.main.orthographicSize / Screen.height;
-            Vector3 offset = new Vector3((screen.x - Screen.width / 2f) * unitsPerPixel, (screen.y - Screen.height / 2f) * unitsPerPixel, 0f);
+            Vector3 point = new Vector3(screen.x - Screen.width / 2f, screen.y - Screen.height / 2f, 0f);
             GameObject hit = null;
             int order = int.MinValue;
             foreach (GameObject root in Engine.RootObjects())
             {
                 Canvas canvas = root.GetComponent<Canvas>();
                 if (canvas == null || !root.activeInHierarchy || canvas.sortingOrder < order) continue;
-                GameObject top = GraphicAt(root.transform, root.transform, root.transform.InverseTransformPoint(root.transform.position + offset));
+                GameObject top = GraphicAt(root.transform, root.transform, point);
                 if (top == null) continue;
                 hit = top;
                 order = canvas.sortingOrder;
