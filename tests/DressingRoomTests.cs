@@ -8,6 +8,15 @@ namespace Game.Tests
 {
     public class DressingRoomTests
     {
+        static DressingRoomBehaviour Room => DressingRoomBehaviour.Instance;
+
+        static void TapCloth(ShopType type, string id)
+        {
+            foreach (ClothShopSlot s in Engine.Find("DressingRoom/Panel/Panels/" + type + "/Content").GetComponentsInChildren<ClothShopSlot>(true))
+                if (s.mChild.mID == id) { GameHost.Tap(s.gameObject); return; }
+            throw new Exception("no cloth " + id);
+        }
+
         [Fact]
         public void Scratch()
         {
@@ -16,12 +25,23 @@ namespace Game.Tests
             for (int i = 0; i < 600 && GameHost.SceneName != "State_Simulation"; i++) Engine.Step();
             if (GameHost.SceneName != "State_Simulation") { TutorialManager.Instance.Init(); SceneManager.LoadScene("State_Simulation"); }
             TestGame.Input("frames 60");
-            Console.WriteLine(GameHost.Status()); foreach (var r in Engine.RootObjects()) Console.Write(r.name + " ");
-            Engine.LogToConsole = true;
             TestGame.Input("tap Dialogs/WhatNew/Dialog/Close", "frames 30");
             Console.WriteLine("=== tap dog");
             TestGame.Input("tap Gardens/Garden0/Dogs/Beagle(Clone)", "frames 30");
-            Engine.LogToConsole = false;
+            Console.WriteLine(Room.state + " " + Room.txtCatName.text);
+            Console.WriteLine("=== tap slot hat");
+            TestGame.Input("tap DressingRoom/Panel/Slots/Hat", "frames 60");
+            Console.WriteLine(Room.state + " ");
+            Console.WriteLine("=== tap cloth");
+            TapCloth(ShopType.Hat, "WinterHat"); TestGame.Input("frames 30");
+            Console.WriteLine(Room.coinCost + " " + Room.curHat + " " + Room.dogAttachClothHelper.skeletonAnimation.Skeleton.FindSlot("Hat").Attachment?.Name);
+            Console.WriteLine("=== buy");
+            TestGame.Input("tap DressingRoom/Panel/Buy", "frames 30");
+            var d = Engine.Find("Gardens/Garden0/Dogs/Beagle(Clone)").GetComponent<DogBehaviour>();
+            Console.WriteLine(PlayerDataManager.Instance.Current.coin + " " + d.dogProperties.hatId + " " + d.dogWearingHelper.skeletonAnimation.Skeleton.FindSlot("Hat").Attachment?.Name);
+            Console.WriteLine("=== close");
+            TestGame.Input("tap DressingRoom/Panel/Close", "frames 60");
+            Console.WriteLine(Room.state + " " + GameHost.Status());
         }
     }
 }
