@@ -180,5 +180,36 @@ namespace Game.Tests
             OpenRoom(null, dir);
             Assert.Equal("BatWing", Worn(GardenDog().dogWearingHelper, "Wing"));
         }
+
+        [Fact]
+        public void ClothFromTheInventoryIsPutOnAtOnceForFree()
+        {
+            OpenRoom(p =>
+            {
+                p.gardens[0].dogList[0].hatId = "CurlyHair";
+                p.cloths["Hat"]["WinterHat"] = 1;
+                p.clothsList.Add(new FancyDogs.ClothId("Hat", "WinterHat"));
+            });
+            TestGame.Input("tap DressingRoom/Panel/Slots/Hat", "frames 60");
+            TapCloth(ShopType.Hat, "WinterHat");
+            Assert.Equal(0, Room.coinCost);
+            Assert.Equal("WinterHat", Worn(GardenDog().dogWearingHelper, "Hat"));
+            Assert.Equal(0, InInventory("Hat", "WinterHat"));
+            Assert.Equal(1, InInventory("Hat", "CurlyHair"));
+        }
+
+        [Fact]
+        public void CancelTakesOffWhatWasTriedOn()
+        {
+            OpenRoom(p => p.gardens[0].dogList[0].faceId = "PurpleGlasses");
+            TestGame.Input("tap DressingRoom/Panel/Slots/Face", "frames 60");
+            TapCloth(ShopType.Face, "HeartGlasses");
+            TestGame.Input("tap DressingRoom/Panel/Cancel", "frames 30");
+            Assert.Equal("PurpleGlasses", Worn(Room.dogAttachClothHelper, "Face"));
+            Assert.Equal(0, Room.diamondCost);
+            Assert.False(Engine.Find("DressingRoom/Panel/Slots/Face/Price").activeSelf);
+            TestGame.Input("tap DressingRoom/Panel/Buy", "frames 30");
+            Assert.Equal("PurpleGlasses", Data.gardens[0].dogList[0].faceId);
+        }
     }
 }
