@@ -176,7 +176,6 @@ namespace Game.Tests
             TestGame.Input("tap DressingRoom/Panel/Buy", "frames 30", "tap DressingRoom/Panel/Close", "frames 60");
             Assert.Equal(DressingRoomBehaviour.DressingRoomState.Disappear, Room.state);
             Assert.True(Engine.Find("HUD/Buttons").activeInHierarchy);
-            TestGame.Start(dir);
             OpenRoom(null, dir);
             Assert.Equal("BatWing", Worn(GardenDog().dogWearingHelper, "Wing"));
         }
