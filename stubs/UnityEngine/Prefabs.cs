@@ -5,6 +5,7 @@
 //   "fields": { "Comp.field": "child/path" | "child/path:CompType" | "res:<Resources path>" | [ ...those ] },
 //   "values": { "Comp.fieldOrProperty": <JSON value> },
 //   "onClick": "child/path:Comp.Method" | "Comp.Method" | "Comp.Method(argument)",
+//   "events": { "Comp.unityEventField": "child/path:Comp.Method" } (a UnityEvent's listener set in the Inspector),
 //   "children": [ nodes ] }
 // Paths are relative to the manifest's root ("" or "." is the root). Types are found by simple name.
 using System;
@@ -69,6 +70,14 @@ namespace UnityEngine
                     Set(c, m, JsonUtility.FromJsonToken(p.Value, MemberType(m)));
                 }
             if (n["onClick"] != null) AddClick(go, (string)n["onClick"], root, path);
+            if (n["events"] is JObject events)
+                foreach (JProperty p in events.Properties())
+                {
+                    (Component c, MemberInfo m) = Member(go, p.Name, path);
+                    ManifestClick call = AddCall(go, (string)p.Value, root, path);
+                    call.owner = c;
+                    call.field = m.Name;
+                }
             if (n["children"] is JArray children)
                 for (int i = 0; i < children.Count; i++) Link((JObject)children[i], go.transform.GetChild(i).gameObject, root, path);
         }
@@ -121,6 +130,12 @@ namespace UnityEngine
 
         static void AddClick(GameObject go, string spec, GameObject root, string path)
         {
+            if (go.GetComponent<Button>() == null) throw Error(path, go.name + " has onClick but no Button");
+            AddCall(go, spec, root, path);
+        }
+
+        static ManifestClick AddCall(GameObject go, string spec, GameObject root, string path)
+        {
             int colon = spec.IndexOf(':');
             GameObject target = colon < 0 ? go : root.transform.Find(spec.Substring(0, colon))?.gameObject ?? throw Error(path, "no object for " + spec);
             string call = spec.Substring(colon + 1);
@@ -136,11 +151,11 @@ namespace UnityEngine
             Component c = FindComponent(target, call.Substring(0, dot)) ?? throw Error(path, "no component for " + spec);
             string method = call.Substring(dot + 1);
             if (Engine.FindMethod(c.GetType(), method, argument == null ? 0 : 1) == null) throw Error(path, "no method for " + spec);
-            if (go.GetComponent<Button>() == null) throw Error(path, go.name + " has onClick but no Button");
             ManifestClick click = go.AddComponent<ManifestClick>();
             click.target = c;
             click.method = method;
             click.argument = argument;
+            return click;
         }
 
         static Component FindComponent(GameObject go, string typeName)
@@ -176,15 +191,29 @@ namespace UnityEngine
         }
     }
 
-    // Stand-in only: a button handler set in a prefab manifest (Unity's persistent listener). Copied with the prefab,
-    // its target points into the copy.
+    // Stand-in only: a button handler, or a listener of owner's UnityEvent field, set in a prefab manifest (Unity's
+    // persistent listener). Copied with the prefab, its target points into the copy.
     internal sealed class ManifestClick : MonoBehaviour
     {
         internal Component target;
         internal string method;
         internal string argument;
+        internal Component owner;
+        internal string field;
 
-        void Awake() => GetComponent<Button>().onClick.AddListener(Click);
+        void Awake()
+        {
+            if (owner == null)
+            {
+                GetComponent<Button>().onClick.AddListener(Click);
+                return;
+            }
+            FieldInfo f = null;
+            for (Type t = owner.GetType(); f == null; t = t.BaseType)
+                f = t.GetField(field, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f.GetValue(owner) == null) f.SetValue(owner, Activator.CreateInstance(f.FieldType));
+            ((Events.UnityEvent)f.GetValue(owner)).AddListener(Click);
+        }
 
         void Click()
         {
