@@ -16,6 +16,7 @@ namespace Game.Tests
         // the board takes touches.
         static void EnterLevel(string map)
         {
+            if (Player.currentChest == null || !Player.currentChest.inited) Singleton<LoadChestHelper>.Instance.GenerateNewChest();
             GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID(map));
             Player.life = Mathf.Clamp(Player.life - 1, 0, int.MaxValue);
             GameUtils.SetTimeRefreshLife();
@@ -38,6 +39,9 @@ namespace Game.Tests
             Engine.Logged += (k, t) => System.IO.File.AppendAllText("/tmp/m3log.txt", "[" + k + "] " + t + "\n");
             EnterLevel("Fish1");
             System.IO.File.AppendAllText("/tmp/m3log.txt", GameHost.Status() + " state " + (Game != null ? Game.state.ToString() : "none"));
+            string d = "";
+            for (int c = 0; c < Board.boardColumn; c++) for (int r = 0; r < Board.boardRow; r++) { var o = Board.getBoardObjectWithColRow(c, r); d += c + "," + r + ":" + (o == null ? "null" : o.name + "/" + (o is CandyBehaviour cb ? cb.getState() : o.IsInNormalState().ToString())) + " "; }
+            System.IO.File.AppendAllText("/tmp/m3log.txt", "\n" + d + " top " + Board.IsBoardNullAtTop() + " normal " + Board.IsAllCandyInNormalState() + " cross " + Board.IsBoardHaveCrossCandyToFill());
             Assert.Equal(GameInstanceBehaviour.State.START, Game.state);
         }
     }
