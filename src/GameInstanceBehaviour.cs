@@ -927,6 +927,8 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
 
     void saveRecord(int level, int exp, bool islevelup)
     {
+        PlayerDataManager.Instance.Current.Level = level;
+        PlayerDataManager.Instance.Current.exp = exp;
         if (islevelup)
         {
             PlayerDataManager.Instance.Current.numofnewitemunlocked = GameModel.Instance.GetNumOfItemUnlockAtLevel(PlayerDataManager.Instance.Current.Level);

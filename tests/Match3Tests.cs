@@ -39,20 +39,27 @@ namespace Game.Tests
             return c != null && c.GetType() == typeof(CandyBehaviour) && c.iceCube == null && !c.isBlock && c.mPow <= 1 ? c.mID : -1;
         }
 
-        static bool Line(int[,] ids, int col, int row)
+        static bool IsFish(int col, int row) => Board.getCandyScriptWithColRow(col, row)?.isfish == true;
+
+        // The line of three or more through a cell: 0 none, 1 a line, 2 a line with a fish in it.
+        static int Line(int[,] ids, int col, int row)
         {
             int id = ids[col, row];
-            if (id < 0) return false;
-            int h = 1, v = 1;
-            for (int c = col - 1; c >= 0 && ids[c, row] == id; c--) h++;
-            for (int c = col + 1; c < ids.GetLength(0) && ids[c, row] == id; c++) h++;
-            for (int r = row - 1; r >= 0 && ids[col, r] == id; r--) v++;
-            for (int r = row + 1; r < ids.GetLength(1) && ids[col, r] == id; r++) v++;
-            return h >= 3 || v >= 3;
+            if (id < 0) return 0;
+            int l = col, rt = col, t = row, d = row;
+            while (l > 0 && ids[l - 1, row] == id) l--;
+            while (rt < ids.GetLength(0) - 1 && ids[rt + 1, row] == id) rt++;
+            while (t > 0 && ids[col, t - 1] == id) t--;
+            while (d < ids.GetLength(1) - 1 && ids[col, d + 1] == id) d++;
+            int found = 0;
+            if (rt - l >= 2) { found = 1; for (int c = l; c <= rt; c++) if (IsFish(c, row)) found = 2; }
+            if (d - t >= 2) { found = Math.Max(found, 1); for (int r = t; r <= d; r++) if (IsFish(col, r)) found = 2; }
+            return found;
         }
 
-        // A swap of a cell with its right or lower neighbour that makes a line of three (match) or none.
-        static (int, int, int, int) FindSwap(bool match)
+        // A swap of a cell with its right or lower neighbour that makes no line (match false), a line without the
+        // fish, or one with it (the fish is where the candies were before the swap).
+        static (int, int, int, int) FindSwap(bool match, bool fish = false)
         {
             int w = Board.boardColumn, h = Board.boardRow;
             int[,] ids = new int[w, h];
@@ -64,9 +71,11 @@ namespace Game.Tests
                         int c2 = c + dc, r2 = r + dr;
                         if (c2 >= w || r2 >= h || ids[c, r] < 0 || ids[c2, r2] < 0 || ids[c, r] == ids[c2, r2]) continue;
                         (ids[c, r], ids[c2, r2]) = (ids[c2, r2], ids[c, r]);
-                        bool made = Line(ids, c, r) || Line(ids, c2, r2);
+                        bool swappedFish = IsFish(c, r) || IsFish(c2, r2);
+                        int made = Math.Max(Line(ids, c, r), Line(ids, c2, r2));
                         (ids[c, r], ids[c2, r2]) = (ids[c2, r2], ids[c, r]);
-                        if (made == match) return (c, r, c2, r2);
+                        if (swappedFish) continue;
+                        if (match ? made == (fish ? 2 : 1) : made == 0) return (c, r, c2, r2);
                     }
             throw new InvalidOperationException("no such swap on the board");
         }
@@ -84,7 +93,7 @@ namespace Game.Tests
             Assert.Equal("State_Game", GameHost.SceneName);
             Assert.Equal(lives - 1, Player.life);
             Assert.Equal(0, GameModel.Instance.currentMode);
-            Assert.Equal("20", Turns);
+            Assert.Equal("5", Turns);
             Assert.IsType<BoardBehaviours>(Board);
             Assert.Equal(7, Board.boardColumn);
             Assert.IsType<RockBehaviour>(Board.getBoardObjectWithColRow(2, 2));
@@ -98,7 +107,7 @@ namespace Game.Tests
             EnterLevel("Fish1");
             (int c1, int r1, int c2, int r2) = FindSwap(true);
             Swipe(c1, r1, c2, r2);
-            Assert.Equal("19", Turns);
+            Assert.Equal("4", Turns);
             Assert.NotEqual(GameText.Instance.TEXT_SCORE_TITLE + ": 0", Game.txtscore.text);
         }
 
@@ -110,10 +119,84 @@ namespace Game.Tests
             (int c1, int r1, int c2, int r2) = FindSwap(false);
             int id1 = Id(c1, r1), id2 = Id(c2, r2);
             Swipe(c1, r1, c2, r2);
-            Assert.Equal("20", Turns);
+            Assert.Equal("5", Turns);
             Assert.Equal(id1, Id(c1, r1));
             Assert.Equal(id2, Id(c2, r2));
             Assert.Equal(GameInstanceBehaviour.State.START, Game.state);
+        }
+
+        static void MatchTwice()
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                (int c1, int r1, int c2, int r2) = FindSwap(true);
+                Swipe(c1, r1, c2, r2);
+            }
+            TestGame.Input("frames 120");
+        }
+
+        static string Dialog => AppManager.mCurrentActiveDialog?.GetType().Name;
+
+        [Fact]
+        public void OutOfMovesThenGiveUpLosesTheLevel()
+        {
+            TestGame.StartPlayer();
+            EnterLevel("Locket1");
+            int lives = Player.life, losses = Player.TotalLoss;
+            MatchTwice();
+            Assert.Equal("DialogMoreTurnBehaviour", Dialog);
+            TestGame.Input("tap DialogMoreTurn(Clone)/Dialog/Close", "frames 60");
+            Assert.Equal("DialogPlayBehaviour", Dialog);
+            TestGame.Input("tap DialogPlay/Dialog/Close", "frames 200");
+            Assert.Equal("State_Simulation", Singleton<NewLoadingScreenBehaviour>.Instance.loadingScene);
+            Assert.Equal(lives, Player.life);
+            Assert.Equal(losses + 1, Player.TotalLoss);
+            Assert.False(AppManager.Instance.IsVictory);
+        }
+
+        [Fact]
+        public void MoreTurnsForDiamonds()
+        {
+            TestGame.StartPlayer(p => p.diamond = 7);
+            EnterLevel("Locket1");
+            MatchTwice();
+            TestGame.Input("tap DialogMoreTurn(Clone)/Dialog/Play", "frames 60");
+            Assert.Equal("5", Turns);
+            Assert.Equal(2, Player.diamond);
+            Assert.Equal(GameInstanceBehaviour.State.START, Game.state);
+        }
+
+        [Fact]
+        public void MoreTurnsWithoutDiamondsAsksToBuy()
+        {
+            TestGame.StartPlayer(p => p.diamond = 4);
+            EnterLevel("Locket1");
+            MatchTwice();
+            TestGame.Input("tap DialogMoreTurn(Clone)/Dialog/Play", "frames 60");
+            Assert.Equal("DialogYesNo", Dialog);
+            Assert.Equal("0", Turns);
+            Assert.Equal(4, Player.diamond);
+        }
+
+        [Fact]
+        public void CollectingTheFishWinsAndSaves()
+        {
+            string save = TestGame.StartPlayer();
+            EnterLevel("Fish1");
+            int stars = Player.star, wins = Player.TotalWins, lives = Player.life, exp = Player.exp;
+            (int c1, int r1, int c2, int r2) = FindSwap(true, true);
+            Swipe(c1, r1, c2, r2);
+            TestGame.Input("frames 600");
+            Assert.Equal(GameInstanceBehaviour.State.REWARD, Game.state);
+            System.IO.File.WriteAllText("/tmp/m3state.txt", Game.state + " " + Dialog + " exp " + exp + " -> " + Player.exp + " lvl " + Player.level + " score " + Game.txtscore.text);
+            TestGame.Input("swipe 360 300 360 300", "frames 200");
+            Assert.Equal("State_Simulation", Singleton<NewLoadingScreenBehaviour>.Instance.loadingScene);
+            TestGame.Start(save);
+            Assert.True(Player.numOfFishCollected >= 1);
+            Assert.Equal(stars + 1, Player.star);
+            Assert.Equal(wins + 1, Player.TotalWins);
+            Assert.Equal(lives + 1, Player.life);
+            Assert.True(Player.exp > exp);
         }
 
         [Fact]
@@ -124,17 +207,17 @@ namespace Game.Tests
             Engine.Logged += (k, t) => System.IO.File.AppendAllText("/tmp/m3log.txt", "[" + k + "] " + t + "\n");
             EnterLevel("Fish1");
             System.IO.File.AppendAllText("/tmp/m3log.txt", GameHost.Status() + " state " + (Game != null ? Game.state.ToString() : "none"));
-            (int c1, int r1, int c2, int r2) = FindSwap(true);
-            string a = Cell(c1, r1), b = Cell(c2, r2);
-            string[] pa = a.Split(' ');
-            Vector2 cr = Board.GetColRowWithPosition(new Vector3(float.Parse(pa[0]), float.Parse(pa[1]), 0));
-            System.IO.File.AppendAllText("/tmp/m3log.txt", $"\nswap {c1},{r1}->{c2},{r2} px {a} -> {b} colrow {cr} touch {Board.IsBoardTouchable} pos {Board.transform.position} scale {Board.transform.localScale}");
-            string g = ""; for (int r = 0; r < 7; r++) { g += "\n"; for (int c = 0; c < 7; c++) g += Id(c, r) + " "; }
-            System.IO.File.AppendAllText("/tmp/m3log.txt", g);
-            GameHost.Swipe(new Vector2(float.Parse(pa[0]), float.Parse(pa[1])), new Vector2(float.Parse(b.Split(' ')[0]), float.Parse(b.Split(' ')[1])));
-            System.IO.File.AppendAllText("/tmp/m3log.txt", $"\nmid {Game.state} {Turns} {Id(c1, r1)} {Id(c2, r2)}");
-            TestGame.Input("frames 90");
-            System.IO.File.AppendAllText("/tmp/m3log.txt", $"\nafter {Game.state} {Turns} {Id(c1, r1)} {Id(c2, r2)}");
+            (int c1, int r1, int c2, int r2) = FindSwap(true, true);
+            string g = ""; for (int r = 0; r < 7; r++) { g += "\n"; for (int c = 0; c < 7; c++) g += Id(c, r) + (IsFish(c, r) ? "f " : " "); }
+            System.IO.File.AppendAllText("/tmp/m3log.txt", g + $"\nswap {c1},{r1}->{c2},{r2}");
+            CandyBehaviour fish = Board.getCandyScriptWithColRow(3, 3);
+            GameHost.Swipe(new Vector2(0, 0), new Vector2(0, 0));
+            int n = Player.numOfFishCollected;
+            System.IO.File.AppendAllText("/tmp/m3log.txt", "\n----");
+            Input.SetMouse(Vector3.zero, false);
+            string[] a = Cell(c1, r1).Split(' '), b = Cell(c2, r2).Split(' ');
+            GameHost.Swipe(new Vector2(float.Parse(a[0]), float.Parse(a[1])), new Vector2(float.Parse(b[0]), float.Parse(b[1])));
+            for (int f = 0; f < 300; f++) { Engine.Step(); for (int c = 0; c < 7; c++) for (int r = 0; r < 7; r++) if (IsFish(c, r) && f % 10 == 0) System.IO.File.AppendAllText("/tmp/m3log.txt", $"\nf{f} fish at {c},{r} {Board.getCandyScriptWithColRow(c, r).getState()} same {Board.getCandyScriptWithColRow(c, r) == fish} pow {Board.getCandyScriptWithColRow(c, r).mPow}"); if (Player.numOfFishCollected != n) { n = Player.numOfFishCollected; System.IO.File.AppendAllText("/tmp/m3log.txt", $"\nframe {f} fish {n} {fish.getState()} {Game.state}"); } }
             Assert.Equal(GameInstanceBehaviour.State.START, Game.state);
         }
     }
