@@ -188,7 +188,7 @@ namespace Game.Tests
             Swipe(c1, r1, c2, r2);
             TestGame.Input("frames 600");
             Assert.Equal(GameInstanceBehaviour.State.REWARD, Game.state);
-            System.IO.File.WriteAllText("/tmp/m3state.txt", Game.state + " " + Dialog + " exp " + exp + " -> " + Player.exp + " lvl " + Player.level + " score " + Game.txtscore.text);
+            System.IO.File.WriteAllText("/tmp/match3h-state.txt", Game.state + " " + Dialog + " exp " + exp + " -> " + Player.exp + " lvl " + Player.level + " score " + Game.txtscore.text);
             TestGame.Input("swipe 360 300 360 300", "frames 200");
             Assert.Equal("State_Simulation", Singleton<NewLoadingScreenBehaviour>.Instance.loadingScene);
             TestGame.Start(save);
@@ -203,21 +203,13 @@ namespace Game.Tests
         public void Debug()
         {
             TestGame.StartPlayer();
-            System.IO.File.WriteAllText("/tmp/m3log.txt", "");
-            Engine.Logged += (k, t) => System.IO.File.AppendAllText("/tmp/m3log.txt", "[" + k + "] " + t + "\n");
-            EnterLevel("Fish1");
-            System.IO.File.AppendAllText("/tmp/m3log.txt", GameHost.Status() + " state " + (Game != null ? Game.state.ToString() : "none"));
-            (int c1, int r1, int c2, int r2) = FindSwap(true, true);
-            string g = ""; for (int r = 0; r < 7; r++) { g += "\n"; for (int c = 0; c < 7; c++) g += Id(c, r) + (IsFish(c, r) ? "f " : " "); }
-            System.IO.File.AppendAllText("/tmp/m3log.txt", g + $"\nswap {c1},{r1}->{c2},{r2}");
-            CandyBehaviour fish = Board.getCandyScriptWithColRow(3, 3);
-            GameHost.Swipe(new Vector2(0, 0), new Vector2(0, 0));
-            int n = Player.numOfFishCollected;
-            System.IO.File.AppendAllText("/tmp/m3log.txt", "\n----");
-            Input.SetMouse(Vector3.zero, false);
-            string[] a = Cell(c1, r1).Split(' '), b = Cell(c2, r2).Split(' ');
-            GameHost.Swipe(new Vector2(float.Parse(a[0]), float.Parse(a[1])), new Vector2(float.Parse(b[0]), float.Parse(b[1])));
-            for (int f = 0; f < 300; f++) { Engine.Step(); for (int c = 0; c < 7; c++) for (int r = 0; r < 7; r++) if (IsFish(c, r) && f % 10 == 0) System.IO.File.AppendAllText("/tmp/m3log.txt", $"\nf{f} fish at {c},{r} {Board.getCandyScriptWithColRow(c, r).getState()} same {Board.getCandyScriptWithColRow(c, r) == fish} pow {Board.getCandyScriptWithColRow(c, r).mPow}"); if (Player.numOfFishCollected != n) { n = Player.numOfFishCollected; System.IO.File.AppendAllText("/tmp/m3log.txt", $"\nframe {f} fish {n} {fish.getState()} {Game.state}"); } }
+            System.IO.File.WriteAllText("/tmp/match3h-log.txt", "");
+            Engine.Logged += (k, t) => System.IO.File.AppendAllText("/tmp/match3h-log.txt", "[" + k + "] " + t + "\n");
+            EnterLevel(Environment.GetEnvironmentVariable("M3MAP") ?? "Fish1");
+            System.IO.File.AppendAllText("/tmp/match3h-log.txt", GameHost.Status() + " state " + (Game != null ? Game.state.ToString() : "none"));
+            string d = "";
+            for (int c = 0; c < Board.boardColumn; c++) for (int r = 0; r < Board.boardRow; r++) { var o = Board.getBoardObjectWithColRow(c, r); d += c + "," + r + ":" + (o == null ? "null" : o.name + "/" + (o is CandyBehaviour cb ? cb.getState() : o.IsInNormalState().ToString())) + " "; }
+            System.IO.File.AppendAllText("/tmp/match3h-log.txt", "\n" + d + " top " + Board.IsBoardNullAtTop() + " normal " + Board.IsAllCandyInNormalState() + " cross " + Board.IsBoardHaveCrossCandyToFill());
             Assert.Equal(GameInstanceBehaviour.State.START, Game.state);
         }
     }
