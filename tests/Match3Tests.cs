@@ -188,7 +188,6 @@ namespace Game.Tests
             Swipe(c1, r1, c2, r2);
             TestGame.Input("frames 600");
             Assert.Equal(GameInstanceBehaviour.State.REWARD, Game.state);
-            System.IO.File.WriteAllText("/tmp/match3h-state.txt", Game.state + " " + Dialog + " exp " + exp + " -> " + Player.exp + " lvl " + Player.level + " score " + Game.txtscore.text);
             TestGame.Input("swipe 360 300 360 300", "frames 200");
             Assert.Equal("State_Simulation", Singleton<NewLoadingScreenBehaviour>.Instance.loadingScene);
             TestGame.Start(save);
@@ -200,17 +199,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Debug()
+        public void CatPawBreaksTheTappedCandy()
         {
-            TestGame.StartPlayer();
-            System.IO.File.WriteAllText("/tmp/match3h-log.txt", "");
-            Engine.Logged += (k, t) => System.IO.File.AppendAllText("/tmp/match3h-log.txt", "[" + k + "] " + t + "\n");
-            EnterLevel(Environment.GetEnvironmentVariable("M3MAP") ?? "Fish1");
-            System.IO.File.AppendAllText("/tmp/match3h-log.txt", GameHost.Status() + " state " + (Game != null ? Game.state.ToString() : "none"));
-            string d = "";
-            for (int c = 0; c < Board.boardColumn; c++) for (int r = 0; r < Board.boardRow; r++) { var o = Board.getBoardObjectWithColRow(c, r); d += c + "," + r + ":" + (o == null ? "null" : o.name + "/" + (o is CandyBehaviour cb ? cb.getState() : o.IsInNormalState().ToString())) + " "; }
-            System.IO.File.AppendAllText("/tmp/match3h-log.txt", "\n" + d + " top " + Board.IsBoardNullAtTop() + " normal " + Board.IsAllCandyInNormalState() + " cross " + Board.IsBoardHaveCrossCandyToFill());
-            Assert.Equal(GameInstanceBehaviour.State.START, Game.state);
+            TestGame.StartPlayer(p => p.powerupbreak = 2);
+            EnterLevel("Fish1");
+            CandyBehaviour target = Board.getCandyScriptWithColRow(0, 4);
+            TestGame.Input("tap PowerUps/CatPaw", "frames 60");
+            Assert.Same(Game.BreakPieceCatPaw, PowerUpManager.Instance.mPowerUpInSelect);
+            TestGame.Input("swipe " + Cell(0, 4) + " " + Cell(0, 4), "frames 60");
+            Assert.Equal(1, Player.powerupbreak);
+            Assert.Null(PowerUpManager.Instance.mPowerUpInSelect);
+            Assert.Equal("KNOCKOUT", target.getState());
+            Assert.Equal("1", Game.BreakPieceCatPaw.txtNum.text);
         }
     }
 }
