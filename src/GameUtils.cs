@@ -301,6 +301,8 @@ public static class GameUtils
         offer.OfferString = saved.OfferString;
         offer.IsBought = saved.IsBought;
         offer.EndDate = saved.EndDate;
+        // The offer's picture is not kept: a blank one stands for it (the dialog sizes itself on it).
+        offer.Image = new Texture2D(8, 8);
         return offer;
     }
 

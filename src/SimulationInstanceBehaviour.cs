@@ -847,9 +847,20 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         }
     }
 
-    // A chest bought or won without its rewards drawn yet gets one reward a star: a toy, a power-up, a cloth, ...
+    // A chest bought or won without its rewards drawn yet gets the rewards of its stars (Data/RewardGiftConfig),
+    // else one reward a star: a toy, a power-up, a cloth, ...
     private static void FillChest(ChestInfo chest)
     {
+        List<ItemRewardConfig> configs;
+        if (GameModel.Instance.rewardGiftConfig.TryGetValue(chest.starToUnlock.ToString(), out configs))
+        {
+            foreach (ItemRewardConfig line in configs)
+            {
+                chest.rewards.Add(new RewardInfo(line));
+            }
+            chest.rewardInited = true;
+            return;
+        }
         ItemRewardType[] kinds = { ItemRewardType.Toy, ItemRewardType.Powerup, ItemRewardType.Cloth };
         for (int i = 0; i < chest.starToUnlock; i++)
         {

@@ -31,18 +31,129 @@ namespace Game.Tests
 
         static string TextAt(string path) => Engine.Find(path).GetComponent<Text>().text;
 
+        static PlayerData Data => PlayerDataManager.Instance.Current;
+
         [Fact]
-        public void ShopOpensFromHud()
+        public void ShopOpensTabsAndCloses()
+        {
+            InShop();
+            Assert.IsType<ShopManager>(AppManager.mCurrentActiveDialog);
+            Assert.True(SimulationInstanceBehaviour.Instance.shopCamera.enabled);
+            TestGame.Input("tap " + Shop + "Tabs/Toys", "frames 30");
+            Assert.False(Engine.Find(Shop + "Featured").activeSelf);
+            Assert.NotNull(Engine.Find(Shop + "Toys/Content/ToySlot(Clone)"));
+            TestGame.Input("tap " + Shop + "Tabs/Featured", "frames 30", "tap " + Shop + "Close", "frames 30");
+            Assert.Null(AppManager.mCurrentActiveDialog);
+            Assert.False(Engine.Find("Shop").transform.Find("Dialog").gameObject.activeSelf);
+            Assert.True(SimulationInstanceBehaviour.Instance.mainCamera.enabled);
+        }
+
+        [Fact]
+        public void BuyDogWithCoins()
         {
             InShop(p => p.coin = 20000);
-            Assert.IsType<ShopManager>(AppManager.mCurrentActiveDialog);
             TestGame.Input("tap " + Featured + "Cats/Common/Buy", "frames 30");
-            Assert.IsType<ShopDetails>(AppManager.mCurrentActiveDialog);
-            Console.WriteLine("DBG " + TextAt(Shop + "Details/UINameItems") + " " + PlayerDataManager.Instance.Current.coin);
+            Assert.Equal("Corgi", TextAt(Shop + "Details/UINameItems"));
             TestGame.Input("tap " + Shop + "Details/Board/Normal/Buy", "frames 30");
-            Console.WriteLine("DBG " + PlayerDataManager.Instance.Current.coin + " " + AppManager.mCurrentActiveDialog);
-            foreach (GardenInfo g in PlayerDataManager.Instance.Current.gardens) Console.WriteLine("DBG " + g.dogList.Count);
-            Console.WriteLine("DBG inv " + string.Join(",", PlayerDataManager.Instance.Current.dogs.ConvertAll(d => d.skin.ToString())));
+            Assert.Equal(10000, Data.coin);
+            Assert.Contains(Data.dogs, d => d.skin == DogSkin.Corgi);
+        }
+
+        [Fact]
+        public void BuyChestWithDiamondsOpensItOnClose()
+        {
+            InShop(p => { p.diamond = 100; p.coin = 0; });
+            TestGame.Input("tap " + Featured + "Gifts/Common/Buy", "frames 30", "tap " + Shop + "Details/Board/Normal/Buy", "frames 30");
+            Assert.Equal(40, Data.diamond);
+            Assert.Single(Data.listChestCanOpen);
+            TestGame.Input("tap " + Shop + "Details/Board/Normal/Close", "frames 30", "tap " + Shop + "Close", "frames 150");
+            Assert.Empty(Data.listChestCanOpen);
+            Assert.Equal(60, Data.coin);
+            Assert.Equal(1, Data.numOfUnboxedGift);
+        }
+
+        [Fact]
+        public void NotEnoughDiamondsAsksToBuyDiamonds()
+        {
+            InShop(p => p.diamond = 10);
+            TestGame.Input("tap " + Featured + "Gifts/Legend/Buy", "frames 30", "tap " + Shop + "Details/Board/Normal/Buy", "frames 30");
+            Assert.NotNull(Engine.Find("DialogYesNo(Clone)/Dialog"));
+            Assert.Equal(10, Data.diamond);
+            TestGame.Input("tap DialogYesNo(Clone)/Dialog/Yes", "frames 30");
+            Assert.Null(Engine.Find("DialogYesNo(Clone)/Dialog"));
+            Assert.IsType<ShopManager>(AppManager.mCurrentActiveDialog);
+            Assert.Empty(Data.listChestCanOpen);
+        }
+
+        [Fact]
+        public void DogShopRotatesAfterTwoDays()
+        {
+            InShop(p => { p.DogsInFeature = new System.Collections.Generic.List<string> { "Corgi", "Poodle", "Husky" }; p.DayExpires = GameUtils.getCurrentTimeSecond() - 10; });
+            Assert.Equal(new[] { "Pug" }, Data.DogsInFeature);
+            Assert.Contains("Corgi", Data.LastDogsFeatureInShop);
+            Assert.True(Data.DayExpires > GameUtils.getCurrentTimeSecond() + 86400);
+            Assert.Equal("5000", TextAt(Featured + "Cats/Common/price"));
+        }
+
+        [Fact]
+        public void DogShopKeepsDogsBeforeTwoDays()
+        {
+            InShop(p => { p.DogsInFeature = new System.Collections.Generic.List<string> { "Corgi", "Poodle", "Husky" }; p.DayExpires = GameUtils.getCurrentTimeSecond() + 3600; });
+            Assert.Equal(new[] { "Corgi", "Poodle", "Husky" }, Data.DogsInFeature);
+            Assert.Equal("25000", TextAt(Featured + "Cats/Legend/price"));
+        }
+
+        [Fact]
+        public void DiamondPackFailsUnpaid()
+        {
+            InShop(p => p.diamond = 5);
+            TestGame.Input("tap " + Featured + "Diamonds/Pack0", "frames 30");
+            Assert.IsType<DialogAlert>(AppManager.mCurrentActiveDialog);
+            Assert.Equal(5, Data.diamond);
+            TestGame.Input("tap DialogAlert(Clone)/Dialog/Ok", "frames 30");
+            Assert.IsType<ShopManager>(AppManager.mCurrentActiveDialog);
+        }
+
+        [Fact]
+        public void DiamondPackPaidGivesDiamonds()
+        {
+            Billing.BillingService.PaymentSucceeds = true;
+            try
+            {
+                InShop(p => p.diamond = 5);
+                TestGame.Input("tap " + Featured + "Diamonds/Pack1", "frames 30");
+            }
+            finally { Billing.BillingService.PaymentSucceeds = false; }
+            Assert.Equal(255, Data.diamond);
+            Assert.IsType<DialogThankYouBehaviour>(AppManager.mCurrentActiveDialog);
+        }
+
+        [Fact]
+        public void CoinPackForDiamonds()
+        {
+            InShop(p => { p.diamond = 15; p.coin = 0; });
+            TestGame.Input("tap " + Featured + "Coins/Pack0", "frames 30");
+            Assert.Equal(5, Data.diamond);
+            Assert.Equal(1000, Data.coin);
+        }
+
+        [Fact]
+        public void ToysLockAboveLevelAndBuy()
+        {
+            InShop(p => { p.coin = 1000; p.level = 1; });
+            TestGame.Input("tap " + Shop + "Tabs/Toys", "frames 30", "tap " + Shop + "Toys/Content/ToySlot(Clone)/Buy", "frames 30");
+            Assert.IsType<ShopDetails>(AppManager.mCurrentActiveDialog);
+            TestGame.Input("tap " + Shop + "Details/Toys/Buy", "frames 30");
+            Assert.Equal(700, Data.coin);
+            Console.WriteLine("DBG " + string.Join(",", Data.toys.Keys));
+        }
+
+        [Fact]
+        public void MonetizrItemShowsProduct()
+        {
+            InShop();
+            TestGame.Input("tap " + Shop + "Tabs/Monetizr", "frames 30", "tap " + Shop + "Monetizr/Content/MonetizrItem(Clone)", "frames 5");
+            Assert.Equal("fancydogs-artist-tshirt", Monetizr.Instance.ProductsShown[Monetizr.Instance.ProductsShown.Count - 1]);
         }
     }
 }
