@@ -65,7 +65,6 @@ namespace Game.Tests
             InGarden(null, false);
             TestGame.Input("tap HUD/Bar/Coin", "frames 30");
             Assert.IsType<ShopManager>(AppManager.mCurrentActiveDialog);
-            Transform contents = Engine.Find(Featured).transform;
             Assert.Equal(Engine.Find(Shop + "Lock").transform.position.y, Engine.Find(Featured + "Coins/Label").transform.position.y, 1);
         }
 
@@ -232,6 +231,23 @@ namespace Game.Tests
             PlayerData saved = Saved(dir);
             Assert.Equal(1000, saved.coin);
             Assert.Equal(50, saved.diamond);
+        }
+
+        // In a level, the Angel power-up tapped with none left opens the level's shop at the power-ups.
+        [Fact]
+        public void PowerUpBoughtInLevelShop()
+        {
+            string dir = TestGame.StartPlayer(p => { p.powerupdestroy = 0; p.diamond = 20; });
+            Singleton<LoadChestHelper>.Instance.GenerateNewChest();
+            GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID("Fish1"));
+            Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
+            for (int i = 0; i < 1200 && !(GameInstanceBehaviour.Instance != null && GameInstanceBehaviour.Instance.state == GameInstanceBehaviour.State.START); i++) Engine.Step();
+            TestGame.Input("tap PowerUps/CatAngel", "frames 30");
+            Assert.IsType<ShopManager>(AppManager.mCurrentActiveDialog);
+            TestGame.Input("tap Shop/Dialog/Featured/Contents/Angel/Normal", "frames 30", "tap Shop/Dialog/Featured/Contents/Angel/SaleB", "frames 30");
+            Assert.NotNull(Engine.Find("DialogYesNo(Clone)/Dialog"));
+            Assert.Equal(5, Data.diamond);
+            Assert.Equal(1, Saved(dir).powerupdestroy);
         }
     }
 }
