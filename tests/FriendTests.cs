@@ -1,0 +1,232 @@
+// Friends and social: publishing the player's house, visiting another player's gardens, reviews, the friend and visitor
+// panel, the Facebook requests (nobody signed in), deep links, web sign-in and the nickname. The Firebase stand-in is the
+// server: each test puts the other players there in the shape FirebaseManager publishes them.
+using System;
+using Firebase.Database;
+using GetSocialSdk.Core;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Game.Tests.TestGame;
+
+namespace Game.Tests
+{
+    public class FriendTests : LogWatch, IDisposable
+    {
+        static FirebaseDatabase Server => FirebaseDatabase.DefaultInstance;
+
+        // Another player's house: three gardens (a Beagle in the first), building levels, and the summary for lists.
+        static void PutPlayer(string id, string name, string space = "WooferDelta")
+        {
+            string gardens = "[{\"mID\":\"River Side\",\"mIndex\":0,\"isUnblock\":true,\"dogList\":{\"keys\":[1],\"values\":[{\"id\":1,\"name\":\"Beagle\",\"skin\":5,\"stomach\":10}]}},"
+                + "{\"mID\":\"Tea House\",\"mIndex\":1,\"isUnblock\":true},{\"mID\":\"River City\",\"mIndex\":2}]";
+            string progress = "[{\"progress\":[1,2,0,3]},{\"progress\":[0,1,0,0]},{\"progress\":[0,0,0,0]}]";
+            string info = "\"displayName\":\"" + name + "\",\"avatarUrl\":\"\",\"level\":7,\"totalRating\":12,\"totalDog\":1,\"getSocialId\":\"" + id + "\",\"lastGarden\":\"Tea House\"";
+            Server.LoadJson("getsocial_user/" + id, "{\"gardens\":" + gardens + ",\"listBuildingProgress\":" + progress + ",\"gardens2\":" + gardens
+                + ",\"listBuildingProgress2\":" + progress + "," + info + ",\"currentSpaceLoading\":\"" + space + "\"}");
+            Server.LoadJson("basic_user_info/" + id, "{" + info + "}");
+        }
+
+        static void SignIn(string id, string name)
+        {
+            GetSocial.User.Id = id;
+            GetSocial.User.DisplayName = name;
+            GetSocial.User.IsAnonymous = false;
+        }
+
+        public new void Dispose()
+        {
+            base.Dispose();
+            Server.LoadJson("", "null");
+            GetSocial.User.Id = GetSocial.User.DisplayName = string.Empty;
+            GetSocial.User.IsAnonymous = true;
+        }
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        static string Anim(Component c) => c.GetComponentsInChildren<SpineAnimationBehaviour>(true)[0].skeletonAnimation.AnimationName;
+
+        static PlayerData Player => PlayerDataManager.Instance.Current;
+
+        // A player who finished the tutorial and saw this version's news, in the garden, in a week that has begun (a new
+        // week clears the reviews).
+        static void InGarden(Action<PlayerData> edit = null)
+        {
+            StartPlayer(p =>
+            {
+                PlayerPrefs.SetString("[WhatNew] Version", Version.strVersionNumber);
+                p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
+                edit?.Invoke(p);
+            });
+            Input("frames 60");
+        }
+
+        static Transform Rows(string page) => Engine.Find("VisitorAndFriend/Panel/" + page + "/Content").transform;
+
+        // The row of that player on the panel's Friends page (friends first, then suggested players).
+        static Transform Row(string name)
+        {
+            foreach (Transform row in Rows("Friends"))
+                if (row.Find("txtName") != null && row.Find("txtName").GetComponent<Text>().text == name) return row;
+            return null;
+        }
+
+        // Opens the visitors and friends panel, its Friends page, and taps that player's Visit.
+        static void Visit(string name)
+        {
+            Input("tap VisitorAndFriend/Navi", "tap VisitorAndFriend/Panel/Tabs/Friends", "frames 40");
+            GameHost.Tap(Row(name).Find("Visit").gameObject);
+            Input("frames 150");
+        }
+
+        [Fact]
+        public void PublishHouseWhenTheGameIsLeft_OnlyWhenSignedIn()
+        {
+            InGarden(p => p.level = 9);
+            GameHost.Quit();
+            Input("frames 2");
+            Assert.Null(Server.GetJson("basic_user_info"));
+            SignIn("me", "Me");
+            GameHost.Quit();
+            Input("frames 2");
+            FriendInfo info = JsonUtility.FromJson<FriendInfo>(Server.GetJson("basic_user_info/me"));
+            Assert.Equal(("Me", 9, "me"), (info.displayName, info.level, info.getSocialId));
+            FriendData house = JsonUtility.FromJson<FriendData>(Server.GetJson("getsocial_user/me"));
+            Assert.Equal(Player.gardens[0].dogList.Keys, house.gardens[0].dogList.Keys);
+            Assert.Equal("WooferDelta", house.currentSpaceLoading);
+        }
+
+        [Fact]
+        public void PanelListsVisitorsFriendsAndSuggestions_AddSuggestedFriend()
+        {
+            SignIn("me", "Me");
+            PutPlayer("rex", "Rex");
+            PutPlayer("ann", "Ann");
+            Server.LoadJson("review/me/ann", "{\"getSocialId\":\"ann\",\"displayName\":\"Ann\",\"comment\":\"Wow\",\"rating\":5,\"level\":3}");
+            InGarden(p => p.listFriendId.Add("rex"));
+            Input("tap VisitorAndFriend/Navi", "frames 30");
+            Assert.Equal("Ann", Rows("Visitors").GetChild(0).Find("txtName").GetComponent<Text>().text);
+            Assert.Equal(5, Player.totalRating);
+            Input("tap VisitorAndFriend/Panel/Tabs/Friends", "frames 40");
+            Assert.Equal(0, Row("Rex").GetSiblingIndex());
+            Assert.False(Row("Rex").Find("AddFriend").gameObject.activeSelf);
+            GameHost.Tap(Row("Ann").Find("AddFriend").gameObject);
+            Assert.Equal(new[] { "rex", "ann" }, Player.listFriendId);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void VisitAFriend_GardensDogsBuildings_UnfriendAndGoHome()
+        {
+            PutPlayer("rex", "Rex");
+            InGarden(p => p.listFriendId.Add("rex"));
+            Visit("Rex");
+            Assert.Equal("State_FriendZone", GameHost.SceneName);
+            Assert.Equal(("Rex", "7", "12"), (Text("FriendZone/UI/FriendInfo/txtName"), Text("FriendZone/UI/FriendInfo/txtLevel"), Text("FriendZone/UI/FriendInfo/txtTotalRating")));
+            Assert.Equal("RS_Decor2_Lv3_Idle", Anim(Engine.Find("Gardens/Garden0/Decor1").transform));
+            Assert.NotNull(Engine.Find("Gardens/Garden0/MeowHolder/Beagle(Clone)"));
+            Input("swipe 600 640 100 640", "frames 20");
+            Assert.Equal(1, Singleton<FriendZoneController>.Instance.currentScreenIndex);
+            Input("swipe 360 900 360 900", "frames 5");
+            Assert.StartsWith("Japan_", Anim(Engine.Find("EffectPool").transform.GetChild((int)EffectPool.effectsIndex.touch)));
+            Input("tap FriendZone/UI/FriendInfo/Unfriend", "frames 10");
+            Assert.Empty(Player.listFriendId);
+            Assert.True(Engine.Find("FriendZone/UI/FriendInfo/AddFriend").activeSelf);
+            Input("tap FriendZone/UI/Home", "frames 90");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+            Assert.True(MonoSingleton<AppManager>.Instance.isJustVisitFriendHouse);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void VisitAPlayerInTheSecondSpace()
+        {
+            PutPlayer("rex", "Rex", "BarkleyBay");
+            InGarden();
+            Visit("Rex");
+            Assert.Equal("State_FriendZone_II", GameHost.SceneName);
+            Assert.Equal("RB_Decor2_Lv3_Idle", Anim(Engine.Find("Gardens/Garden0/Decor1").transform));
+        }
+
+        [Fact]
+        public void VisitAHouseNotPublishedYet_Alerts()
+        {
+            PutPlayer("rex", "Rex");
+            Server.LoadJson("getsocial_user/rex", "null");
+            InGarden();
+            Visit("Rex");
+            Assert.Equal("State_Simulation | dialog: Dialog", GameHost.Status().Substring(7));
+            Input("tap DialogAlert(Clone)/Dialog/Ok", "frames 30");
+            Assert.True(Engine.Find("VisitorAndFriend/Navi").activeSelf);
+        }
+
+        [Fact]
+        public void RateAndCommentAVisitedGarden()
+        {
+            SignIn("me", "Me");
+            PutPlayer("rex", "Rex");
+            InGarden();
+            Visit("Rex");
+            Input("tap FriendZone/UI/Review/Input", "frames 2");
+            Assert.True(Engine.Find("FriendZone/UI/Review/QuickMessages").activeSelf);
+            Input("tap FriendZone/UI/Review/QuickMessages/Message1", "tap FriendZone/UI/Review/Okie", "frames 30");
+            Assert.False(Engine.Find("FriendZone/UI/Review/QuickMessages").activeSelf);
+            Input("tap FriendZone/UI/Review/Paws/Paw3", "tap FriendZone/UI/Home", "frames 5");
+            VisitorReview review = JsonUtility.FromJson<VisitorReview>(Server.GetJson("review/rex/me"));
+            Assert.Equal(("Me", "So cute!", 4), (review.displayName, review.comment, review.rating));
+        }
+
+        // Typing: a tap on the field, the text, then the edit ends.
+        static void Type(string path, string text)
+        {
+            Input("tap " + path);
+            InputField field = Engine.Find(path).GetComponent<InputField>();
+            field.text = text;
+            field.DeactivateInputField();
+        }
+
+        [Fact]
+        public void ChangeNickname_ShortNameRevertsAndBadWordsMasked()
+        {
+            InGarden();
+            Input("tap HUD/Buttons/Top/Option", "frames 20", "tap DialogOption(Clone)/Dialog/Nickname", "frames 30");
+            Type("DialogChangeNickName(Clone)/Dialog/Name", "Al");
+            Assert.Equal(Singleton<GameText>.Instance.TEXT_DEFAULT_NICKNAME, Engine.Find("DialogChangeNickName(Clone)/Dialog/Name").GetComponent<InputField>().text);
+            Type("DialogChangeNickName(Clone)/Dialog/Name", "Rex shit");
+            Input("tap DialogChangeNickName(Clone)/Dialog/Yes", "frames 30");
+            Assert.Equal("Rex ****", PlayerPrefs.GetString("FBName"));
+            Assert.Null(Engine.Find("DialogChangeNickName(Clone)"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void WebSignIn_PageFailsToLoad_NoReward()
+        {
+            InGarden(p => p.coin = 100);
+            Input("tap HUD/Buttons/Top/Option", "frames 20", "tap DialogOption(Clone)/Dialog/WebView/SignIn", "frames 5");
+            DialogOptionBehaviour options = Engine.Find("DialogOption(Clone)/Dialog").GetComponent<DialogOptionBehaviour>();
+            Assert.True(options.isShowWebView);
+            Assert.Equal("https://www.channel4.com/login", Engine.Find("WebViewObject").GetComponent<WebViewObject>().Url);
+            Assert.Equal("Loading...", options.webView.txtClose.text);
+            Input("tap DialogOption(Clone)/Dialog/WebView/Close", "frames 2");
+            Assert.False(options.isShowWebView);
+            Assert.Null(Engine.Find("WebViewObject"));
+            Assert.Equal(100, Player.coin);
+        }
+
+        [Fact]
+        public void RequestsWithoutFacebook_LoginOfferedAndFails()
+        {
+            InGarden();
+            Assert.Equal("none", GameHost.Status().Split(": ")[2]);
+            Assert.Empty(Player.listRewardIdFromDeepLink ?? new System.Collections.Generic.List<string>());
+            Input("tap HUD/Buttons/Top/Mail", "frames 20");
+            Assert.NotNull(Engine.Find("DialogYesNo(Clone)"));
+            Input("tap DialogYesNo(Clone)/Dialog/Yes", "frames 30");
+            Assert.NotNull(Engine.Find("DialogAlert(Clone)"));
+            Assert.Null(ClassSingleton<FBSocialProvider>.Instance.MessagesData);
+            Assert.Empty(Facebook.Unity.FB.SentRequests);
+        }
+    }
+}
