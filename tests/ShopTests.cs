@@ -18,18 +18,21 @@ namespace Game.Tests
 
         static PlayerData Data => PlayerDataManager.Instance.Current;
 
-        // A player who finished the tutorial, in the first garden; open: with the shop opened by the HUD's Shop button.
+        // A player past the tutorial who has seen this version's news, in the first garden; open: with the shop opened by the HUD's Shop button.
         static string InGarden(Action<PlayerData> edit = null, bool open = true)
         {
-            string dir = TestGame.StartPlayer(edit);
+            string dir = TestGame.StartPlayer(p =>
+            {
+                PlayerPrefs.SetString("[WhatNew] Version", Version.strVersionNumber);
+                edit?.Invoke(p);
+            });
             for (int i = 0; i < 600 && GameHost.SceneName != "State_Simulation"; i++) Engine.Step();
             if (GameHost.SceneName != "State_Simulation")
             {
                 TutorialManager.Instance.Init();
                 SceneManager.LoadScene("State_Simulation");
             }
-            TestGame.Input("frames 60");
-            if (AppManager.mCurrentActiveDialog is DialogWhatNew) TestGame.Input("tap Dialogs/WhatNew/Dialog/Close", "frames 30");
+            for (int i = 0; i < 600 && !Engine.Find("HUD/Bar").activeInHierarchy; i++) Engine.Step();
             if (open) TestGame.Input("tap HUD/Buttons/Bot/Shop", "frames 30");
             return dir;
         }
