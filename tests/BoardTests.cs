@@ -35,7 +35,7 @@ namespace Game.Tests
             return p.x.ToString("0") + " " + p.y.ToString("0");
         }
 
-        static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2));
+        static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2), "frames 30");
         static CandyBehaviour At(int col, int row) => Board.getCandyScriptWithColRow(col, row);
 
         string Dump()
@@ -122,6 +122,54 @@ namespace Game.Tests
                     if (ids[c, r] >= 0 && (areas == null ? ids[c, r] == id : inArea)) Assert.True(hit[c, r], map + " " + c + "," + r);
                 }
             if (ids[2, 6] < 0) Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(2, 6));
+        }
+
+        // The cleared cells fill: candies fall, new ones come from the top, and the cells under the metal (which nothing
+        // passes) fill diagonally from the columns beside.
+        [Fact]
+        public void ClearedCellsFillFromTheTopAndDiagonallyUnderBlockers()
+        {
+            TestGame.StartPlayer();
+            EnterLevel("Fill1");
+            Swipe(4, 5, 3, 5);
+            Assert.True(Until(() => Game.state == GameInstanceBehaviour.State.START, 600));
+            for (int c = 0; c < 7; c++)
+                for (int r = 0; r < 7; r++)
+                    if (c != 3 || r != 2) Assert.True(At(c, r) != null && At(c, r).IsInNormalState(), c + "," + r);
+            Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(3, 2));
+            Assert.Equal("29", Game.txtturn.text);
+        }
+
+        // After the idle time the board shows a move: two neighbours that make a line when swapped.
+        [Fact]
+        public void IdleShowsAHint()
+        {
+            TestGame.StartPlayer();
+            EnterLevel("Specials1");
+            TestGame.Input("frames 120");
+            Assert.False(Board.isShowingHint);
+            TestGame.Input("frames 40");
+            Assert.True(Board.isShowingHint);
+            var hinted = new System.Collections.Generic.List<CandyBehaviour>();
+            for (int c = 0; c < 7; c++)
+                for (int r = 0; r < 7; r++)
+                    if (At(c, r).skeletonAnimation.AnimationState.GetCurrent(0).Animation.Name.StartsWith("hint_")) hinted.Add(At(c, r));
+            Assert.Equal(2, hinted.Count);
+            Swipe(hinted[0].mCol, hinted[0].mRow, hinted[1].mCol, hinted[1].mRow);
+            Assert.Equal("29", Game.txtturn.text);
+        }
+
+        // A board without a move is shuffled before the player plays: afterwards it has a move.
+        [Fact]
+        public void BoardWithoutMovesIsShuffled()
+        {
+            TestGame.StartPlayer();
+            GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID("NoMoves1"));
+            Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
+            bool shuffled = false;
+            Assert.True(Until(() => (shuffled |= Game?.state == GameInstanceBehaviour.State.SHUFFLE) && Game.state == GameInstanceBehaviour.State.START, 1500));
+            Board.CountAllBoardHintCandy();
+            Assert.True(Board.getListHintCount() > 0);
         }
     }
 }
