@@ -1,7 +1,9 @@
 // Match-3 board rules (State_Game): special candies, combos, refill, hint, shuffle, each mode's goal, blockers, power-ups.
 using System;
+using System.Linq;
 using Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -170,6 +172,46 @@ namespace Game.Tests
             Assert.True(Until(() => (shuffled |= Game?.state == GameInstanceBehaviour.State.SHUFFLE) && Game.state == GameInstanceBehaviour.State.START, 1500));
             Board.CountAllBoardHintCandy();
             Assert.True(Board.getListHintCount() > 0);
+        }
+
+        // Each mode's goal reached through play wins the level: gifts 1x1, 2x2 and 3x3 dropped to the bottom; lockets
+        // broken by matches beside them; baking pieces collected (jam jars in two waves, a chocolate cat freed from jelly).
+        [Theory]
+        [InlineData("GiftDrop", 3, 6, 2, 6, "1/1 1/1 1/1")]
+        [InlineData("LocketBreak", 0, 3, 1, 3, "1/1 1/1 1/1")]
+        [InlineData("BakingWin", 3, 6, 2, 6, "0 0")]
+        public void ReachingTheModesGoalWins(string map, int c1, int r1, int c2, int r2, string goals)
+        {
+            TestGame.StartPlayer();
+            EnterLevel(map);
+            int wins = Player.TotalWins;
+            Swipe(c1, r1, c2, r2);
+            Assert.True(Until(() => Game.state == GameInstanceBehaviour.State.END, 2000));
+            Assert.Equal(goals, string.Join(" ", new[] { Game.gift1Transform, Game.gift2Transform, Game.gift3Transform }
+                .Where(t => t.gameObject.activeSelf).Select(t => t.GetChild(0).GetComponent<Text>().text)));
+            Assert.Equal(wins + 1, Player.TotalWins);
+            Assert.True(AppManager.Instance.IsVictory);
+        }
+
+        // A match beside blockers: the ladybug biscuit flies off, the cupcake goes, the ice breaks and frees its candy;
+        // the rock (broken only by specials) and the metal stay.
+        [Fact]
+        public void MatchBesideBlockers()
+        {
+            TestGame.StartPlayer();
+            EnterLevel("Blockers1");
+            Assert.IsType<Blocker11Behaviour>(Board.getBoardObjectWithColRow(1, 6));
+            Assert.IsType<CupcakeBehaviour>(Board.getBoardObjectWithColRow(5, 6));
+            CandyBehaviour iced = At(3, 5);
+            Assert.True(iced.isBlock);
+            Swipe(4, 5, 4, 6);
+            Assert.True(Until(() => Game.state == GameInstanceBehaviour.State.START, 600));
+            for (int c = 0; c < 7; c++) for (int r = 0; r < 7; r++) Assert.IsNotType<Blocker11Behaviour>(Board.getBoardObjectWithColRow(c, r));
+            for (int c = 0; c < 7; c++) for (int r = 0; r < 7; r++) Assert.IsNotType<CupcakeBehaviour>(Board.getBoardObjectWithColRow(c, r));
+            Assert.Null(iced.iceCube);
+            Assert.False(iced.isBlock);
+            Assert.IsType<RockBehaviour>(Board.getBoardObjectWithColRow(2, 5));
+            Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(0, 6));
         }
     }
 }
