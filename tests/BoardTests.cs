@@ -5,20 +5,20 @@ using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
-    public class BoardTests
+    public class BoardTests : LogWatch
     {
-        readonly ITestOutputHelper log;
-        public BoardTests(ITestOutputHelper o) { log = o; }
         static GameInstanceBehaviour Game => GameInstanceBehaviour.Instance;
         static BoardBehaviours Board => BoardBehaviours.Instance;
         static PlayerData Player => PlayerDataManager.Instance.Current;
 
-        static void EnterLevel(string map)
+        // What the garden's Play does (a chest for the level, the level set up, State_Game loaded); then frames until the
+        // board takes touches. Exceptions logged before (the previous game torn down at boot) are not this test's.
+        void EnterLevel(string map)
         {
+            exceptions.Clear();
             if (Player.currentChest == null || !Player.currentChest.inited) Singleton<LoadChestHelper>.Instance.GenerateNewChest();
             GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID(map));
             Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
@@ -39,22 +39,6 @@ namespace Game.Tests
 
         static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2), "frames 30");
         static CandyBehaviour At(int col, int row) => Board.getCandyScriptWithColRow(col, row);
-
-        string Dump()
-        {
-            var s = "";
-            for (int r = 0; r < Board.boardRow; r++)
-            {
-                for (int c = 0; c < Board.boardColumn; c++)
-                {
-                    var o = Board.getBoardObjectWithColRow(c, r);
-                    var cd = o as CandyBehaviour;
-                    s += o == null ? " .  " : cd != null ? $" {cd.mID}{(cd.mPow > 1 ? "p" + cd.mPow : "  ")}" : " " + o.GetType().Name.Substring(0, 3);
-                }
-                s += "\n";
-            }
-            return s + Game.state;
-        }
 
         static readonly CandyBehaviour.State[] Gone = { CandyBehaviour.State.WAITEXPLODE, CandyBehaviour.State.EXPLODE, CandyBehaviour.State.SPECIALDISAPPEAR,
             CandyBehaviour.State.KNOCKOUT, CandyBehaviour.State.CATCHOUT, CandyBehaviour.State.SCALE, CandyBehaviour.State.DISCONNECT, CandyBehaviour.State.UNIFY, CandyBehaviour.State.WAITUNIFY };
@@ -77,13 +61,6 @@ namespace Game.Tests
             return hit;
         }
 
-        string Show(bool[,] hit)
-        {
-            string s = "";
-            for (int r = 0; r < hit.GetLength(1); r++) { for (int c = 0; c < hit.GetLength(0); c++) s += hit[c, r] ? "X" : "."; s += "\n"; }
-            return s;
-        }
-
         // A swap that makes four in a row, an L or five in a row turns the moved candy into a line, square or sphere candy.
         [Theory]
         [InlineData(2, 5, 2, 6, 3)]
@@ -98,6 +75,7 @@ namespace Game.Tests
             Swipe(c1, r1, c2, r2);
             Assert.True(Until(() => moved.mPow == pow, 300));
             Assert.Equal(id, moved.mID);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         // Two specials swapped together: lines and squares blast rows, columns and areas (the metal stays); a sphere
@@ -124,6 +102,7 @@ namespace Game.Tests
                     if (ids[c, r] >= 0 && (areas == null ? ids[c, r] == id : inArea)) Assert.True(hit[c, r], map + " " + c + "," + r);
                 }
             if (ids[2, 6] < 0) Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(2, 6));
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         // The cleared cells fill: candies fall, new ones come from the top, and the cells under the metal (which nothing
@@ -140,6 +119,7 @@ namespace Game.Tests
                     if (c != 3 || r != 2) Assert.True(At(c, r) != null && At(c, r).IsInNormalState(), c + "," + r);
             Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(3, 2));
             Assert.Equal("29", Game.txtturn.text);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         // After the idle time the board shows a move: two neighbours that make a line when swapped.
@@ -159,6 +139,7 @@ namespace Game.Tests
             Assert.Equal(2, hinted.Count);
             Swipe(hinted[0].mCol, hinted[0].mRow, hinted[1].mCol, hinted[1].mRow);
             Assert.Equal("29", Game.txtturn.text);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         // A board without a move is shuffled before the player plays: afterwards it has a move.
@@ -166,12 +147,11 @@ namespace Game.Tests
         public void BoardWithoutMovesIsShuffled()
         {
             TestGame.StartPlayer();
-            GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID("NoMoves1"));
-            Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
-            bool shuffled = false;
-            Assert.True(Until(() => (shuffled |= Game?.state == GameInstanceBehaviour.State.SHUFFLE) && Game.state == GameInstanceBehaviour.State.START, 1500));
+            EnterLevel("NoMoves1");
+            Assert.Contains(Enumerable.Range(0, 49), i => At(i % 7, i / 7).mID != (i % 7 + 2 * (i / 7)) % 5);
             Board.CountAllBoardHintCandy();
             Assert.True(Board.getListHintCount() > 0);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         // Each mode's goal reached through play wins the level: gifts 1x1, 2x2 and 3x3 dropped to the bottom; lockets
@@ -191,6 +171,7 @@ namespace Game.Tests
                 .Where(t => t.gameObject.activeSelf).Select(t => t.GetChild(0).GetComponent<Text>().text)));
             Assert.Equal(wins + 1, Player.TotalWins);
             Assert.True(AppManager.Instance.IsVictory);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
 
         // A match beside blockers: the ladybug biscuit flies off, the cupcake goes, the ice breaks and frees its candy;
@@ -212,6 +193,44 @@ namespace Game.Tests
             Assert.False(iced.isBlock);
             Assert.IsType<RockBehaviour>(Board.getBoardObjectWithColRow(2, 5));
             Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(0, 6));
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        }
+
+        // Cat Gallop with stock, tapped on a row, blasts it: the rock breaks, the bento trap opens, the sphere goes off
+        // (every candy of a colour), the metal stays.
+        [Fact]
+        public void CatGallopBlastsTheTappedRow()
+        {
+            TestGame.StartPlayer(p => p.powerupclear = 2);
+            EnterLevel("PowerUps1");
+            CandyBehaviour trapped = At(2, 3);
+            Assert.True(trapped.isBlock);
+            TestGame.Input("tap PowerUps/CatGallop", "frames 30");
+            Assert.Same(Game.BreakPieceCatGallob, PowerUpManager.Instance.mPowerUpInSelect);
+            bool[,] hit = Hits("swipe " + Cell(5, 3) + " " + Cell(5, 3), 300, out int[,] ids);
+            Assert.Equal(1, Player.powerupclear);
+            Assert.Equal("1", Game.BreakPieceCatGallob.txtNum.text);
+            for (int c = 3; c < 7; c++) Assert.True(hit[c, 3]);
+            Assert.False(trapped.isBlock);
+            Assert.IsNotType<RockBehaviour>(Board.getBoardObjectWithColRow(1, 3));
+            Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(0, 3));
+            Assert.Contains(Enumerable.Range(0, 5), k => Enumerable.Range(0, 49).All(i => ids[i % 7, i / 7] != k || hit[i % 7, i / 7]));
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        }
+
+        // Cat Angel with stock, tapped on a candy, takes every candy of its colour.
+        [Fact]
+        public void CatAngelTakesEveryCandyOfTheTappedColour()
+        {
+            TestGame.StartPlayer(p => p.powerupdestroy = 2);
+            EnterLevel("PowerUps1");
+            int id = At(3, 5).mID;
+            TestGame.Input("tap PowerUps/CatAngel", "frames 30");
+            bool[,] hit = Hits("swipe " + Cell(3, 5) + " " + Cell(3, 5), 300, out int[,] ids);
+            Assert.Equal(1, Player.powerupdestroy);
+            Assert.Equal("1", Game.BreakPieceCatAngle.txtNum.text);
+            for (int c = 0; c < 7; c++) for (int r = 0; r < 7; r++) if (ids[c, r] == id) Assert.True(hit[c, r], c + "," + r);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
         }
     }
 }
