@@ -39,6 +39,7 @@ namespace Game.Tests
 
         static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2), "frames 30");
         static CandyBehaviour At(int col, int row) => Board.getCandyScriptWithColRow(col, row);
+        void NoExceptions() => Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
 
         static readonly CandyBehaviour.State[] Gone = { CandyBehaviour.State.WAITEXPLODE, CandyBehaviour.State.EXPLODE, CandyBehaviour.State.SPECIALDISAPPEAR,
             CandyBehaviour.State.KNOCKOUT, CandyBehaviour.State.CATCHOUT, CandyBehaviour.State.SCALE, CandyBehaviour.State.DISCONNECT, CandyBehaviour.State.UNIFY, CandyBehaviour.State.WAITUNIFY };
@@ -75,7 +76,7 @@ namespace Game.Tests
             Swipe(c1, r1, c2, r2);
             Assert.True(Until(() => moved.mPow == pow, 300));
             Assert.Equal(id, moved.mID);
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // Two specials swapped together: lines and squares blast rows, columns and areas (the metal stays); a sphere
@@ -102,7 +103,7 @@ namespace Game.Tests
                     if (ids[c, r] >= 0 && (areas == null ? ids[c, r] == id : inArea)) Assert.True(hit[c, r], map + " " + c + "," + r);
                 }
             if (ids[2, 6] < 0) Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(2, 6));
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // The cleared cells fill: candies fall, new ones come from the top, and the cells under the metal (which nothing
@@ -119,7 +120,7 @@ namespace Game.Tests
                     if (c != 3 || r != 2) Assert.True(At(c, r) != null && At(c, r).IsInNormalState(), c + "," + r);
             Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(3, 2));
             Assert.Equal("29", Game.txtturn.text);
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // After the idle time the board shows a move: two neighbours that make a line when swapped.
@@ -139,7 +140,7 @@ namespace Game.Tests
             Assert.Equal(2, hinted.Count);
             Swipe(hinted[0].mCol, hinted[0].mRow, hinted[1].mCol, hinted[1].mRow);
             Assert.Equal("29", Game.txtturn.text);
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // A board without a move is shuffled before the player plays: afterwards it has a move.
@@ -151,7 +152,7 @@ namespace Game.Tests
             Assert.Contains(Enumerable.Range(0, 49), i => At(i % 7, i / 7).mID != (i % 7 + 2 * (i / 7)) % 5);
             Board.CountAllBoardHintCandy();
             Assert.True(Board.getListHintCount() > 0);
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // Each mode's goal reached through play wins the level: gifts 1x1, 2x2 and 3x3 dropped to the bottom; lockets
@@ -171,7 +172,7 @@ namespace Game.Tests
                 .Where(t => t.gameObject.activeSelf).Select(t => t.GetChild(0).GetComponent<Text>().text)));
             Assert.Equal(wins + 1, Player.TotalWins);
             Assert.True(AppManager.Instance.IsVictory);
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // A match beside blockers: the ladybug biscuit flies off, the cupcake goes, the ice breaks and frees its candy;
@@ -193,7 +194,7 @@ namespace Game.Tests
             Assert.False(iced.isBlock);
             Assert.IsType<RockBehaviour>(Board.getBoardObjectWithColRow(2, 5));
             Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(0, 6));
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // Cat Gallop with stock, tapped on a row, blasts it: the rock breaks, the bento trap opens, the sphere goes off
@@ -215,7 +216,7 @@ namespace Game.Tests
             Assert.IsNotType<RockBehaviour>(Board.getBoardObjectWithColRow(1, 3));
             Assert.IsType<MetalBehaviour>(Board.getBoardObjectWithColRow(0, 3));
             Assert.Contains(Enumerable.Range(0, 5), k => Enumerable.Range(0, 49).All(i => ids[i % 7, i / 7] != k || hit[i % 7, i / 7]));
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
 
         // Cat Angel with stock, tapped on a candy, takes every candy of its colour.
@@ -230,7 +231,7 @@ namespace Game.Tests
             Assert.Equal(1, Player.powerupdestroy);
             Assert.Equal("1", Game.BreakPieceCatAngle.txtNum.text);
             for (int c = 0; c < 7; c++) for (int r = 0; r < 7; r++) if (ids[c, r] == id) Assert.True(hit[c, r], c + "," + r);
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+            NoExceptions();
         }
     }
 }
