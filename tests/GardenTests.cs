@@ -152,6 +152,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Food_BowlWorksInSecondGarden()
+        {
+            Garden(p => { p.gardens[1].isUnblock = true; p.fish = 100; });
+            Do("swipe 600 1100 100 1100", "swipe 600 120 360 500");
+            Assert.Equal(70, Data.fish);
+            Assert.NotNull(Engine.Find("Gardens/Garden1/FishBowl(Clone)"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void Food_DroppedBackOnBowl_StaysInBowl()
         {
             Garden(p => p.fish = 100);
