@@ -96,5 +96,6 @@ public class ClothItemBehaviour : Item, IBeginDragHandler, IDragHandler, IEndDra
             scroll.updateCloth(mType, mID, mQuatity);
         }
         scroll.updateNumOfItem();
+        PanelItemBehaviour.Instance.UpdateTabQuantity();
     }
 }

@@ -105,5 +105,6 @@ public class EffectItemBehaviour : Item, IBeginDragHandler, IDragHandler, IEndDr
             scroll.updateEffect(mID, mQuatity);
         }
         scroll.updateNumOfItem();
+        PanelItemBehaviour.Instance.UpdateTabQuantity();
     }
 }

@@ -257,6 +257,108 @@ namespace Game.Tests
             Assert.Empty(exceptions);
         }
 
+        // A player with count of a toy (or cloth type/id) and nothing else in the inventory.
+        static System.Action<PlayerData> Toy(string id, int count = 1) => p => { p.toys[id] = count; p.toyList.Add(id); };
+
+        static void Cloth(PlayerData p, string type, string id, int count)
+        {
+            p.cloths[type][id] = count;
+            p.clothsList.Add(new FancyDogs.ClothId(type, id));
+        }
+
+        // Opens the inventory on a tab and drags its first item onto the beagle, put under the drop point.
+        static void DragFirstItemToBeagle(string tab)
+        {
+            Do("tap HUD/Buttons/Bot/Inventory", "tap HUD/InventoryPanel/Tabs/" + tab);
+            Beagle.transform.position = new Vector3(0, 1.1f, 0);
+            Do(DragFirstItemToGarden);
+        }
+
+        [Fact]
+        public void Inventory_ClothesAndToysTabs()
+        {
+            Garden(p => { Toy("SpringBoard")(p); Cloth(p, "Hat", "WinterHat", 2); });
+            Do("tap HUD/Buttons/Bot/Inventory", "tap HUD/InventoryPanel/Tabs/Clothes");
+            Assert.Equal("2", Find<Text>("HUD/InventoryPanel/Tabs/Clothes/Text").text);
+            Assert.Equal("1", Find<Text>("HUD/InventoryPanel/Tabs/Toys/Text").text);
+            Assert.Equal("3/" + Data.capacity, Find<Text>("HUD/InventoryPanel/Status").text);
+            Assert.True(Engine.Find("HUD/InventoryPanel/Scroll/Content/ClothItem(Clone)").activeSelf);
+            Assert.False(Engine.Find("HUD/InventoryPanel/Scroll/Content/SpringBoard(Clone)").activeSelf);
+            Do("tap HUD/InventoryPanel/Tabs/Toys");
+            Assert.False(Engine.Find("HUD/InventoryPanel/Scroll/Content/ClothItem(Clone)").activeSelf);
+            Assert.True(Engine.Find("HUD/InventoryPanel/Scroll/Content/SpringBoard(Clone)").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Inventory_ClothDraggedOntoDog_DogWearsIt()
+        {
+            Garden(p => Cloth(p, "Hat", "WinterHat", 2));
+            DragFirstItemToBeagle("Clothes");
+            Assert.Equal("WinterHat", Data.gardens[0].dogList[0].hatId);
+            Assert.Equal(1, Data.cloths["Hat"]["WinterHat"]);
+            Assert.Equal("1", Find<Text>("HUD/InventoryPanel/Tabs/Clothes/Text").text);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Toy_SpringBoardPlacedInGarden()
+        {
+            Garden(Toy("SpringBoard"));
+            Do("tap HUD/Buttons/Bot/Inventory", "tap HUD/InventoryPanel/Tabs/Toys", DragFirstItemToGarden);
+            Assert.False(Data.toys.ContainsKey("SpringBoard"));
+            Assert.Equal(new Vector3(0, 2.6f, 0), Engine.Find("SpringBoard(Clone)").transform.position);
+            Assert.Equal("0/" + Data.capacity, Find<Text>("HUD/InventoryPanel/Status").text);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Toy_TrampolineOnDog_DogBounces()
+        {
+            Garden(Toy("Trampoline", 2));
+            DragFirstItemToBeagle("Toys");
+            Assert.True(Beagle.GetStateMachine().IsInState<DogTrampolineState>());
+            Assert.Equal(1, Data.toys["Trampoline"]);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Toy_TreatOnDog_PleasesIt()
+        {
+            Garden(Toy("Candy"));
+            DragFirstItemToBeagle("Toys");
+            Assert.True(Engine.Find("EffectPool/heartFly pool/heartFly(Clone)").activeSelf);
+            Assert.Equal(1, Data.achivementUseToysTime);
+            Assert.False(Data.toys.ContainsKey("Candy"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Toy_TreatDroppedAwayFromDogs_StaysInInventory()
+        {
+            Garden(Toy("Candy"));
+            Do("tap HUD/Buttons/Bot/Inventory", "tap HUD/InventoryPanel/Tabs/Toys");
+            Beagle.transform.position = new Vector3(3, -3, 0);
+            Do(DragFirstItemToGarden);
+            Assert.Equal(1, Data.toys["Candy"]);
+            Assert.Equal(0, Data.achivementUseToysTime);
+        }
+
+        [Fact]
+        public void Toy_FireworkShootsAtNight_ThenGoesBackToPool()
+        {
+            Garden(Toy("Firework"));
+            Do("tap HUD/Buttons/Bot/Inventory", "tap HUD/InventoryPanel/Tabs/Toys", DragFirstItemToGarden, "frames 60");
+            GameObject shooter = Object.FindObjectOfType<FireworkShooter>().gameObject;
+            Assert.True(shooter.activeSelf);
+            Assert.True(Engine.Find("HUD/Black").activeSelf);
+            Assert.Contains(Object.FindObjectsOfType<ParticleSystem>(), f => f.name.StartsWith("firework_") && f.isPlaying);
+            TestGame.Input("frames 600");
+            Assert.False(shooter.activeSelf);
+            Assert.False(Engine.Find("HUD/Black").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
         const string BarkleyBayTile = "Dialogs/Building/Dialog/Locations/BarkleyBay";
 
         [Fact]
