@@ -141,8 +141,9 @@ namespace Host
             Engine.Step(2);
         }
 
-        // Unity's input module for a press on the UI: pointer down, begin drag and drag from the first move, then pointer up,
-        // drop on the UI object under the release and end drag; its EventSystem runs before the game's Updates.
+        // Unity's input module for a press on the UI: pointer down, begin drag and drag from the first move (pointer exit and
+        // enter as the touch moves over other objects), then pointer up, drop on the UI object under the release, end drag
+        // and, the touch lifted, pointer exit; its EventSystem runs before the game's Updates.
         static void DragUI(GameObject pressed, Vector2 from, Vector2 to)
         {
             PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerEnter = pressed };
@@ -158,13 +159,26 @@ namespace Host
                 Input.SetMouse(p, true);
                 if (i == 1) Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
                 Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
+                Hover(data, UIAt(p));
                 Engine.Step();
             }
             Input.SetMouse(to, false);
             Execute<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));
             Execute<IDropHandler>(UIAt(to), h => h.OnDrop(data));
             Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
+            Hover(data, null);
             Engine.Step(3);
+        }
+
+        // The pointer now over another object: exit to the old one's handler, enter to the new one's (not when they are the same).
+        static void Hover(PointerEventData data, GameObject over)
+        {
+            if (over == data.pointerEnter) return;
+            GameObject exit = HandlerOf<IPointerExitHandler>(data.pointerEnter), enter = HandlerOf<IPointerEnterHandler>(over);
+            data.pointerEnter = over;
+            if (exit == enter) return;
+            Execute<IPointerExitHandler>(exit, h => h.OnPointerExit(data));
+            Execute<IPointerEnterHandler>(enter, h => h.OnPointerEnter(data));
         }
 
         // The nearest object up from go with a T handler, as Unity's ExecuteEvents.GetEventHandler; its handlers get the call.

@@ -359,6 +359,77 @@ namespace Game.Tests
             Assert.Empty(exceptions);
         }
 
+        // The inventory open on a tab, the donate box called, the tab's first item dragged into the box.
+        static void Donate(string tab)
+        {
+            Do("tap HUD/Buttons/Bot/Inventory", "tap HUD/InventoryPanel/Tabs/" + tab, "tap HUD/Donate", "swipe 90 100 360 940", "frames 60");
+        }
+
+        [Fact]
+        public void Donate_ToyForCoins()
+        {
+            Garden(p => { Toy("Candy")(p); p.coin = 100; });
+            Donate("Toys");
+            Assert.Equal(104, Data.coin); // 3% of its price
+            Assert.False(Data.toys.ContainsKey("Candy"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Donate_DogForDiamonds_BackKeySendsBoxAway()
+        {
+            Garden(p => { Pug(p); p.diamond = 10; });
+            Donate("Dogs");
+            Assert.Equal(13, Data.diamond);
+            Assert.Empty(Data.dogs);
+            Do("key escape", "frames 30");
+            Assert.Null(Engine.Find("DialogDonateBox(Clone)"));
+            Assert.True(Engine.Find("HUD/Buttons/Bot").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        // Full inventory (capacity 1, a candy) and a chest to open with a beach ball.
+        static void FullWithChest(PlayerData p)
+        {
+            Toy("Candy")(p);
+            p.capacity = 1;
+            ChestInfo chest = new ChestInfo { rewardInited = true };
+            chest.rewards.Add(new RewardInfo(ItemRewardType.Toy, 1, "BeachBall", null));
+            p.listChestCanOpen.Add(chest);
+        }
+
+        [Fact]
+        public void StorageFull_ChestReward_BuyFiveMoreSlots()
+        {
+            Garden(p => { FullWithChest(p); p.diamond = 100; });
+            Do("frames 30", "tap DialogNoSpace(Clone)/Dialog/Upgrade", "tap DialogStorageOffer(Clone)/Dialog/Ok", "frames 60");
+            Assert.Equal(6, Data.capacity);
+            Assert.Equal(80, Data.diamond);
+            Assert.Equal(1, Data.toys["BeachBall"]);
+            Assert.Empty(Data.listChestCanOpen);
+            Assert.Equal("2/6", Find<Text>("HUD/InventoryPanel/Status").text);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void StorageFull_DropTheReward()
+        {
+            Garden(FullWithChest);
+            Do("frames 30", "tap DialogNoSpace(Clone)/Dialog/RemoveCurrent", "frames 60");
+            Assert.False(Data.toys.ContainsKey("BeachBall"));
+            Assert.Empty(Data.listChestCanOpen);
+            Assert.Null(AppManager.mCurrentActiveDialog);
+        }
+
+        [Fact]
+        public void StorageFull_RemoveOld_OpensDonateBox()
+        {
+            Garden(FullWithChest);
+            Do("frames 30", "tap DialogNoSpace(Clone)/Dialog/RemoveOld");
+            Assert.NotNull(Engine.Find("DialogDonateBox(Clone)/DonateBox"));
+            Assert.Equal(Panel.State.APPEAR, PanelItemBehaviour.Instance.state);
+        }
+
         const string BarkleyBayTile = "Dialogs/Building/Dialog/Locations/BarkleyBay";
 
         [Fact]
