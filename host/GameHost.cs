@@ -90,10 +90,10 @@ namespace Host
                 case "swipe":
                     float[] p = new float[4];
                     for (int i = 0; i < 4; i++) p[i] = float.Parse(w[i + 1], CultureInfo.InvariantCulture);
-                    Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]));
+                    Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), w.Length > 5 ? int.Parse(w[5]) : SwipeFrames);
                     break;
                 default:
-                    Console.WriteLine("commands: tap <path> | swipe <x1> <y1> <x2> <y2> | key escape | frames <n> | quit");
+                    Console.WriteLine("commands: tap <path> | swipe <x1> <y1> <x2> <y2> [frames] | key escape | frames <n> | quit");
                     break;
             }
             return true;
@@ -115,23 +115,23 @@ namespace Host
             Engine.Step(2);
         }
 
-        // Press at from, move to to and release, in screen pixels over frames; the collider under the press gets
-        // OnMouseDown, OnMouseDrag and OnMouseUp as in Unity, unless a UI object there takes the press and the drag.
-        public static void Swipe(Vector2 from, Vector2 to)
+        // Press at from, move to to over frames (a slow swipe: more) and release, in screen pixels; the collider under the
+        // press gets OnMouseDown, OnMouseDrag and OnMouseUp as in Unity, unless a UI object there takes the press and the drag.
+        public static void Swipe(Vector2 from, Vector2 to, int frames = SwipeFrames)
         {
             GameObject ui = UIAt(from);
             if (HandlerOf<IPointerDownHandler>(ui) != null || HandlerOf<IDragHandler>(ui) != null)
             {
-                DragUI(ui, from, to);
+                DragUI(ui, from, to, frames);
                 return;
             }
             GameObject pressed = ColliderAt(from);
             Input.SetMouse(from, true);
             Engine.Step();
             if (pressed != null) Engine.Send(pressed, "OnMouseDown");
-            for (int i = 1; i <= SwipeFrames; i++)
+            for (int i = 1; i <= frames; i++)
             {
-                Input.SetMouse(Vector2.Lerp(from, to, i / (float)SwipeFrames), true);
+                Input.SetMouse(Vector2.Lerp(from, to, i / (float)frames), true);
                 Engine.Step();
                 if (pressed != null && pressed) Engine.Send(pressed, "OnMouseDrag");
             }
@@ -144,16 +144,16 @@ namespace Host
         // Unity's input module for a press on the UI: pointer down, begin drag and drag from the first move (pointer exit and
         // enter as the touch moves over other objects), then pointer up, drop on the UI object under the release, end drag
         // and, the touch lifted, pointer exit; its EventSystem runs before the game's Updates.
-        static void DragUI(GameObject pressed, Vector2 from, Vector2 to)
+        static void DragUI(GameObject pressed, Vector2 from, Vector2 to, int frames)
         {
             PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerEnter = pressed };
             Input.SetMouse(from, true);
             Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(data));
             Engine.Step();
             data.pointerDrag = HandlerOf<IDragHandler>(pressed);
-            for (int i = 1; i <= SwipeFrames; i++)
+            for (int i = 1; i <= frames; i++)
             {
-                Vector2 p = Vector2.Lerp(from, to, i / (float)SwipeFrames);
+                Vector2 p = Vector2.Lerp(from, to, i / (float)frames);
                 data.delta = p - data.position;
                 data.position = p;
                 Input.SetMouse(p, true);

@@ -430,6 +430,60 @@ namespace Game.Tests
             Assert.Equal(Panel.State.APPEAR, PanelItemBehaviour.Instance.state);
         }
 
+        // A press on the camera button held while it moves up into the garden, then released: a photo there.
+        const string TakePhoto = "swipe 610 260 360 700 15";
+
+        // Batteries left, the next one due in half an hour.
+        static System.Action<PlayerData> Battery(int n) => p => { p.battery = n; p.timerefreshbattery = GameUtils.getCurrentTimeSecond() + 1800; };
+
+        [Fact]
+        public void Camera_PhotoIntoAlbum_UsesBattery_Saved()
+        {
+            Garden(Battery(3));
+            Do(TakePhoto, "frames 30");
+            Assert.IsType<AlbumBehaviour>(AppManager.mCurrentActiveDialog);
+            Assert.Equal(2, Data.battery);
+            Assert.Equal("2/3", Find<Text>("HUD/Bar/Battery/Text").text);
+            Assert.Equal(1, Data.numOfTimesToTakePhoto);
+            Do("tap DialogAlbum(Clone)/Dialog/Save", "tap DialogAlbum(Clone)/Dialog/Close");
+            Assert.Single(System.IO.Directory.GetFiles(GameUtils.SavePath, "photo_*.png"));
+            Assert.Null(AppManager.mCurrentActiveDialog);
+            Assert.True(Engine.Find("HUD/Buttons/Bot").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Camera_NoBattery_RefillBoughtWithDiamonds()
+        {
+            Garden(p => { Battery(0)(p); p.diamond = 10; });
+            Do(TakePhoto);
+            Assert.IsType<DialogOutOfBattery>(AppManager.mCurrentActiveDialog);
+            Assert.Equal("29", Find<Text>("DialogOutOfBattery(Clone)/Dialog/Time/Min").text);
+            Do("tap DialogOutOfBattery(Clone)/Dialog/Buy");
+            Assert.Equal(3, Data.battery);
+            Assert.Equal(10 - GameModel.Instance.PURCHASE_MORE_BATTERY_DIAMOND_COST, Data.diamond);
+            Assert.Equal("3/3", Find<Text>("HUD/Bar/Battery/Text").text);
+            Assert.Null(AppManager.mCurrentActiveDialog);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Camera_BatteryRefillsOnePerHour()
+        {
+            Garden(p => { p.battery = 0; p.timerefreshbattery = GameUtils.getCurrentTimeSecond() - 4000; });
+            Assert.Equal("2/3", Find<Text>("HUD/Bar/Battery/Text").text);
+        }
+
+        [Fact]
+        public void Camera_QuickTap_TakesNoPhoto()
+        {
+            Garden(Battery(3));
+            Do("swipe 610 260 600 300");
+            Assert.Null(AppManager.mCurrentActiveDialog);
+            Assert.Equal(3, Data.battery);
+            Assert.True(Engine.Find("HUD/Buttons/Bot").activeSelf);
+        }
+
         const string BarkleyBayTile = "Dialogs/Building/Dialog/Locations/BarkleyBay";
 
         [Fact]

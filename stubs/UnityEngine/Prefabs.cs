@@ -6,6 +6,7 @@
 //   "values": { "Comp.fieldOrProperty": <JSON value> },
 //   "onClick": "child/path:Comp.Method" | "Comp.Method" | "Comp.Method(argument)",
 //   "onEndEdit" / "onValueChanged": the same, for an InputField's events,
+//   "onPointerDown" / "onPointerUp" / "onDrag": the same, for an EventTrigger's entries,
 //   "children": [ nodes ] }
 // Paths are relative to the manifest's root ("" or "." is the root). Types are found by simple name.
 using System;
@@ -138,8 +139,8 @@ namespace UnityEngine
             Component c = FindComponent(target, call.Substring(0, dot)) ?? throw Error(path, "no component for " + spec);
             string method = call.Substring(dot + 1);
             if (Engine.FindMethod(c.GetType(), method, argument == null ? 0 : 1) == null) throw Error(path, "no method for " + spec);
-            if (evt == "onClick" ? go.GetComponent<Button>() == null : go.GetComponent<InputField>() == null)
-                throw Error(path, go.name + " has " + evt + " but no " + (evt == "onClick" ? "Button" : "InputField"));
+            Type needs = evt == "onClick" ? typeof(Button) : evt.StartsWith("onPointer") || evt == "onDrag" ? typeof(EventSystems.EventTrigger) : typeof(InputField);
+            if (go.GetComponent(needs) == null) throw Error(path, go.name + " has " + evt + " but no " + needs.Name);
             ManifestClick click = go.AddComponent<ManifestClick>();
             click.evt = evt;
             click.target = c;
@@ -188,12 +189,18 @@ namespace UnityEngine
         internal string method;
         internal string argument;
         internal string evt;
-        internal static readonly string[] Events = { "onClick", "onEndEdit", "onValueChanged" };
+        internal static readonly string[] Events = { "onClick", "onEndEdit", "onValueChanged", "onPointerDown", "onPointerUp", "onDrag" };
 
         void Awake()
         {
             if (evt == "onClick") GetComponent<Button>().onClick.AddListener(() => Click(null));
             else if (evt == "onEndEdit") GetComponent<InputField>().onEndEdit.AddListener(Click);
+            else if (evt.StartsWith("onPointer") || evt == "onDrag")
+            {
+                EventSystems.EventTrigger.Entry entry = new EventSystems.EventTrigger.Entry { eventID = (EventSystems.EventTriggerType)Enum.Parse(typeof(EventSystems.EventTriggerType), evt.Substring(2)) };
+                entry.callback.AddListener(data => Click(null));
+                GetComponent<EventSystems.EventTrigger>().triggers.Add(entry);
+            }
             else GetComponent<InputField>().onValueChanged.AddListener(Click);
         }
 

@@ -32,6 +32,31 @@ namespace UnityEngine.EventSystems
         public EventSystem eventSystem { get; }
     }
 
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop }
+
+    // Unity's EventTrigger, for the pointer down, up and drag it gets: calls the entries set for that event (in a manifest:
+    // "onPointerDown", "onPointerUp", "onDrag").
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler
+    {
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public Events.UnityEvent<BaseEventData> callback = new Events.UnityEvent<BaseEventData>();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        void Run(EventTriggerType id, BaseEventData data)
+        {
+            foreach (Entry e in triggers.ToArray())
+                if (e.eventID == id) e.callback.Invoke(data);
+        }
+
+        public void OnPointerDown(PointerEventData eventData) => Run(EventTriggerType.PointerDown, eventData);
+        public void OnPointerUp(PointerEventData eventData) => Run(EventTriggerType.PointerUp, eventData);
+        public void OnDrag(PointerEventData eventData) => Run(EventTriggerType.Drag, eventData);
+    }
+
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
