@@ -188,6 +188,7 @@ namespace Game.Tests
             TestGame.Input("tap Gardens/Garden0/Dogs/Beagle(Clone)");
             Assert.Equal(1, Data.numOfTapOnCat);
             Assert.True(Engine.Find("EffectPool/heartFly pool/heartFly(Clone)").activeSelf);
+            Assert.Empty(exceptions);
         }
 
         [Fact]
@@ -482,6 +483,37 @@ namespace Game.Tests
             Assert.Null(AppManager.mCurrentActiveDialog);
             Assert.Equal(3, Data.battery);
             Assert.True(Engine.Find("HUD/Buttons/Bot").activeSelf);
+        }
+
+        [Fact]
+        public void FreeDog_FromDeepLink_GoesToInventory()
+        {
+            Garden(p => Branch.PendingLink = new BranchUniversalObject { metadata = { ["+clicked_branch_link"] = "true", ["~id"] = "gift-1", ["REWARD_TYPE"] = "DOG", ["DOGNAME"] = "Pug", ["DESC"] = "A pug for you" } });
+            Do("frames 30");
+            Assert.Equal("A pug for you", Find<Text>("DialogFreeCat(Clone)/Dialog/Desc").text);
+            Assert.NotNull(Engine.Find("DialogFreeCat(Clone)/Dialog/Dog/Pug(Clone)"));
+            Do("tap DialogFreeCat(Clone)/Dialog/Close");
+            Assert.Contains(Data.dogs, d => d.skin == DogSkin.Pug);
+            Assert.Contains(DogSkin.Pug, Data.listDogsCollected);
+            Assert.Equal(Data.listDogsCollected.Count + "/18", Find<Text>("HUD/Buttons/Top/DogBook/Text").text);
+            Assert.Contains("gift-1", Data.listRewardIdFromDeepLink);
+            Assert.True(Engine.Find("HUD/Buttons/Bot").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DogBook_ShowsCollectedDogsInColour()
+        {
+            Garden(p => p.listDogsCollected = new System.Collections.Generic.List<DogSkin> { DogSkin.Beagle, DogSkin.Pug });
+            Assert.Equal("2/18", Find<Text>("HUD/Buttons/Top/DogBook/Text").text);
+            Do("tap HUD/Buttons/Top/DogBook");
+            Assert.Equal(18, Engine.Find("DialogCatBook(Clone)/Dialog/Page").transform.childCount);
+            Assert.Equal(Color.white, Find<Image>("DialogCatBook(Clone)/Dialog/Page/Pug(Clone)").color);
+            Assert.Equal(Color.black, Find<Image>("DialogCatBook(Clone)/Dialog/Page/Husky(Clone)").color);
+            Do("tap DialogCatBook(Clone)/Dialog/Close");
+            Assert.Null(Engine.Find("DialogCatBook(Clone)"));
+            Assert.True(Engine.Find("HUD/Buttons/Bot").activeSelf);
+            Assert.Empty(exceptions);
         }
 
         const string BarkleyBayTile = "Dialogs/Building/Dialog/Locations/BarkleyBay";
