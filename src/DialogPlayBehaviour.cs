@@ -359,7 +359,7 @@ public class DialogPlayBehaviour : Dialog {
         hideWithAction(() => {
 			disable();
             string pack = GameModel.Instance.RandomMap();
-			if(Singleton<TutorialManager>.Instance.phase == TutorialPhase.NoTutorial) {
+			if(Singleton<TutorialManager>.Instance.phase == TutorialPhase.SimulationPhase1) {
 				pack = GameModel.Instance.FindPackWithID("Tutorial1");
 				Singleton<TutorialManager>.Instance.phase = TutorialPhase.Match3Phase1;
 			} else if(Singleton<TutorialManager>.Instance.phase == TutorialPhase.SimulationPhase2) {

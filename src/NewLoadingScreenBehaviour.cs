@@ -57,6 +57,11 @@ public class NewLoadingScreenBehaviour : Singleton<NewLoadingScreenBehaviour>
         yield return null;
         Show(false);
         isLoadingFinish = true;
+        if (sceneName == "State_Game" && Singleton<TutorialManager>.Instance.phase == TutorialPhase.Match3Phase1)
+        {
+            // The first tutorial level (Tutorial1) starts with its goal and guided swaps.
+            Singleton<TutorialManager>.Instance.PostTutorialEvent(TutorialStep.ShowGoalTut);
+        }
     }
 
     private void Show(bool visible)
