@@ -1,0 +1,232 @@
+// Missions and rewards (issue 11): daily login reward, daily/dress-up/dog/cloth missions, spin wheel, achievements.
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MissionTests : LogWatch
+    {
+        static PlayerData Data => PlayerDataManager.Instance.Current;
+
+        // Into the garden, past the "what's new" dialog of the first visit.
+        static void InGarden(string scene = "State_Simulation")
+        {
+            for (int i = 0; i < 600 && GameHost.SceneName != scene; i++) Engine.Step();
+            if (GameHost.SceneName != scene)
+            {
+                TutorialManager.Instance.Init();
+                SceneManager.LoadScene(scene);
+            }
+            TestGame.Input("frames 60");
+            if (Engine.Find("Dialogs/WhatNew/Dialog").activeInHierarchy) TestGame.Input("tap Dialogs/WhatNew/Dialog/Close", "frames 60");
+        }
+
+        // A player (tutorial done) who has claimed today's login reward, with what edit changes.
+        static string Player(System.Action<PlayerData> edit)
+        {
+            string dir = TestGame.StartPlayer(p => { p.LastDayReceive = GameUtils.getTomorrowTimeSecond(); edit(p); });
+            InGarden();
+            return dir;
+        }
+
+        static DailyMissionData Mission(DailyMissionType type, int progress = 0)
+        {
+            DailyMissionData m = System.Array.Find(Resources.Load<DailyMissionConfig>("DailyMissionConfig").dailyMissionData, d => d.missionType == type);
+            return new DailyMissionData { id = m.id, idString = m.idString, missionType = type, quantity = m.quantity, progress = progress, rewardType = m.rewardType,
+                numRewward = m.numRewward, buttonType = m.buttonType, textInActionButton = m.textInActionButton };
+        }
+
+        static string Text(string path) => Engine.Find(path).GetComponent<Text>().text;
+
+        // A text of a mission row (the row moves between the dialog and the notification holder).
+        static string RowText<T>(string name) where T : Component => Object.FindObjectOfType<T>().transform.Find(name).GetComponent<Text>().text;
+
+        [Fact]
+        public void DailyReward_ClaimsToday_NextDayAfterTheLastClaimIsADayOld()
+        {
+            string dir = TestGame.StartPlayer(p => { p.LastDayReceive = 0; p.currentDay = 3; p.fish = 50; });
+            InGarden();
+            TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120");
+            Assert.Equal(140, Data.fish);
+            Assert.Equal("140", Text("HUD/FoodBowl/Text"));
+            Assert.Equal(4, Data.currentDay);
+            Assert.Equal(GameUtils.getTomorrowTimeSecond(), Data.LastDayReceive);
+            Assert.Equal("scene: State_Simulation | dialog: none", GameHost.Status());
+
+            TestGame.Start(dir);
+            InGarden();
+            Assert.Null(Engine.Find("DialogDailyReward(Clone)"));
+
+            Data.LastDayReceive -= 86400;
+            PlayerDataManager.Instance.Save();
+            TestGame.Start(dir);
+            InGarden();
+            int paws = Data.powerupbreak;
+            TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120");
+            Assert.Equal(paws + 2, Data.powerupbreak);
+            Assert.Equal(5, Data.currentDay);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DailyReward_Day7StartsTheNextWeek_NoneAfterWeek12()
+        {
+            string dir = TestGame.StartPlayer(p => { p.LastDayReceive = 0; p.currentDay = 7; p.currentWeek = 2; p.diamond = 0; });
+            InGarden();
+            TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120");
+            Assert.Equal(30, Data.diamond);
+            Assert.Equal(1, Data.currentDay);
+            Assert.Equal(3, Data.currentWeek);
+
+            Data.currentWeek = 13;
+            Data.LastDayReceive = 0;
+            PlayerDataManager.Instance.Save();
+            TestGame.Start(dir);
+            InGarden();
+            Assert.Null(Engine.Find("DialogDailyReward(Clone)"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DailyMission_NewOneEachDay_ProgressFromEvents_RewardClaimed()
+        {
+            string dir = Player(p => p.dailyMissionData = null);
+            DailyMissionData generated = Data.dailyMissionData;
+            Assert.False(generated.isFinish);
+            Assert.Equal(0, generated.progress);
+            Assert.Equal(GameUtils.getTomorrowTimeSecond(), Data.timeToRefreshDailyMission);
+            Assert.NotEqual("", RowText<DailyMissionItemBehaviour>("txtMissionContent"));
+
+            Data.dailyMissionData = Mission(DailyMissionType.UseToy, 1);
+            Data.coin = 0;
+            PlayerDataManager.Instance.Save();
+            TestGame.Start(dir);
+            InGarden();
+            EventDispatcher.Instance.PostEvent(EventID.OnUseToy);
+            TestGame.Input("frames 60");
+            Assert.Equal("2/3", RowText<DailyMissionItemBehaviour>("txtProgress"));
+            EventDispatcher.Instance.PostEvent(EventID.OnUseToy);
+            TestGame.Input("frames 300");
+            Assert.True(Data.dailyMissionData.isFinish);
+            Assert.Equal(300, Data.coin);
+            EventDispatcher.Instance.PostEvent(EventID.OnUseToy);
+            Assert.Equal(3, Data.dailyMissionData.progress);
+
+            Data.timeToRefreshDailyMission -= 86400;
+            PlayerDataManager.Instance.Save();
+            TestGame.Start(dir);
+            InGarden();
+            Assert.False(Data.dailyMissionData.isFinish);
+            Assert.Equal(GameUtils.getTomorrowTimeSecond(), Data.timeToRefreshDailyMission);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DressUpMission_DogWearingTheOutfit_CompletesAndPaysDiamonds()
+        {
+            Player(p =>
+            {
+                p.diamond = 0;
+                p.dailyMissionData = Mission(DailyMissionType.BuyComboCloth);
+                p.dressUpMissionId = 1;
+                p.timeToRefreshDailyMission = GameUtils.getTomorrowTimeSecond();
+                foreach (DogProperties dog in p.gardens[0].dogList.Values) { dog.hatId = "Crown"; dog.faceId = "PurpleGlasses"; }
+            });
+            TestGame.Input("frames 300");
+            Assert.Equal(10, Data.diamond);
+            Assert.True(Data.dailyMissionData.isFinish);
+            Assert.Contains(1, Data.listFinishDressUpMission);
+            Assert.Equal(0, Data.dressUpMissionId);
+            Assert.True(Engine.Find("Mission/Dialog/List/Daily/DressUp/Slot1/tick").activeSelf);
+            Assert.False(Engine.Find("Mission/Dialog/List/Daily/DressUp/Slot2").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DogMission_CharmsFromTheDailyReward_GiveTheMissionDog()
+        {
+            TestGame.StartPlayer(p => { p.LastDayReceive = 0; p.currentDay = 6; p.dogCharm = 3; });
+            InGarden();
+            int dogs = Data.dogs.Count;
+            TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim", "frames 400");
+            Assert.Equal(1, Data.dogMissionIndex);
+            Assert.Equal(1, Data.dogCharm);
+            Assert.Equal(dogs + 1, Data.dogs.Count);
+            Assert.Equal(((DogSkin)8).ToString(), Data.dogs[Data.dogs.Count - 1].skin.ToString());
+            Assert.Equal("1/10", RowText<DogMissionItemBehaviour>("txtProgress"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ClothMission_RowShowsTheSpoolsCollected()
+        {
+            Player(p => p.clothCharm = 3);
+            TestGame.Input("tap HUD/Buttons/Mid/Mission", "frames 60");
+            Assert.Equal("Dialog", AppManager.mCurrentActiveDialog.name);
+            Assert.Equal("3/5", RowText<ClothMissionItemBehaviour>("txtProgress"));
+            Assert.True(MissionCenterController.Instance.IsHaveClothMission);
+            TestGame.Input("tap Mission/Dialog/Close", "frames 60");
+            Assert.Equal("scene: State_Simulation | dialog: none", GameHost.Status());
+            Assert.True(Engine.Find("HUD/Buttons/Mid").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void SpinWheel_StopsOnTheItemDrawn()
+        {
+            Player(p => { });
+            Transform wheel = Engine.Find("SpinWheel/Wheel").transform;
+            TestGame.Input("tap SpinWheel/Spin", "frames 1500");
+            float angle = wheel.rotation.eulerAngles.z;
+            TestGame.Input("frames 60");
+            Assert.Equal(angle, wheel.rotation.eulerAngles.z);
+            int item = (int)typeof(SpinWheelController).GetField("currentItem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(wheel.GetComponent<SpinWheelController>());
+            Assert.InRange(angle, 45f * (item - 1), 45f * item);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Achievements_NotSignedIn_AskToSignInAndShowNothing()
+        {
+            Player(p => { });
+            System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+            System.Action<string, string> keep = (kind, text) => log.Add(text);
+            Engine.Logged += keep;
+            TestGame.Input("tap HUD/Buttons/Top/Achievement", "frames 30");
+            Engine.Logged -= keep;
+            Assert.False(AndroidSync.AndroidService.IsLogin());
+            Assert.DoesNotContain(log, l => l.StartsWith("[Achievements]"));
+            Assert.Equal("scene: State_Simulation | dialog: none", GameHost.Status());
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void RatingReward_LastWeeksMilestonesPaid_ThenANewWeek()
+        {
+            GetSocialSdk.Core.GetSocial.User.Id = "me";
+            for (int i = 0; i < 6; i++) Firebase.Database.FirebaseDatabase.DefaultInstance.LoadJson("review/me/v" + i, "{\"getSocialId\":\"v" + i + "\",\"rating\":5}");
+            Player(p => { p.coin = 0; p.diamond = 0; p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() - 60;
+                p.currentListRatingReward = new System.Collections.Generic.List<RatingReward>(Resources.Load<RatingRewardConfig>("RatingRewardConfig").listRatingReward); });
+            Firebase.Database.FirebaseDatabase.DefaultInstance.LoadJson("", "null");
+            GetSocialSdk.Core.GetSocial.User.Id = string.Empty;
+            Assert.Equal(30, Data.totalRating);
+            Singleton<DialogVisitorAndFriendController>.Instance.OpenRatingRewardDialog();
+            TestGame.Input("frames 60");
+            Assert.False(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward1/Cancel").activeSelf);
+            Assert.True(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward2/Cancel").activeSelf);
+            TestGame.Input("tap DialogRatingReward(Clone)/Dialog/Claim", "frames 90");
+            Assert.Equal(500, Data.coin);
+            Assert.Equal(10, Data.diamond);
+            Assert.Null(Engine.Find("DialogRatingReward(Clone)"));
+            Assert.True(Engine.Find("DialogRatingRewardReceiver(Clone)/Items2").activeSelf);
+            TestGame.Input("tap DialogRatingRewardReceiver(Clone)/Black", "frames 180");
+            Assert.Null(Engine.Find("DialogRatingRewardReceiver(Clone)"));
+            Assert.Equal(0, Data.totalRating);
+            Assert.True(Data.weekendTime > GameUtils.getCurrentTimeSecondLocalTime());
+            Assert.Empty(exceptions);
+        }
+    }
+}
