@@ -87,14 +87,14 @@ namespace Game.Tests
         public void Building_UpgradeDecorationWithCoins()
         {
             string dir = Garden(p => p.coin = 1000);
-            Do("tap HUD/Buttons/Mid/Building");
+            Do("tap HUD/Buttons/Bot/Building");
             Assert.Equal("100", Find<Text>(Building + "Item0/Price/Text").text);
             Do("tap " + Building + "Item0", "frames 120");
             Assert.Equal(900, Data.coin);
             Assert.Equal(1, Data.listBuildingProgress[0].progress[0]);
             Assert.True(Engine.Find(Building + "Item0/L1/Check").activeSelf);
             Assert.Equal("250", Find<Text>(Building + "Item0/Price/Text").text);
-            Assert.Equal("4", Find<Text>("HUD/Buttons/Mid/Building/Badge/Text").text);
+            Assert.Equal("4", Find<Text>("HUD/Buttons/Bot/Building/Badge/Text").text);
             Do("tap Dialogs/Building/Dialog/Close");
             Assert.False(Engine.Find("Dialogs/Building").activeSelf);
             TestGame.Start(dir);
@@ -106,7 +106,7 @@ namespace Game.Tests
         public void Building_NotEnoughCoins_OffersCoinShop()
         {
             Garden(p => p.coin = 50);
-            Do("tap HUD/Buttons/Mid/Building", "tap " + Building + "Item0", "tap DialogYesNo(Clone)/Dialog/Yes");
+            Do("tap HUD/Buttons/Bot/Building", "tap " + Building + "Item0", "tap DialogYesNo(Clone)/Dialog/Yes");
             Assert.Equal(50, Data.coin);
             Assert.Equal(0, Data.listBuildingProgress[0].progress[0]);
             Assert.True(Engine.Find("Shop/Dialog").activeSelf);
@@ -120,7 +120,7 @@ namespace Game.Tests
                 p.coin = 1000;
                 p.listBuildingProgress[0].progress = new[] { 3, 3, 3, 2 };
             });
-            Do("tap HUD/Buttons/Mid/Building", "tap " + Building + "Item3", "frames 150");
+            Do("tap HUD/Buttons/Bot/Building", "tap " + Building + "Item3", "frames 150");
             Assert.Equal(200, Data.coin);
             Assert.Equal(1, SimulationInstanceBehaviour.currentScreenIndex);
             Assert.True(Data.gardens[1].isUnblock);
@@ -253,7 +253,7 @@ namespace Game.Tests
         public void Teleport_AllBuiltUp_TravelsToBarkleyBay()
         {
             Garden(p => { foreach (BuildingLevelProgress b in p.listBuildingProgress) b.progress = new[] { 3, 3, 3, 3 }; });
-            Do("tap HUD/Buttons/Mid/Building");
+            Do("tap HUD/Buttons/Bot/Building");
             Assert.True(Data.SpaceStateUnlock[NameOfSpace.BarkleyBay.ToString()]);
             Assert.False(Engine.Find(BarkleyBayTile + "/UIMask").activeSelf);
             Do("tap " + BarkleyBayTile, "frames 400");
@@ -267,7 +267,7 @@ namespace Game.Tests
         public void Teleport_LockedSpace_StaysHere()
         {
             Garden(p => p.listBuildingProgress[0].progress = new[] { 3, 3, 3, 3 });
-            Do("tap HUD/Buttons/Mid/Building", "tap Dialogs/Building/Dialog/LocationsTab");
+            Do("tap HUD/Buttons/Bot/Building", "tap Dialogs/Building/Dialog/LocationsTab");
             Do("tap " + BarkleyBayTile, "frames 100");
             Assert.Equal("State_Simulation", GameHost.SceneName);
             Assert.True(Engine.Find(BarkleyBayTile + "/UIMask").activeSelf);

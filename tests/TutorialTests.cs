@@ -10,7 +10,7 @@ namespace Game.Tests
     public class TutorialTests : LogWatch
     {
         // A tap anywhere on the screen: what the speech box waits for to go on.
-        const string TapScreen = "swipe 360 640 360 640";
+        const string TapScreen = "swipe 360 1100 360 1100";
 
         static PlayerData Data => PlayerDataManager.Instance.Current;
         static TutorialManager Tutorial => TutorialManager.Instance;
@@ -99,8 +99,12 @@ namespace Game.Tests
         [Fact]
         public void FinishedTutorial_NotShownAgainAfterRestart()
         {
-            // The basic steps as the tutorial records them, up to the second Play.
-            TestGame.StartWith(p => { for (int i = 0; i <= (int)TutorialStep.TapPlayButtonTut2; i++) p.listTutorialStepDone.Add((TutorialStep)i); });
+            // The basic steps as the tutorial records them, up to the second Play; today's login reward claimed.
+            TestGame.StartWith(p =>
+            {
+                for (int i = 0; i <= (int)TutorialStep.TapPlayButtonTut2; i++) p.listTutorialStepDone.Add((TutorialStep)i);
+                p.LastDayReceive = GameUtils.getTomorrowTimeSecond();
+            });
             Until(() => GameHost.SceneName == "State_Simulation");
             TestGame.Input("frames 300");
             Assert.Equal(1, PlayerPrefs.GetInt("CloudRestore", 0));
