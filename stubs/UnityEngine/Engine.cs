@@ -108,10 +108,13 @@ namespace UnityEngine
             }
         }
 
-        // Destroys everything (with OnDisable/OnDestroy), clears time, input, scenes, caches and the PlayerPrefs cache.
+        // Destroys everything (with OnDisable/OnDestroy), the newest objects first (the scene before the boot objects it
+        // still calls), clears time, input, scenes, caches and the PlayerPrefs cache.
         public static void Reset()
         {
-            foreach (GameObject go in sObjects.ToArray())
+            GameObject[] all = sObjects.ToArray();
+            Array.Reverse(all);
+            foreach (GameObject go in all)
                 if (!go.mDestroyed && go.transform.mParent == null) DestroyTree(go);
             sObjects.Clear(); sComponents.Clear(); sUpdaters.Clear(); sStartQueue.Clear(); sCoroutines.Clear();
             sInvokes.Clear(); sPendingDestroy.Clear(); sPendingSet.Clear(); sSceneLoads.Clear(); sBuilt.Clear();
