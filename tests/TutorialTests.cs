@@ -97,6 +97,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SecondLevel_PowerUpStep_AdvancesOnCatPawUse()
+        {
+            // The player as the basic tutorial leaves them (steps up to the second Play), today's reward claimed, news seen.
+            TestGame.StartWith(p =>
+            {
+                for (int i = 0; i <= (int)TutorialStep.TapPlayButtonTut2; i++) p.listTutorialStepDone.Add((TutorialStep)i);
+                p.LastDayReceive = GameUtils.getTomorrowTimeSecond();
+                PlayerPrefs.SetString("[WhatNew] Version", Version.strVersionNumber);
+            });
+            Until(() => GameHost.SceneName == "State_Simulation");
+            TestGame.Input("frames 60", "tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/Play");
+            Until(() => GameHost.SceneName == "State_Game" && Done(TutorialStep.UsePowerup));
+            Assert.Equal("Tutorial2", Tutorial.GetTutorialMapID());
+            int paws = Data.powerupbreak;
+            TestGame.Input("frames 60", TapScreen, "frames 120", TapScreen);
+            ReadBox();
+            Assert.True(Tutorial.tutorialHand.gameObject.activeSelf);
+            TestGame.Input("tap PowerUps/CatPaw", "frames 60");
+            Assert.False(Board.getCandyScriptWithColRow(0, 0).isTouchable);
+            TestGame.Input("swipe " + Cell(0, 0) + " " + Cell(0, 0), "frames 60");
+            Assert.False(Tutorial.isUsedPowerup);
+            TestGame.Input("swipe " + Cell(4, 4) + " " + Cell(4, 4), "frames 60");
+            Assert.True(Tutorial.isUsedPowerup);
+            Assert.Equal(paws - 1, Data.powerupbreak);
+            ReadBox();
+            Assert.True(Board.getCandyScriptWithColRow(0, 0).isTouchable);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void FinishedTutorial_NotShownAgainAfterRestart()
         {
             // The basic steps as the tutorial records them, up to the second Play; today's login reward claimed.
