@@ -7,6 +7,7 @@
 //   "onClick": "child/path:Comp.Method" | "Comp.Method" | "Comp.Method(argument)",
 //   "onEndEdit" / "onValueChanged": the same, for an InputField's events,
 //   "onPointerDown" / "onPointerUp" / "onDrag": the same, for an EventTrigger's entries,
+//   "events": { "Comp.unityEventField": "child/path:Comp.Method" } (a UnityEvent's listener set in the Inspector),
 //   "children": [ nodes ] }
 // Paths are relative to the manifest's root ("" or "." is the root). Types are found by simple name.
 using System;
@@ -72,6 +73,14 @@ namespace UnityEngine
                 }
             foreach (string e in ManifestClick.Events)
                 if (n[e] != null) AddClick(go, (string)n[e], root, path, e);
+            if (n["events"] is JObject events)
+                foreach (JProperty p in events.Properties())
+                {
+                    (Component c, MemberInfo m) = Member(go, p.Name, path);
+                    ManifestClick call = AddClick(go, (string)p.Value, root, path, null);
+                    call.owner = c;
+                    call.field = m.Name;
+                }
             if (n["children"] is JArray children)
                 for (int i = 0; i < children.Count; i++) Link((JObject)children[i], go.transform.GetChild(i).gameObject, root, path);
         }
@@ -122,7 +131,7 @@ namespace UnityEngine
             return t.gameObject.GetComponent(type) ?? throw Error(path, "no " + type.Name + " at " + s);
         }
 
-        static void AddClick(GameObject go, string spec, GameObject root, string path, string evt)
+        static ManifestClick AddClick(GameObject go, string spec, GameObject root, string path, string evt)
         {
             int colon = spec.IndexOf(':');
             GameObject target = colon < 0 ? go : root.transform.Find(spec.Substring(0, colon))?.gameObject ?? throw Error(path, "no object for " + spec);
@@ -139,13 +148,14 @@ namespace UnityEngine
             Component c = FindComponent(target, call.Substring(0, dot)) ?? throw Error(path, "no component for " + spec);
             string method = call.Substring(dot + 1);
             if (Engine.FindMethod(c.GetType(), method, argument == null ? 0 : 1) == null) throw Error(path, "no method for " + spec);
-            Type needs = evt == "onClick" ? typeof(Button) : evt.StartsWith("onPointer") || evt == "onDrag" ? typeof(EventSystems.EventTrigger) : typeof(InputField);
-            if (go.GetComponent(needs) == null) throw Error(path, go.name + " has " + evt + " but no " + needs.Name);
+            Type needs = evt == "onClick" ? typeof(Button) : evt != null && (evt.StartsWith("onPointer") || evt == "onDrag") ? typeof(EventSystems.EventTrigger) : typeof(InputField);
+            if (evt != null && go.GetComponent(needs) == null) throw Error(path, go.name + " has " + evt + " but no " + needs.Name);
             ManifestClick click = go.AddComponent<ManifestClick>();
             click.evt = evt;
             click.target = c;
             click.method = method;
             click.argument = argument;
+            return click;
         }
 
         static Component FindComponent(GameObject go, string typeName)
@@ -181,19 +191,29 @@ namespace UnityEngine
         }
     }
 
-    // Stand-in only: a button handler set in a prefab manifest (Unity's persistent listener). Copied with the prefab,
-    // its target points into the copy.
+    // Stand-in only: a button or input field handler, or a listener of owner's UnityEvent field, set in a prefab
+    // manifest (Unity's persistent listener). Copied with the prefab, its target points into the copy.
     internal sealed class ManifestClick : MonoBehaviour
     {
         internal Component target;
         internal string method;
         internal string argument;
         internal string evt;
+        internal Component owner;
+        internal string field;
         internal static readonly string[] Events = { "onClick", "onEndEdit", "onValueChanged", "onPointerDown", "onPointerUp", "onDrag" };
 
         void Awake()
         {
-            if (evt == "onClick") GetComponent<Button>().onClick.AddListener(() => Click(null));
+            if (owner != null)
+            {
+                FieldInfo f = null;
+                for (Type t = owner.GetType(); f == null; t = t.BaseType)
+                    f = t.GetField(field, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f.GetValue(owner) == null) f.SetValue(owner, Activator.CreateInstance(f.FieldType));
+                ((Events.UnityEvent)f.GetValue(owner)).AddListener(() => Click(null));
+            }
+            else if (evt == "onClick") GetComponent<Button>().onClick.AddListener(() => Click(null));
             else if (evt == "onEndEdit") GetComponent<InputField>().onEndEdit.AddListener(Click);
             else if (evt.StartsWith("onPointer") || evt == "onDrag")
             {
