@@ -21,7 +21,15 @@ namespace Game.Tests
             Player.life = Mathf.Clamp(Player.life - 1, 0, int.MaxValue);
             GameUtils.SetTimeRefreshLife();
             Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
-            for (int i = 0; i < 1200 && !(Game != null && Game.state == GameInstanceBehaviour.State.START); i++) Engine.Step();
+            Settle();
+        }
+
+        // Frames until the board has been at rest (START) for half a second: a blocker broken by the first cascade may
+        // set candies moving again after START.
+        static void Settle()
+        {
+            for (int i = 0, still = 0; i < 1200 && still < 30; i++, Engine.Step())
+                still = Game != null && Game.state == GameInstanceBehaviour.State.START ? still + 1 : 0;
         }
 
         // Screen pixels of the centre of a board cell.
@@ -183,7 +191,7 @@ namespace Game.Tests
         {
             string save = TestGame.StartPlayer();
             EnterLevel("Fish1");
-            int stars = Player.star, wins = Player.TotalWins, lives = Player.life, exp = Player.exp;
+            int stars = Player.star, wins = Player.TotalWins, lives = Player.life, exp = Player.Level * 10000 + Player.exp;
             (int c1, int r1, int c2, int r2) = FindSwap(true, true);
             Swipe(c1, r1, c2, r2);
             TestGame.Input("frames 600");
@@ -195,7 +203,7 @@ namespace Game.Tests
             Assert.Equal(stars + 1, Player.star);
             Assert.Equal(wins + 1, Player.TotalWins);
             Assert.Equal(lives + 1, Player.life);
-            Assert.True(Player.exp > exp);
+            Assert.True(Player.Level * 10000 + Player.exp > exp);
         }
 
         [Fact]
