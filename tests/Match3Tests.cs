@@ -12,15 +12,15 @@ namespace Game.Tests
         static BoardBehaviours Board => BoardBehaviours.Instance;
         static PlayerData Player => PlayerDataManager.Instance.Current;
 
-        // What DialogPlayBehaviour's Play does: the level set up, a life taken, State_Game loaded; then frames until
-        // the board takes touches.
+        // From the garden, with map as the level the player has not finished yet (the one DialogPlayBehaviour's Play
+        // picks): the HUD's Play, the dialog's Play, then frames until the board takes touches.
         static void EnterLevel(string map)
         {
-            if (Player.currentChest == null || !Player.currentChest.inited) Singleton<LoadChestHelper>.Instance.GenerateNewChest();
-            GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID(map));
-            Player.life = Mathf.Clamp(Player.life - 1, 0, int.MaxValue);
-            GameUtils.SetTimeRefreshLife();
-            Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
+            for (int i = 0; i < 600 && GameHost.SceneName != "State_Simulation"; i++) Engine.Step();
+            TestGame.Input("frames 30");
+            if (Engine.Find("Dialogs/WhatNew/Dialog").activeInHierarchy) TestGame.Input("tap Dialogs/WhatNew/Dialog/Close", "frames 60");
+            Player.currentMapId = map;
+            TestGame.Input("tap HUD/Buttons/Bot/Play", "frames 30", "tap DialogPlay/Dialog/Play");
             Settle();
         }
 
