@@ -14,7 +14,7 @@ namespace Game.Tests
 
         // From the garden, with map as the level the player has not finished yet (the one DialogPlayBehaviour's Play
         // picks): the HUD's Play, the dialog's Play, then frames until the board takes touches.
-        static void EnterLevel(string map)
+        internal static void EnterLevel(string map)
         {
             for (int i = 0; i < 600 && GameHost.SceneName != "State_Simulation"; i++) Engine.Step();
             TestGame.Input("frames 30");
@@ -26,7 +26,7 @@ namespace Game.Tests
 
         // Frames until the board has been at rest (START) for half a second: a blocker broken by the first cascade may
         // set candies moving again after START.
-        static void Settle()
+        internal static void Settle()
         {
             for (int i = 0, still = 0; i < 1200 && still < 30; i++, Engine.Step())
                 still = Game != null && Game.state == GameInstanceBehaviour.State.START ? still + 1 : 0;

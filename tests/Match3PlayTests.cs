@@ -1,0 +1,68 @@
+// Match-3 around the board: the garden's play dialog and lives, the power-up shop, the in-game menu, the chest of stars.
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class Match3PlayTests : LogWatch
+    {
+        static PlayerData Player => PlayerDataManager.Instance.Current;
+        static string Dialog => AppManager.mCurrentActiveDialog?.GetType().Name;
+        static bool Active(string path) => Engine.Find(path).activeInHierarchy;
+
+        // A player in the garden with the play dialog open.
+        static void OpenPlay(System.Action<PlayerData> edit)
+        {
+            TestGame.StartPlayer(p => { PlayerPrefs.SetString("[WhatNew] Version", Version.strVersionNumber); edit(p); });
+            for (int i = 0; i < 600 && GameHost.SceneName != "State_Simulation"; i++) Engine.Step();
+            TestGame.Input("frames 30", "tap HUD/Buttons/Bot/Play", "frames 30");
+        }
+
+        [Fact]
+        public void OutOfLivesRefillsForDiamonds()
+        {
+            OpenPlay(p => { p.life = 0; p.diamond = 25; });
+            Assert.False(Active("DialogPlay/Dialog/Play"));
+            TestGame.Input("tap DialogPlay/Dialog/OutOfLives/Refill", "frames 60");
+            Assert.Equal(5, Player.life);
+            Assert.Equal(5, Player.diamond);
+            Assert.True(Active("DialogPlay/Dialog/Play"));
+            Assert.False(Active("DialogPlay/Dialog/OutOfLives"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void RefillWithoutDiamondsAsksToBuy()
+        {
+            OpenPlay(p => { p.life = 0; p.diamond = 19; });
+            TestGame.Input("tap DialogPlay/Dialog/OutOfLives/Refill", "frames 60");
+            Assert.Equal("DialogYesNo", Dialog);
+            Assert.Equal(0, Player.life);
+            Assert.Equal(19, Player.diamond);
+            Assert.Empty(exceptions);
+        }
+    
+        // The in-game menu's sound and music switches are kept in PlayerPrefs, the music stops and stays off back in the
+        // garden; quitting the level counts a loss.
+        [Fact]
+        public void InGameMenuSwitchesSoundsOffAndQuitsToTheGarden()
+        {
+            TestGame.StartPlayer();
+            Match3Tests.EnterLevel("Fish1");
+            int losses = Player.TotalLoss;
+            AudioSource music = Singleton<SoundController>.Instance.gameObject.GetComponents<AudioSource>()[0];
+            TestGame.Input("tap Menu/InGameMenu/Setting", "frames 10");
+            Assert.True(music.isPlaying);
+            TestGame.Input("tap Menu/InGameMenu/Sound", "tap Menu/InGameMenu/Music", "frames 60");
+            Assert.Equal(0, PlayerPrefs.GetInt("SOUND", 1));
+            Assert.Equal(0, PlayerPrefs.GetInt("MUSIC", 1));
+            Assert.False(music.isPlaying);
+            TestGame.Input("tap Menu/InGameMenu/Quit", "frames 30", "tap DialogYesNo(Clone)/Dialog/Yes", "frames 200");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+            Assert.Equal(losses + 1, Player.TotalLoss);
+            Assert.False(music.isPlaying);
+            Assert.Empty(exceptions);
+        }
+    }
+}
