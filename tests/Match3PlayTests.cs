@@ -64,5 +64,24 @@ namespace Game.Tests
             Assert.False(music.isPlaying);
             Assert.Empty(exceptions);
         }
+    
+        // Cat Paw tapped with none left opens the level's shop; one bought there, the shop closed, the game takes it.
+        [Fact]
+        public void PowerUpWithoutStockOpensTheShopThenTheBoughtOneIsPicked()
+        {
+            TestGame.StartPlayer(p => { p.powerupbreak = 0; p.diamond = 50; });
+            Match3Tests.EnterLevel("Fish1");
+            TestGame.Input("tap PowerUps/CatPaw", "frames 30");
+            Assert.IsType<ShopManager>(AppManager.mCurrentActiveDialog);
+            TestGame.Input("tap Shop/Dialog/Featured/Contents/Paw/Normal", "frames 30", "tap Shop/Dialog/Close", "frames 60");
+            Assert.Null(AppManager.mCurrentActiveDialog);
+            Assert.Equal(1, Player.powerupbreak);
+            Assert.Equal(45, Player.diamond);
+            Assert.Equal("1", GameInstanceBehaviour.Instance.BreakPieceCatPaw.txtNum.text);
+            Assert.True(BoardBehaviours.Instance.IsBoardTouchable);
+            TestGame.Input("tap PowerUps/CatPaw", "frames 30");
+            Assert.Same(GameInstanceBehaviour.Instance.BreakPieceCatPaw, PowerUpManager.Instance.mPowerUpInSelect);
+            Assert.Empty(exceptions);
+        }
     }
 }

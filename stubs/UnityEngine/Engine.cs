@@ -25,7 +25,9 @@ namespace UnityEngine
         // Unity's Script Execution Order (a project setting): scripts named here run their Start after (positive) or
         // before (negative) the others of the same frame; the host fills it from the scene files ("executionOrder").
         public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>();
-        internal static void RaiseLogged(string kind, string text) => Logged?.Invoke(kind, text);
+        internal static void RaiseLogged(string kind, string text) { if (!sTearingDown) Logged?.Invoke(kind, text); }
+        // Reset ends the previous run: what its objects' OnDisable/OnDestroy log then belongs to that run, not the new one.
+        static bool sTearingDown;
 
         internal const int NoScene = -1, DontDestroyScene = -2;
         internal static Scene sActiveScene = new Scene(0, "");
@@ -111,8 +113,13 @@ namespace UnityEngine
         // Destroys everything (with OnDisable/OnDestroy), clears time, input, scenes, caches and the PlayerPrefs cache.
         public static void Reset()
         {
-            foreach (GameObject go in sObjects.ToArray())
-                if (!go.mDestroyed && go.transform.mParent == null) DestroyTree(go);
+            sTearingDown = true;
+            try
+            {
+                foreach (GameObject go in sObjects.ToArray())
+                    if (!go.mDestroyed && go.transform.mParent == null) DestroyTree(go);
+            }
+            finally { sTearingDown = false; }
             sObjects.Clear(); sComponents.Clear(); sUpdaters.Clear(); sStartQueue.Clear(); sCoroutines.Clear();
             sInvokes.Clear(); sPendingDestroy.Clear(); sPendingSet.Clear(); sSceneLoads.Clear(); sBuilt.Clear();
             sBuildDepth = 0;
