@@ -131,6 +131,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         {
             ShowDailyReward();
         }
+        OpenFullChest();
         CheckUnlockChest(true);
         StartTutorial();
     }
@@ -845,6 +846,18 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         {
             showUI(true);
         }
+    }
+
+    // The chest the stars of won levels filled can be opened now; the next one starts empty.
+    private void OpenFullChest()
+    {
+        ChestInfo chest = Data.currentChest;
+        if (chest == null || !chest.inited || chest.progress < chest.starToUnlock)
+        {
+            return;
+        }
+        Data.listChestCanOpen.Add(chest);
+        Singleton<LoadChestHelper>.Instance.GenerateNewChest();
     }
 
     // A chest bought or won without its rewards drawn yet gets the rewards of its stars (Data/RewardGiftConfig),

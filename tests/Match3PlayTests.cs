@@ -83,5 +83,50 @@ namespace Game.Tests
             Assert.Same(GameInstanceBehaviour.Instance.BreakPieceCatPaw, PowerUpManager.Instance.mPowerUpInSelect);
             Assert.Empty(exceptions);
         }
+    
+        // Wins the baking level of one move (the chocolate cat freed by a line in the bottom row), then frames until the
+        // end of the win shows.
+        static void WinBakingLevel()
+        {
+            Match3Tests.EnterLevel("BakingWin");
+            Match3Tests.Swipe(3, 6, 2, 6);
+            for (int i = 0; i < 1500 && GameInstanceBehaviour.Instance.state != GameInstanceBehaviour.State.REWARD; i++) Engine.Step();
+            TestGame.Input("frames 400");
+        }
+
+        // The first chest takes one star: the win fills it, and back in the garden it opens (its coins and rewards given),
+        // a chest of two stars comes next.
+        [Fact]
+        public void WinFillsTheChestThatOpensInTheGarden()
+        {
+            TestGame.StartPlayer();
+            int coins = Player.coin;
+            WinBakingLevel();
+            TestGame.Input("frames 300");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+            Assert.Equal(1, Player.numOfUnboxedGift);
+            Assert.Empty(Player.listChestCanOpen);
+            Assert.True(Player.coin > coins);
+            Assert.Equal(2, Player.currentChest.starToUnlock);
+            Assert.Equal(0, Player.currentChest.progress);
+            Assert.Empty(exceptions);
+        }
+
+        // A chest of two stars gets one from the win and stays shut; the play dialog shows it, closed it goes home.
+        [Fact]
+        public void WinAdvancesAChestOfTwoStars()
+        {
+            TestGame.StartPlayer(p => p.currentChestIndex = 1);
+            WinBakingLevel();
+            Assert.Equal("DialogPlayBehaviour", Dialog);
+            Assert.Equal(1, Player.currentChest.progress);
+            Assert.Equal(2, Player.currentChest.starToUnlock);
+            TestGame.Input("tap DialogPlay/Dialog/Close", "frames 300");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+            Assert.Empty(Player.listChestCanOpen);
+            Assert.Equal(0, Player.numOfUnboxedGift);
+            Assert.Equal(1, Player.currentChest.progress);
+            Assert.Empty(exceptions);
+        }
     }
 }

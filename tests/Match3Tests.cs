@@ -88,7 +88,7 @@ namespace Game.Tests
             throw new InvalidOperationException("no such swap on the board");
         }
 
-        static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2), "frames 90");
+        internal static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2), "frames 90");
 
         static string Turns => Game.txtturn.text;
 
