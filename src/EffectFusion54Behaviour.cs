@@ -33,6 +33,11 @@ public class EffectFusion54Behaviour:EffectFusion53Behaviour
 		switchState(State.APPEAR);
 	}
 
+	protected override void free ()
+	{
+		EffectController.Instance.returnEffectFusion54ToPool(this);
+	}
+
 	protected override void createEffectSphere(CandyBehaviour candy,int sourcecol,int sourcerow,int targetcol,int targetrow)
 	{
 		Singleton<SoundController>.Instance.playSound(32);

@@ -10,7 +10,8 @@ public class EffectSquareBehaviour : EffectBehaviour
 		{
 			clearEventAction();
 		}
-		base.free();
+		transform.localScale = mOriginalScale;
+		EffectController.Instance.returnEffectSquareToPool(this);
 	}
 
 	public override void InitNew(string anim, float scalemultiply)

@@ -220,5 +220,21 @@ namespace Game.Tests
             Assert.Equal("KNOCKOUT", target.getState());
             Assert.Equal("1", Game.BreakPieceCatPaw.txtNum.text);
         }
+    
+        // Issue 16: the sphere+square combo's effects go back to their own pools, so a later sphere+line combo or a
+        // plain effect does not get them. The level is set up as the play dialog does (this map is not in the pack).
+        [Fact]
+        public void ComboEffectsReturnToTheirOwnPools()
+        {
+            TestGame.StartPlayer();
+            Singleton<LoadChestHelper>.Instance.GenerateNewChest();
+            GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID("Combo54"));
+            Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
+            Settle();
+            Swipe(0, 6, 1, 6);
+            TestGame.Input("frames 300");
+            Assert.IsType<EffectFusion53Behaviour>(EffectController.Instance.retrieveEffectFusion53FromPool());
+            for (int i = 0; i < 8; i++) Assert.IsType<EffectBehaviour>(EffectController.Instance.retrieveEffectFromPool());
+        }
     }
 }
