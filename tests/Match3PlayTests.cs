@@ -23,12 +23,12 @@ namespace Game.Tests
         public void OutOfLivesRefillsForDiamonds()
         {
             OpenPlay(p => { p.life = 0; p.diamond = 25; });
-            Assert.False(Active("DialogPlay/Dialog/Play"));
-            TestGame.Input("tap DialogPlay/Dialog/OutOfLives/Refill", "frames 60");
+            Assert.False(Active("Play/Dialog/Play"));
+            TestGame.Input("tap Play/Dialog/OutOfLives/Refill", "frames 60");
             Assert.Equal(5, Player.life);
             Assert.Equal(5, Player.diamond);
-            Assert.True(Active("DialogPlay/Dialog/Play"));
-            Assert.False(Active("DialogPlay/Dialog/OutOfLives"));
+            Assert.True(Active("Play/Dialog/Play"));
+            Assert.False(Active("Play/Dialog/OutOfLives"));
             Assert.Empty(exceptions);
         }
 
@@ -36,7 +36,7 @@ namespace Game.Tests
         public void RefillWithoutDiamondsAsksToBuy()
         {
             OpenPlay(p => { p.life = 0; p.diamond = 19; });
-            TestGame.Input("tap DialogPlay/Dialog/OutOfLives/Refill", "frames 60");
+            TestGame.Input("tap Play/Dialog/OutOfLives/Refill", "frames 60");
             Assert.Equal("DialogYesNo", Dialog);
             Assert.Equal(0, Player.life);
             Assert.Equal(19, Player.diamond);

@@ -20,7 +20,7 @@ namespace Game.Tests
             TestGame.Input("frames 30");
             if (Engine.Find("Dialogs/WhatNew/Dialog").activeInHierarchy) TestGame.Input("tap Dialogs/WhatNew/Dialog/Close", "frames 60");
             Player.currentMapId = map;
-            TestGame.Input("tap HUD/Buttons/Bot/Play", "frames 30", "tap DialogPlay/Dialog/Play");
+            TestGame.Input("tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/Play");
             Settle();
         }
 
