@@ -12,16 +12,24 @@ namespace Game.Tests
         static BoardBehaviours Board => BoardBehaviours.Instance;
         static PlayerData Player => PlayerDataManager.Instance.Current;
 
-        // What DialogPlayBehaviour's Play does: the level set up, a life taken, State_Game loaded; then frames until
-        // the board takes touches.
-        static void EnterLevel(string map)
+        // From the garden, with map as the level the player has not finished yet (the one DialogPlayBehaviour's Play
+        // picks): the HUD's Play, the dialog's Play, then frames until the board takes touches.
+        internal static void EnterLevel(string map)
         {
-            if (Player.currentChest == null || !Player.currentChest.inited) Singleton<LoadChestHelper>.Instance.GenerateNewChest();
-            GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID(map));
-            Player.life = Mathf.Clamp(Player.life - 1, 0, int.MaxValue);
-            GameUtils.SetTimeRefreshLife();
-            Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
-            for (int i = 0; i < 1200 && !(Game != null && Game.state == GameInstanceBehaviour.State.START); i++) Engine.Step();
+            for (int i = 0; i < 600 && GameHost.SceneName != "State_Simulation"; i++) Engine.Step();
+            TestGame.Input("frames 30");
+            if (Engine.Find("Dialogs/WhatNew/Dialog").activeInHierarchy) TestGame.Input("tap Dialogs/WhatNew/Dialog/Close", "frames 60");
+            Player.currentMapId = map;
+            TestGame.Input("tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/Play");
+            Settle();
+        }
+
+        // Frames until the board has been at rest (START) for half a second: a blocker broken by the first cascade may
+        // set candies moving again after START.
+        internal static void Settle()
+        {
+            for (int i = 0, still = 0; i < 1200 && still < 30; i++, Engine.Step())
+                still = Game != null && Game.state == GameInstanceBehaviour.State.START ? still + 1 : 0;
         }
 
         // Screen pixels of the centre of a board cell.
@@ -80,7 +88,7 @@ namespace Game.Tests
             throw new InvalidOperationException("no such swap on the board");
         }
 
-        static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2), "frames 90");
+        internal static void Swipe(int c1, int r1, int c2, int r2) => TestGame.Input("swipe " + Cell(c1, r1) + " " + Cell(c2, r2), "frames 90");
 
         static string Turns => Game.txtturn.text;
 
@@ -183,7 +191,7 @@ namespace Game.Tests
         {
             string save = TestGame.StartPlayer();
             EnterLevel("Fish1");
-            int stars = Player.star, wins = Player.TotalWins, lives = Player.life, exp = Player.exp;
+            int stars = Player.star, wins = Player.TotalWins, lives = Player.life, exp = Player.Level * 10000 + Player.exp;
             (int c1, int r1, int c2, int r2) = FindSwap(true, true);
             Swipe(c1, r1, c2, r2);
             TestGame.Input("frames 600");
@@ -195,7 +203,7 @@ namespace Game.Tests
             Assert.Equal(stars + 1, Player.star);
             Assert.Equal(wins + 1, Player.TotalWins);
             Assert.Equal(lives + 1, Player.life);
-            Assert.True(Player.exp > exp);
+            Assert.True(Player.Level * 10000 + Player.exp > exp);
         }
 
         [Fact]
@@ -211,6 +219,22 @@ namespace Game.Tests
             Assert.Null(PowerUpManager.Instance.mPowerUpInSelect);
             Assert.Equal("KNOCKOUT", target.getState());
             Assert.Equal("1", Game.BreakPieceCatPaw.txtNum.text);
+        }
+    
+        // Issue 16: the sphere+square combo's effects go back to their own pools, so a later sphere+line combo or a
+        // plain effect does not get them. The level is set up as the play dialog does (this map is not in the pack).
+        [Fact]
+        public void ComboEffectsReturnToTheirOwnPools()
+        {
+            TestGame.StartPlayer();
+            Singleton<LoadChestHelper>.Instance.GenerateNewChest();
+            GameModel.Instance.setUpMode(GameModel.Instance.FindPackWithID("Combo54"));
+            Singleton<NewLoadingScreenBehaviour>.Instance.LoadScene("State_Game", 65);
+            Settle();
+            Swipe(0, 6, 1, 6);
+            TestGame.Input("frames 300");
+            Assert.IsType<EffectFusion53Behaviour>(EffectController.Instance.retrieveEffectFusion53FromPool());
+            for (int i = 0; i < 8; i++) Assert.IsType<EffectBehaviour>(EffectController.Instance.retrieveEffectFromPool());
         }
     }
 }
