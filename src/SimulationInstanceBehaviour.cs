@@ -770,14 +770,15 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 
     #region Chests
     // Opens the chests the player earned, one after the other. isNewCheck is false when an opening that stopped
-    // (inventory full) goes on.
+    // (inventory full) goes on. Start calls it before the tutorial goes on: the first level's chest opens as the
+    // tutorial's inventory step begins, which has the dogs wear its cloth.
     public void CheckUnlockChest(bool isNewCheck)
     {
         if (isNewCheck && isUnlockingChest)
         {
             return;
         }
-        if (!IsHaveUnlockingChest || !Data.IsFinishBasicTutorial)
+        if (!IsHaveUnlockingChest)
         {
             if (isUnlockingChest)
             {

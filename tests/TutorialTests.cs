@@ -74,8 +74,8 @@ namespace Game.Tests
             return p.x.ToString("0") + " " + p.y.ToString("0");
         }
 
-        [Fact]
-        public void NewPlayer_FirstLevel_GuidedSwapsWinAndLeadBackToGarden()
+        // The first level, as the tutorial guides it, back to the garden.
+        static void FirstLevel()
         {
             GardenSteps();
             ReadBox();
@@ -93,6 +93,96 @@ namespace Game.Tests
             ReadBox();
             Until(() => GameHost.SceneName == "State_Simulation" && Done(TutorialStep.OpenInvenory));
             Assert.Equal(TutorialPhase.SimulationPhase2, Tutorial.phase);
+        }
+
+        [Fact]
+        public void NewPlayer_FirstLevel_GuidedSwapsWinAndLeadBackToGarden()
+        {
+            FirstLevel();
+            Assert.Empty(exceptions);
+        }
+
+        // Screen pixels of a point in the garden.
+        static string At(Vector3 world)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(world);
+            return p.x.ToString("0") + " " + p.y.ToString("0");
+        }
+
+        // Drags the first item of the open inventory up onto the upper dog (dropped over its head, within its reach).
+        static void DragFirstItemToDog()
+        {
+            var dogs = MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.dogList;
+            Vector3 dog = dogs[0].transform.position.y > dogs[1].transform.position.y ? dogs[0].transform.position : dogs[1].transform.position;
+            TestGame.Input("frames 60", "swipe 90 100 " + At(dog + new Vector3(0, 3.2f, 0)), "frames 60");
+        }
+
+        // The swap of a cell with its right or upper neighbour that makes a line, one of the goal's colour (0) first.
+        static string BestSwap()
+        {
+            int w = Board.boardColumn, h = Board.boardRow, best = 0;
+            string found = null;
+            int[,] ids = new int[w, h];
+            for (int c = 0; c < w; c++)
+                for (int r = 0; r < h; r++)
+                {
+                    CandyBehaviour k = Board.getCandyScriptWithColRow(c, r);
+                    ids[c, r] = k != null && k.GetType() == typeof(CandyBehaviour) && k.mPow <= 1 ? k.mID : -1;
+                }
+            int Run(int c, int r, int dc, int dr) { int n = 0; for (int x = c + dc, y = r + dr; x >= 0 && y >= 0 && x < w && y < h && ids[x, y] == ids[c, r]; x += dc, y += dr) n++; return n; }
+            int Score(int c, int r) => ids[c, r] < 0 || (Run(c, r, 1, 0) + Run(c, r, -1, 0) < 2 && Run(c, r, 0, 1) + Run(c, r, 0, -1) < 2) ? 0 : ids[c, r] == 0 ? 2 : 1;
+            for (int c = 0; c < w; c++)
+                for (int r = 0; r < h; r++)
+                    foreach ((int c2, int r2) in new[] { (c + 1, r), (c, r + 1) })
+                    {
+                        if (c2 >= w || r2 >= h || ids[c, r] < 0 || ids[c2, r2] < 0) continue;
+                        (ids[c, r], ids[c2, r2]) = (ids[c2, r2], ids[c, r]);
+                        int score = Math.Max(Score(c, r), Score(c2, r2));
+                        (ids[c, r], ids[c2, r2]) = (ids[c2, r2], ids[c, r]);
+                        if (score > best) { best = score; found = Cell(c, r) + " " + Cell(c2, r2); }
+                    }
+            return found;
+        }
+
+        // After the first level: the chest opened, its cloth goes on a dog, a photo, the second level (power-up step, then
+        // swaps until it is won), the toy onto a dog, and at the next start the building upgrade: the tutorial ends.
+        [Fact]
+        public void NewPlayer_StepsAfterFirstLevel_ClothPhotoSecondLevelToyBuilding_EndFinished()
+        {
+            FirstLevel();
+            Until(() => Active("HUD/Buttons/Bot/Inventory"));
+            Assert.Single(Data.clothsList);
+            Assert.Empty(Data.listChestCanOpen);
+            TestGame.Input("tap HUD/Buttons/Bot/Inventory");
+            DragFirstItemToDog();
+            Assert.Empty(Data.clothsList);
+            Until(() => Done(TutorialStep.TakePhoto));
+            Assert.True(Data.IsFinishBasicTutorial);
+            TestGame.Input("frames 30", "swipe 610 260 360 700 15", "frames 30", "tap DialogAlbum(Clone)/Dialog/Close", "frames 30");
+            Assert.True(Done(TutorialStep.TapPlayButtonTut2));
+            TestGame.Input("frames 120", TapScreen, "tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/Play");
+            Until(() => GameHost.SceneName == "State_Game" && Done(TutorialStep.UsePowerup));
+            TestGame.Input("frames 60", TapScreen, "frames 120", TapScreen);
+            ReadBox();
+            TestGame.Input("tap PowerUps/CatPaw", "frames 60", "swipe " + Cell(4, 4) + " " + Cell(4, 4), "frames 60");
+            ReadBox();
+            for (int i = 0; i < 100 && AppManager.mCurrentActiveDialog == null; i++)
+                TestGame.Input(GameInstanceBehaviour.Instance.state == GameInstanceBehaviour.State.START ? "swipe " + BestSwap() : "frames 30");
+            TestGame.Input("tap DialogPlay/Dialog/Close");
+            Until(() => GameHost.SceneName == "State_Simulation" && Done(TutorialStep.ShowToyTutorial));
+            Assert.Equal(TutorialPhase.SimulationPhase3, Tutorial.phase);
+            TestGame.Input("frames 60", "tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120", "tap HUD/Buttons/Bot/Inventory", "frames 60", "tap HUD/InventoryPanel/Tabs/Toys");
+            DragFirstItemToDog();
+            Assert.Empty(Data.toyList);
+            Assert.False(Tutorial.IsTutorialRuning);
+            TestGame.Start(Application.persistentDataPath);
+            Until(() => Done(TutorialStep.ShowHowToUpgradeBuildingTutorial) && Active("HUD/Buttons/Bot/Building"));
+            TestGame.Input("tap HUD/Buttons/Bot/Building", "frames 120", "tap Dialogs/Building/Dialog/Gardens/Garden0/Item0", "frames 240");
+            Assert.Equal(16, Data.listTutorialStepDone.Count);
+            Assert.False(Done(TutorialStep.ShowDressingRoom));
+            TestGame.Input("tap Dialogs/Building/Dialog/Close", "frames 60");
+            Assert.False(Tutorial.IsTutorialRuning);
+            Assert.True(Active("HUD/Buttons/Top") && Active("HUD/Buttons/Bot/Inventory"));
             Assert.Empty(exceptions);
         }
 
