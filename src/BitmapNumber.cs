@@ -12,7 +12,6 @@ public class BitmapNumber : MonoBehaviour
     public string sortingLayerName = "effect";
     public int sortingOrder = 110;
 
-    public int value;
     public string text = string.Empty;
 
     private readonly List<SpriteRenderer> digits = new List<SpriteRenderer>();
@@ -40,7 +39,6 @@ public class BitmapNumber : MonoBehaviour
     public void setValue(int number)
     {
         InitDefault();
-        value = number;
         text = number.ToString();
         while (digits.Count < text.Length)
         {

@@ -1,8 +1,6 @@
 // A Facebook app request the player received: who sent it and what kind it is.
 public class FBMessageData
 {
-    public string ID;
-    public string FromID;
     public string FromName;
     public FBRequestType Type;
 }

@@ -34,7 +34,7 @@ public class FBSocialProvider
             {
                 continue;
             }
-            messages.Add(new FBMessageData { ID = Read(request, "id") as string, FromID = Read(from, "id") as string, FromName = Read(from, "name") as string, Type = type });
+            messages.Add(new FBMessageData { FromName = Read(from, "name") as string, Type = type });
         }
         MessagesData = messages;
     }
@@ -43,11 +43,5 @@ public class FBSocialProvider
     {
         object value;
         return data.TryGetValue(key, out value) ? value : null;
-    }
-
-    // An answered request leaves the list.
-    public void RemoveMessage(FBMessageData message)
-    {
-        MessagesData.Remove(message);
     }
 }

@@ -3,8 +3,5 @@
 /// </summary>
 public static class GameMode
 {
-    public const int COLLECT_FISH = EGameMode.FISH;
-    public const int COLLECT_GIFTS = EGameMode.GIFT;
-    public const int COLLECT_LOCKETS = EGameMode.LOCKET;
     public const int COLLECT_COOKIES = EGameMode.BAKING;
 }

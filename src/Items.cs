@@ -1,16 +1,4 @@
 // The pieces the map editor places on a level board (ItemMapProperties.Id; the int value is the editor's item id).
 public enum Items
 {
-    Empty,
-    Candy,
-    Feed,
-    Rock,
-    Metal,
-    IceCube,
-    Cupcake,
-    Jamjar,
-    Ladybug,
-    Gift,
-    Locket,
-    Jelly
 }

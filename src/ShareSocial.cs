@@ -3,8 +3,6 @@ namespace GameSpace
     // Where the player last shared the game (GameConsts.shareSocial).
     public enum ShareSocial
     {
-        Facebook,
-        Twitter,
         Other
     }
 }
