@@ -28,7 +28,6 @@ public class EventDispatcher : MonoBehaviour
     }
 
     private readonly Dictionary<EventID, List<Action<Component, object>>> listeners = new Dictionary<EventID, List<Action<Component, object>>>();
-    private readonly HashSet<Action<Component, object>> onceListeners = new HashSet<Action<Component, object>>();
 
     void Awake()
     {
@@ -51,7 +50,7 @@ public class EventDispatcher : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds a callback for the event; with once, the callback is removed after its first call.
+    /// Adds a callback for the event.
     /// </summary>
     public void RegisterListener(EventID eventID, Action<Component, object> callback, bool once = false)
     {
@@ -66,10 +65,6 @@ public class EventDispatcher : MonoBehaviour
             listeners.Add(eventID, list);
         }
         list.Add(callback);
-        if (once)
-        {
-            onceListeners.Add(callback);
-        }
     }
 
     /// <summary>
@@ -89,7 +84,6 @@ public class EventDispatcher : MonoBehaviour
         else
         {
             list.Remove(callback);
-            onceListeners.Remove(callback);
         }
     }
 
@@ -102,10 +96,6 @@ public class EventDispatcher : MonoBehaviour
         }
         foreach (Action<Component, object> callback in list.ToArray())
         {
-            if (onceListeners.Remove(callback))
-            {
-                list.Remove(callback);
-            }
             try
             {
                 callback(this, param);
