@@ -12,8 +12,6 @@ public class BitmapNumber : MonoBehaviour
     public string sortingLayerName = "effect";
     public int sortingOrder = 110;
 
-    public string text = string.Empty;
-
     private readonly List<SpriteRenderer> digits = new List<SpriteRenderer>();
     private Color color = Color.white;
     private bool inited;
@@ -39,7 +37,7 @@ public class BitmapNumber : MonoBehaviour
     public void setValue(int number)
     {
         InitDefault();
-        text = number.ToString();
+        string text = number.ToString();
         while (digits.Count < text.Length)
         {
             GameObject go = new GameObject("digit" + digits.Count);

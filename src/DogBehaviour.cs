@@ -190,9 +190,9 @@ public class DogBehaviour : MonoBehaviour
         Go(origin + localPosition, WALK_SPEED, 0f, null, DogAnimation.Walk);
     }
 
-    public void WalkTo(Vector3 worldPosition, Action arrive = null)
+    public void WalkTo(Vector3 worldPosition)
     {
-        Go(worldPosition, WALK_SPEED, 0f, arrive, DogAnimation.Walk);
+        Go(worldPosition, WALK_SPEED, 0f, null, DogAnimation.Walk);
     }
 
     // Runs to a world position and stops stopDistance before it, then calls arrive.
