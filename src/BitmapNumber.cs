@@ -12,9 +12,6 @@ public class BitmapNumber : MonoBehaviour
     public string sortingLayerName = "effect";
     public int sortingOrder = 110;
 
-    public int value;
-    public string text = string.Empty;
-
     private readonly List<SpriteRenderer> digits = new List<SpriteRenderer>();
     private Color color = Color.white;
     private bool inited;
@@ -40,8 +37,7 @@ public class BitmapNumber : MonoBehaviour
     public void setValue(int number)
     {
         InitDefault();
-        value = number;
-        text = number.ToString();
+        string text = number.ToString();
         while (digits.Count < text.Length)
         {
             GameObject go = new GameObject("digit" + digits.Count);
