@@ -13,7 +13,6 @@ using UnityStandardAssets.ImageEffects;
 public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehaviour>
 {
     private const float CameraMoveDuration = 0.4f;
-    private const int GardenMusic = 41;
 
     // The garden on screen; kept across scenes so the player comes back to the same garden after a match-3 level.
     public static int currentScreenIndex;
@@ -123,7 +122,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         ReloadDogBook();
         LoadLanguage();
 
-        Singleton<SoundController>.Instance.playBackgroundMusic(GardenMusic, true, true);
+        Singleton<SoundController>.Instance.playBackgroundMusic(GameConsts.DEFAULT_SOUND_SIMULATION_BACKGROUND_MUSIC, true, true);
         Singleton<SoundController>.Instance.playEnviromentSound();
 
         whatNew.ShowIfUpdated();
@@ -865,23 +864,9 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
     // else one reward a star: a toy, a power-up, a cloth, ...
     private static void FillChest(ChestInfo chest)
     {
-        List<ItemRewardConfig> configs;
-        if (GameModel.Instance.rewardGiftConfig.TryGetValue(chest.starToUnlock.ToString(), out configs))
+        foreach (ItemRewardConfig line in GameModel.Instance.rewardGiftConfig[chest.starToUnlock.ToString()])
         {
-            foreach (ItemRewardConfig line in configs)
-            {
-                chest.rewards.Add(new RewardInfo(line));
-            }
-            chest.rewardInited = true;
-            return;
-        }
-        ItemRewardType[] kinds = { ItemRewardType.Toy, ItemRewardType.Powerup, ItemRewardType.Cloth };
-        for (int i = 0; i < chest.starToUnlock; i++)
-        {
-            ItemRewardConfig config = new ItemRewardConfig();
-            config.type = kinds[i % kinds.Length];
-            config.quanity = 1;
-            chest.rewards.Add(new RewardInfo(config));
+            chest.rewards.Add(new RewardInfo(line));
         }
         chest.rewardInited = true;
     }
