@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine.Input: the host sets the pointer and keys between frames (SetMouse, SetKey, PressKey);
+// Stand-in for UnityEngine.Input: the host sets the pointer and keys between frames (SetMouse, PressKey);
 // Down/Up hold for the one frame of the change. A phone: the pressed pointer is also touch 0.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -37,13 +37,6 @@ namespace UnityEngine
         {
             sWantedMouse = position;
             sWantedPressed = pressed;
-        }
-
-        // Stand-in only: a key held or released from the next frame on.
-        public static void SetKey(KeyCode key, bool pressed)
-        {
-            if (pressed) sWantedKeys.Add(key);
-            else sWantedKeys.Remove(key);
         }
 
         // Stand-in only: a key pressed in the next frame and released in the one after.

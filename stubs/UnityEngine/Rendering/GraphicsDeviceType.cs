@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rendering.GraphicsDeviceType (values as in Unity; Null = no graphics, as here).
 namespace UnityEngine.Rendering
 {
-    public enum GraphicsDeviceType { Direct3D9 = 1, Direct3D11 = 2, Null = 4, OpenGLES2 = 8, OpenGLES3 = 11, Metal = 16, OpenGLCore = 17, Direct3D12 = 18, Vulkan = 21 }
+    public enum GraphicsDeviceType { Direct3D9 = 1, Direct3D11 = 2, Null = 4, Metal = 16, Direct3D12 = 18 }
 }
