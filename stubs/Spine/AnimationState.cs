@@ -38,9 +38,6 @@ namespace Spine
 
         public EventData Data { get; }
         public float Time { get; }
-        public int Int { get; set; }
-        public float Float { get; set; }
-        public string String { get; set; }
     }
 
     public class TrackEntry
@@ -55,21 +52,10 @@ namespace Spine
         public float TrackTime { get; set; }
         public float TrackEnd { get; set; } = float.MaxValue;
         public float TimeScale { get; set; } = 1f;
-        public float MixDuration { get; set; }
-        public float AnimationEnd => Animation.Duration;
-        public bool IsComplete => TrackTime >= AnimationEnd;
-        public TrackEntry Next => next;
 
-        public event AnimationState.TrackEntryDelegate Start, Interrupt, End, Complete;
+        public event AnimationState.TrackEntryDelegate Complete;
 
-        // Raised for the animation's event keys (SkeletonDataAsset.events) as its time passes them.
-        internal AnimationState.TrackEntryEventDelegate onEvent;
-        public event AnimationState.TrackEntryEventDelegate Event { add => onEvent += value; remove => onEvent -= value; }
-
-        internal void Fire(int kind)
-        {
-            (kind == 0 ? Start : kind == 1 ? Interrupt : kind == 2 ? End : Complete)?.Invoke(this);
-        }
+        internal void Fire() => Complete?.Invoke(this);
 
         public override string ToString() => Animation == null ? "<none>" : Animation.Name;
     }
@@ -91,9 +77,7 @@ namespace Spine
         public SkeletonData Data { get; }
         public float TimeScale { get; set; } = 1f;
 
-        public event TrackEntryDelegate Start, Interrupt, End, Complete;
-
-        // See TrackEntry.Event.
+        // Raised for the animation's event keys (SkeletonDataAsset.events) as its time passes them.
         TrackEntryEventDelegate onEvent;
         public event TrackEntryEventDelegate Event { add => onEvent += value; remove => onEvent -= value; }
 
@@ -104,12 +88,6 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, Animation animation, bool loop)
         {
-            TrackEntry current = GetCurrent(trackIndex);
-            if (current != null)
-            {
-                Queue(current, 1);
-                Queue(current, 2);
-            }
             TrackEntry entry = NewEntry(trackIndex, animation, loop);
             SetCurrent(entry);
             Drain();
@@ -144,7 +122,6 @@ namespace Spine
         public TrackEntry SetEmptyAnimation(int trackIndex, float mixDuration)
         {
             TrackEntry entry = SetAnimation(trackIndex, EmptyAnimation, false);
-            entry.MixDuration = mixDuration;
             entry.TrackEnd = mixDuration;
             return entry;
         }
@@ -154,13 +131,7 @@ namespace Spine
             TrackEntry current = GetCurrent(trackIndex);
             if (current == null) return;
             tracks[trackIndex] = null;
-            Queue(current, 2);
             Drain();
-        }
-
-        public void ClearTracks()
-        {
-            for (int i = 0; i < tracks.Count; i++) ClearTrack(i);
         }
 
         // Advances every track: Complete when an animation reaches its end (each loop), then the queued entry takes over.
@@ -186,7 +157,7 @@ namespace Spine
                 if (current.Loop ? d <= 0f || (int)((time + Eps) / d) > (int)((last + Eps) / d) : time >= d - Eps && (last < d - Eps || !current.completed))
                 {
                     current.completed = true;
-                    Queue(current, 3);
+                    Queue(current);
                 }
                 TrackEntry next = current.next;
                 if (next != null && time >= next.Delay - Eps)
@@ -194,14 +165,9 @@ namespace Spine
                     next.TrackTime = Math.Max(time - next.Delay, 0f) * next.TimeScale;
                     next.Delay = 0f;
                     current.next = null;
-                    Queue(current, 2);
                     SetCurrent(next);
                 }
-                else if (time >= current.TrackEnd - Eps)
-                {
-                    tracks[i] = null;
-                    Queue(current, 2);
-                }
+                else if (time >= current.TrackEnd - Eps) tracks[i] = null;
             }
             Drain();
         }
@@ -215,11 +181,7 @@ namespace Spine
             return first ? n + 1 : n;
         }
 
-        void QueueEvent(TrackEntry entry, Event e) => queue.Add(() =>
-        {
-            entry.onEvent?.Invoke(entry, e);
-            onEvent?.Invoke(entry, e);
-        });
+        void QueueEvent(TrackEntry entry, Event e) => queue.Add(() => onEvent?.Invoke(entry, e));
 
         TrackEntry NewEntry(int trackIndex, Animation animation, bool loop) =>
             new TrackEntry { TrackIndex = trackIndex, Animation = animation, Loop = loop };
@@ -228,14 +190,9 @@ namespace Spine
         {
             while (tracks.Count <= entry.TrackIndex) tracks.Add(null);
             tracks[entry.TrackIndex] = entry;
-            Queue(entry, 0);
         }
 
-        void Queue(TrackEntry entry, int kind) => queue.Add(() =>
-        {
-            entry.Fire(kind);
-            (kind == 0 ? Start : kind == 1 ? Interrupt : kind == 2 ? End : Complete)?.Invoke(entry);
-        });
+        void Queue(TrackEntry entry) => queue.Add(entry.Fire);
 
         void Drain()
         {

@@ -13,7 +13,7 @@ namespace Spine.Unity
         public List<SkeletonData.EventKey> events = new List<SkeletonData.EventKey>();
         SkeletonData data;
 
-        public SkeletonData GetSkeletonData(bool quiet) => data ?? (data = new SkeletonData(name, events));
+        public SkeletonData GetSkeletonData(bool quiet) => data ?? (data = new SkeletonData(events));
     }
 
     // Advances the live skeleton components once a frame, like their Update in Unity.
@@ -33,9 +33,9 @@ namespace Spine.Unity
         }
 
         // Builds a skeleton and its animation state, with the initial skin.
-        internal static void Build(SkeletonDataAsset asset, string name, string skinName, ref Skeleton skeleton, ref AnimationState state)
+        internal static void Build(SkeletonDataAsset asset, string skinName, ref Skeleton skeleton, ref AnimationState state)
         {
-            SkeletonData data = asset != null ? asset.GetSkeletonData(false) : new SkeletonData(name);
+            SkeletonData data = asset != null ? asset.GetSkeletonData(false) : new SkeletonData();
             skeleton = new Skeleton(data);
             state = new AnimationState(data);
             if (!string.IsNullOrEmpty(skinName) && skinName != "default") skeleton.SetSkin(skinName);
@@ -46,7 +46,6 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName = "default";
-        public bool initialFlipX, initialFlipY;
         [NonSerialized] public Skeleton skeleton;
         [NonSerialized] public bool valid;
         [NonSerialized] internal AnimationState mState;
@@ -62,16 +61,12 @@ namespace Spine.Unity
             }
         }
 
-        public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
-
         public virtual void Awake() => Initialize(false);
 
         public virtual void Initialize(bool overwrite)
         {
             if (mTicker != null && !overwrite) return;
-            SkeletonTicker.Build(skeletonDataAsset, name, initialSkinName, ref skeleton, ref mState);
-            skeleton.FlipX = initialFlipX;
-            skeleton.FlipY = initialFlipY;
+            SkeletonTicker.Build(skeletonDataAsset, initialSkinName, ref skeleton, ref mState);
             if (mTicker == null) SkeletonTicker.Add(mTicker = Tick);
             valid = true;
         }
@@ -84,7 +79,6 @@ namespace Spine.Unity
         [NonSerialized] public Spine.AnimationState state;
         [SerializeField] protected string _animationName;
         public bool loop;
-        public float timeScale = 1f;
 
         public Spine.AnimationState AnimationState
         {
@@ -130,7 +124,7 @@ namespace Spine.Unity
 
         public void Update(float deltaTime)
         {
-            if (valid) state.Update(deltaTime * timeScale);
+            if (valid) state.Update(deltaTime);
         }
 
         internal override bool Tick()
@@ -145,17 +139,11 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         public string initialSkinName = "default";
-        public string startingAnimation;
-        public bool startingLoop;
-        public float timeScale = 1f;
-        public bool freeze;
-        public bool unscaledTime;
         Skeleton skeleton;
         Spine.AnimationState state;
         Func<bool> mTicker;
 
         public bool IsValid => mTicker != null;
-        public SkeletonData SkeletonData => Skeleton.Data;
 
         public Skeleton Skeleton
         {
@@ -184,19 +172,18 @@ namespace Spine.Unity
         public void Initialize(bool overwrite)
         {
             if (IsValid && !overwrite) return;
-            SkeletonTicker.Build(skeletonDataAsset, name, initialSkinName, ref skeleton, ref state);
-            if (!string.IsNullOrEmpty(startingAnimation)) state.SetAnimation(0, startingAnimation, startingLoop);
+            SkeletonTicker.Build(skeletonDataAsset, initialSkinName, ref skeleton, ref state);
             if (mTicker == null) SkeletonTicker.Add(mTicker = () =>
             {
                 if (this == null) return false;
-                if (isActiveAndEnabled && !freeze) Update(unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+                if (isActiveAndEnabled) Update(Time.deltaTime);
                 return true;
             });
         }
 
         public void Update(float deltaTime)
         {
-            if (IsValid) state.Update(deltaTime * timeScale);
+            if (IsValid) state.Update(deltaTime);
         }
     }
 }
