@@ -102,7 +102,7 @@ namespace Host
         // A tap on an object: its pointer click handlers (Button.onClick among them), else Unity's mouse messages.
         public static void Tap(GameObject go)
         {
-            PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, clickCount = 1, pointerEnter = go };
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
             IPointerClickHandler[] handlers = go.GetComponents<IPointerClickHandler>();
             foreach (IPointerClickHandler h in handlers) h.OnPointerClick(data);
             if (handlers.Length == 0)
@@ -145,7 +145,7 @@ namespace Host
         // drop on the UI object under the release and end drag; its EventSystem runs before the game's Updates.
         static void DragUI(GameObject pressed, Vector2 from, Vector2 to)
         {
-            PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerEnter = pressed };
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
             Input.SetMouse(from, true);
             Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(data));
             Engine.Step();

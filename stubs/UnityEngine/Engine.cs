@@ -14,8 +14,6 @@ namespace UnityEngine
     {
         // Raised each frame after the Updates (tween and animation stand-ins advance on it).
         public static event Action Tick;
-        // Raised at the very end of each frame.
-        public static event Action FrameEnd;
         // Builds the root objects of the named scene; called by every scene load.
         public static Action<string> SceneBuilder;
         public static string ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -78,7 +76,6 @@ namespace UnityEngine
             ProcessSceneLoads();
             Input.EndFrame();
             PlayerPrefs.Flush();
-            Raise(FrameEnd);
         }
 
         static bool Runs(Component c) => !c.mDestroyed && c.mStarted && c is Behaviour b && b.isActiveAndEnabled;
@@ -143,18 +140,6 @@ namespace UnityEngine
             {
                 if (--sBuildDepth == 0) AwakeBuilt();
             }
-        }
-
-        // A root object of the active scene with these components, built as by Build.
-        public static GameObject CreateSceneObject(string name, params Type[] components)
-        {
-            GameObject go = null;
-            Build(() =>
-            {
-                go = new GameObject(name);
-                foreach (Type t in components) go.AddComponent(t);
-            });
-            return go;
         }
 
         static void AwakeBuilt()

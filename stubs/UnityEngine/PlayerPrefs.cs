@@ -44,12 +44,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            sDirty = true;
-        }
-
         public static void Save()
         {
             if (sValues == null) return;

@@ -4,28 +4,24 @@ namespace UnityEngine
     public static class Time
     {
         internal const double Step = 1.0 / 30.0;
-        internal static double sTime, sUnscaledTime;
+        internal static double sTime;
 
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float time => (float)sTime;
-        public static float unscaledTime => (float)sUnscaledTime;
         public static float deltaTime => (float)(Step * timeScale);
         public static float smoothDeltaTime => deltaTime;
-        public static float unscaledDeltaTime => (float)Step;
-        public static float realtimeSinceStartup => (float)sUnscaledTime;
 
         internal static void Advance()
         {
             frameCount++;
             sTime += Step * timeScale;
-            sUnscaledTime += Step;
         }
 
         internal static void ResetClock()
         {
             frameCount = 0;
-            sTime = sUnscaledTime = 0;
+            sTime = 0;
             timeScale = 1f;
         }
     }

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     {
         protected readonly List<Delegate> mCalls = new List<Delegate>();
 
-        public int GetListenerCount() => mCalls.Count;
-        public void RemoveAllListeners() => mCalls.Clear();
         protected Delegate[] Snapshot() => mCalls.ToArray();
     }
 
@@ -22,7 +20,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => mCalls.Add(call);
-        public void RemoveListener(UnityAction call) => mCalls.Remove(call);
         public void Invoke()
         {
             foreach (Delegate d in Snapshot()) ((UnityAction)d)();
@@ -33,7 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => mCalls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => mCalls.Remove(call);
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(arg0);
