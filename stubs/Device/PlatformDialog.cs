@@ -1,5 +1,4 @@
-// Stand-in for the native dialog plug-in: keeps the dialog shown (title, message, button labels) until a test or
-// the host answers it with Answer(true) for the first button or Answer(false) for the second.
+// Stand-in for the native dialog plug-in: keeps the dialog shown (title, message, button labels); nobody answers it.
 using System;
 
 public static class PlatformDialog
@@ -11,7 +10,6 @@ public static class PlatformDialog
 
     public static string Title, Message, PositiveLabel, NegativeLabel;
     public static bool IsShowing;
-    private static Action onPositive, onNegative;
 
     public static void SetButtonLabel(string positive, string negative)
     {
@@ -23,22 +21,6 @@ public static class PlatformDialog
     {
         Title = title;
         Message = message;
-        onPositive = positive;
-        onNegative = negative;
         IsShowing = true;
-    }
-
-    public static void Answer(bool positive)
-    {
-        if (!IsShowing)
-        {
-            return;
-        }
-        IsShowing = false;
-        Action action = positive ? onPositive : onNegative;
-        if (action != null)
-        {
-            action();
-        }
     }
 }

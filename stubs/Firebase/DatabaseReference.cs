@@ -93,21 +93,11 @@ namespace Firebase.Database
 
     public class ValueChangedEventArgs : EventArgs
     {
-        public ValueChangedEventArgs(DatabaseError error)
-        {
-            DatabaseError = error;
-        }
-
         public DatabaseError DatabaseError { get; private set; }
     }
 
     public sealed class DatabaseError
     {
-        public DatabaseError(string message)
-        {
-            Message = message;
-        }
-
         public string Message { get; private set; }
     }
 }

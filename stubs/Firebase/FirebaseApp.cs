@@ -11,8 +11,6 @@ namespace Firebase
     {
         public static FirebaseApp DefaultInstance { get; } = new FirebaseApp();
 
-        internal string DatabaseUrl { get; set; }
-
         public static DependencyStatus CheckDependencies()
         {
             return DependencyStatus.Available;

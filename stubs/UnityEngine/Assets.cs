@@ -3,11 +3,7 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Material() { }
-        public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }
-
         public Texture mainTexture { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class Font : Object

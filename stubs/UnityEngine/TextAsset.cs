@@ -9,8 +9,6 @@ namespace UnityEngine
 
         internal TextAsset(byte[] bytes) { mBytes = bytes; }
 
-        public byte[] bytes => (byte[])mBytes.Clone();
-
         // UTF-8, without a byte order mark.
         public string text
         {

@@ -32,23 +32,10 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public int anisoLevel = 1;
-        public TextureFormat format { get; }
 
-        public Texture2D() { format = TextureFormat.RGBA32; }
+        public Texture2D() { }
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : base(width, height)
-        {
-            format = textureFormat;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
-
-        public Color[] GetPixels() => (Color[])pixels.Clone();
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : base(width, height) { }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -149,15 +136,8 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
 
-        public int depth { get; }
-        public RenderTextureFormat format { get; }
-
         public RenderTexture() { }
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.ARGB32) { }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : base(width, height)
-        {
-            this.depth = depth;
-            this.format = format;
-        }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : base(width, height) { }
     }
 }

@@ -7,13 +7,10 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             error = "Cannot connect to destination host: no network (" + url + ")";
         }
 
-        public string url { get; }
         public string error { get; }
-        public bool isDone => true;
         public byte[] bytes => new byte[0];
         // As in Unity when nothing was downloaded: a small 8x8 placeholder texture, new on each call.
         public Texture2D texture => new Texture2D(8, 8);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's coroutine yield instructions: WaitForSeconds, WaitForEndOfFrame, WaitUntil/WaitWhile, Coroutine, AsyncOperation.
+// Stand-in for UnityEngine's coroutine yield instructions: WaitForSeconds, WaitForEndOfFrame, WaitUntil, Coroutine, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,13 +30,6 @@ namespace UnityEngine
         readonly Func<bool> mPredicate;
         public WaitUntil(Func<bool> predicate) { mPredicate = predicate; }
         public override bool keepWaiting => !mPredicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> mPredicate;
-        public WaitWhile(Func<bool> predicate) { mPredicate = predicate; }
-        public override bool keepWaiting => mPredicate();
     }
 
     // A running coroutine: a stack of enumerators (nested IEnumerators run inside it) and what it waits for.
