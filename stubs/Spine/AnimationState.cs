@@ -51,7 +51,6 @@ namespace Spine
         public float Delay { get; set; }
         public float TrackTime { get; set; }
         public float TrackEnd { get; set; } = float.MaxValue;
-        public float TimeScale { get; set; } = 1f;
 
         public event AnimationState.TrackEntryDelegate Complete;
 
@@ -142,7 +141,7 @@ namespace Spine
             {
                 TrackEntry current = tracks[i];
                 if (current == null) continue;
-                float dt = delta * current.TimeScale;
+                float dt = delta;
                 if (current.Delay > 0f)
                 {
                     current.Delay -= dt;
@@ -162,7 +161,7 @@ namespace Spine
                 TrackEntry next = current.next;
                 if (next != null && time >= next.Delay - Eps)
                 {
-                    next.TrackTime = Math.Max(time - next.Delay, 0f) * next.TimeScale;
+                    next.TrackTime = Math.Max(time - next.Delay, 0f);
                     next.Delay = 0f;
                     current.next = null;
                     SetCurrent(next);

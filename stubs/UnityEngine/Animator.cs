@@ -21,7 +21,6 @@ namespace UnityEngine
         public List<ClipEvent> clipEvents = new List<ClipEvent>();
         // The controller's default state, played whenever the object is enabled (as Unity's Animator does).
         public string defaultState;
-        public float speed { get; set; } = 1f;
         // The state last given to Play (null before any).
         public string playedState { get; private set; }
 
@@ -33,7 +32,7 @@ namespace UnityEngine
                 if (e.state == stateName)
                     foreach (Component c in gameObject.mComponents.ToArray())
                         if (c is MonoBehaviour mb && Engine.FindMethod(mb.GetType(), e.functionName, 0) != null)
-                            mb.Invoke(e.functionName, speed > 0f ? e.time / speed : e.time);
+                            mb.Invoke(e.functionName, e.time);
         }
 
         void OnEnable()

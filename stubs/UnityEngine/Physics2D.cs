@@ -11,12 +11,10 @@ namespace UnityEngine
         // Starts kinematic: the game's bodies stay put until its code lets go (each caller sets isKinematic = false
         // before AddForce, and true again when done); a manifest can set it.
         public bool isKinematic { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float gravityScale { get; set; } = 1f;
         public Vector2 velocity { get; set; }
 
-        // ForceMode2D.Force: the force acts over one physics step.
-        public void AddForce(Vector2 force) { if (!isKinematic) velocity += force / mass * Physics2D.fixedStep; }
+        // ForceMode2D.Force on a body of mass 1: the force acts over one physics step.
+        public void AddForce(Vector2 force) { if (!isKinematic) velocity += force * Physics2D.fixedStep; }
     }
 
     public class Collider2D : Behaviour
@@ -36,7 +34,7 @@ namespace UnityEngine
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (body.isKinematic) continue;
-                body.velocity += gravity * body.gravityScale * dt;
+                body.velocity += gravity * dt;
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
         }

@@ -5,13 +5,11 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
+        // Unity's default: the velocity left after one second.
+        const float DecelerationRate = 0.135f;
         bool mDragging;
 
         public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public bool inertia { get; set; } = true;
-        public float decelerationRate { get; set; } = 0.135f;
         public Vector2 velocity { get; set; }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
@@ -24,7 +22,7 @@ namespace UnityEngine.UI
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!mDragging || !IsActive() || content == null) return;
-            Vector2 d = new Vector2(horizontal ? eventData.delta.x : 0f, vertical ? eventData.delta.y : 0f);
+            Vector2 d = eventData.delta;
             content.anchoredPosition += d;
             if (Time.deltaTime > 0f) velocity = d / Time.deltaTime;
         }
@@ -37,8 +35,7 @@ namespace UnityEngine.UI
         {
             if (mDragging || content == null || velocity == Vector2.zero) return;
             float dt = Time.deltaTime;
-            if (!inertia) { velocity = Vector2.zero; return; }
-            velocity *= Mathf.Pow(decelerationRate, dt);
+            velocity *= Mathf.Pow(DecelerationRate, dt);
             if (velocity.magnitude < 1f) velocity = Vector2.zero;
             content.anchoredPosition += velocity * dt;
         }
