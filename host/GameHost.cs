@@ -146,7 +146,7 @@ namespace Host
         // and, the touch lifted, pointer exit; its EventSystem runs before the game's Updates.
         static void DragUI(GameObject pressed, Vector2 from, Vector2 to, int frames)
         {
-            PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from };
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerEnter = pressed };
             Input.SetMouse(from, true);
             Execute<IPointerDownHandler>(pressed, h => h.OnPointerDown(data));
             Engine.Step();

@@ -9,6 +9,7 @@ namespace UnityEngine
         bool mPlaying;
         MinMaxGradient mStartColor = new MinMaxGradient(Color.white);
 
+        public bool isPlaying => mPlaying;
         public int particleCount => mPlaying && gameObject.activeInHierarchy ? NominalParticleCount : 0;
         public MainModule main => new MainModule(this);
 

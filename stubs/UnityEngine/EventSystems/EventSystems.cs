@@ -61,6 +61,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
+        public GameObject pointerEnter { get; set; }
         public GameObject pointerDrag { get; set; }
     }
 
