@@ -1,6 +1,7 @@
 // Test helpers: a fresh save folder and the host's boot, as the program starts the game.
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -11,6 +12,19 @@ namespace Game.Tests
 {
     public static class TestGame
     {
+        // The game reads the device clock (DateTime.Now/Today) and the tests expect the same local day throughout (today's
+        // reward claimed, tomorrow's mission refresh, the shop's day): a run crossing midnight fails. So the test process
+        // keeps its local time at midday, in a fixed-offset zone (Etc/GMT, no daylight saving) 12 hours from UTC's hour.
+        [ModuleInitializer]
+        internal static void LocalMidday()
+        {
+            int hours = 12 - DateTime.UtcNow.Hour;
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (hours > 0 ? "-" : "+") + Math.Abs(hours));
+            TimeZoneInfo.ClearCachedData();
+            if (TimeZoneInfo.Local.BaseUtcOffset != TimeSpan.FromHours(hours))
+                throw new InvalidOperationException("the tests need the tz database (tzdata) for their midday time zone");
+        }
+
         // A folder for a new player's save.
         public static string NewSave()
         {
