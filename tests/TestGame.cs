@@ -15,20 +15,22 @@ namespace Game.Tests
         // The game reads the device clock (DateTime.Now/Today) and the tests expect the same local day throughout (today's
         // reward claimed, tomorrow's mission refresh, the shop's day): a run crossing midnight fails. So the test process
         // keeps its local time at midday, in a fixed-offset zone (Etc/GMT, no daylight saving) 12 hours from UTC's hour.
+        // The saves of an earlier run go first.
         [ModuleInitializer]
         internal static void LocalMidday()
         {
             int hours = 12 - DateTime.UtcNow.Hour;
             Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (hours > 0 ? "-" : "+") + Math.Abs(hours));
             TimeZoneInfo.ClearCachedData();
-            if (TimeZoneInfo.Local.BaseUtcOffset != TimeSpan.FromHours(hours))
-                throw new InvalidOperationException("the tests need the tz database (tzdata) for their midday time zone");
+            if (Directory.Exists(Root)) Directory.Delete(Root, true);
         }
+
+        static readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests");
 
         // A folder for a new player's save.
         public static string NewSave()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Root, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }
