@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -208,6 +209,10 @@ namespace UnityEngine
             DestroyNow(template);
             return go;
         }
+
+        // A link between root objects of the active scene, as a scene file holds it: "Root/path:Component.field" set to
+        // value in the form of a manifest's "fields" (DESIGN.md "Prefabs"), its paths from the roots.
+        public static void Link(string scene, string spec, JToken value) => Prefabs.SceneLink(scene, spec, value);
 
         // Root objects of the active scene, then those kept with DontDestroyOnLoad.
         public static GameObject[] RootObjects()

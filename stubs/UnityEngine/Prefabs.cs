@@ -26,6 +26,7 @@ namespace UnityEngine
         internal static GameObject Build(string path, string json)
         {
             JObject manifest = JObject.Parse(json);
+            path = "prefab " + path;
             GameObject root = Node(manifest, null, path);
             Link(manifest, root, root, path);
             Placeholders.FillTree(root);
@@ -63,7 +64,7 @@ namespace UnityEngine
                 foreach (JProperty p in fields.Properties())
                 {
                     (Component c, MemberInfo m) = Member(go, p.Name, path);
-                    Set(c, m, Resolve(p.Value, MemberType(m), root, path));
+                    Set(c, m, Resolve(p.Value, MemberType(m), s => root.transform.Find(s), path));
                 }
             if (n["values"] is JObject values)
                 foreach (JProperty p in values.Properties())
@@ -83,6 +84,17 @@ namespace UnityEngine
                 }
             if (n["children"] is JArray children)
                 for (int i = 0; i < children.Count; i++) Link((JObject)children[i], go.transform.GetChild(i).gameObject, root, path);
+        }
+
+        // A link between objects of the active scene (the host's scene files): "Root/path:Comp.field" set to value as a
+        // manifest's "fields" gives it, with paths from the scene's roots.
+        internal static void SceneLink(string scene, string spec, JToken value)
+        {
+            string path = "scene " + scene;
+            int colon = spec.LastIndexOf(':');
+            GameObject go = Engine.Find(spec.Substring(0, colon)) ?? throw Error(path, "no object " + spec);
+            (Component c, MemberInfo m) = Member(go, spec.Substring(colon + 1), path);
+            Set(c, m, Resolve(value, MemberType(m), p => Engine.Find(p)?.transform, path));
         }
 
         static (Component, MemberInfo) Member(GameObject go, string spec, string path)
@@ -108,14 +120,14 @@ namespace UnityEngine
             else ((PropertyInfo)m).SetValue(c, value);
         }
 
-        // A link: an object of the tree (as GameObject, Transform or the wanted component), a Resources asset, or a list of them.
-        static object Resolve(JToken v, Type type, GameObject root, string path)
+        // A link: an object found by path (as GameObject, Transform or the wanted component), a Resources asset, or a list of them.
+        static object Resolve(JToken v, Type type, Func<string, Transform> find, string path)
         {
             if (v is JArray items)
             {
                 Type e = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                 IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(e));
-                foreach (JToken item in items) list.Add(Resolve(item, e, root, path));
+                foreach (JToken item in items) list.Add(Resolve(item, e, find, path));
                 if (!type.IsArray) return list;
                 Array a = Array.CreateInstance(e, list.Count);
                 list.CopyTo(a, 0);
@@ -124,7 +136,7 @@ namespace UnityEngine
             string s = (string)v;
             if (s.StartsWith("res:")) return Resources.Load(s.Substring(4), type) ?? throw Error(path, "no resource " + s);
             int colon = s.IndexOf(':');
-            Transform t = root.transform.Find(colon < 0 ? s : s.Substring(0, colon)) ?? throw Error(path, "no object at " + s);
+            Transform t = find(colon < 0 ? s : s.Substring(0, colon)) ?? throw Error(path, "no object at " + s);
             if (colon >= 0) return FindComponent(t.gameObject, s.Substring(colon + 1)) ?? throw Error(path, "no component at " + s);
             if (type == typeof(GameObject)) return t.gameObject;
             if (type.IsInstanceOfType(t)) return t;
@@ -166,7 +178,7 @@ namespace UnityEngine
             return null;
         }
 
-        static Exception Error(string path, string message) => new InvalidDataException("prefab " + path + ": " + message);
+        static Exception Error(string path, string message) => new InvalidDataException(path + ": " + message);
 
         static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
 
