@@ -55,9 +55,8 @@ namespace UnityEngine
         }
 
         // Unity uploads the pixels to the GPU here; the stand-in reads and writes the same array, so the
-        // pixels are current already: only the count is kept.
-        public int applyCount { get; private set; }
-        public void Apply() { applyCount++; }
+        // pixels are current already.
+        public void Apply() { }
 
         // Copies from RenderTexture.active (the screen when none: black, nothing is drawn here).
         public void ReadPixels(Rect source, int destX, int destY)
