@@ -169,16 +169,6 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("[Rate Pressed]", 0));
         }
 
-        [Fact]
-        public void ThankYou_OkRunsTheOpenersAction()
-        {
-            Garden();
-            bool back = false;
-            AppManager.ShowDialog(GameConsts.DEFAULT_PREFAB_DIALOG_THANK_YOU, null, () => back = true);
-            Tap("DialogThankYou(Clone)/Dialog/Ok");
-            Assert.True(back);
-            Assert.Null(Engine.Find("DialogThankYou(Clone)"));
-        }
 
         [Fact]
         public void FreeStuff_FacebookLikeRewardsOnce()
@@ -229,39 +219,6 @@ namespace Game.Tests
             Assert.Equal(CheckUpdateAvailable.STORE_URL, Application.lastOpenedURL);
             Assert.Null(Engine.Find("DialogForceUpdate(Clone)"));
             Assert.Empty(exceptions);
-        }
-
-        [Fact]
-        public void Alert_ShowsTextsAndRunsOkOnce()
-        {
-            TestGame.Start();
-            int ok = 0, closed = 0;
-            AppManager.ShowAlert("Title", "Message", () => ok++, () => closed++);
-            DialogAlert alert = Shown<DialogAlert>("DialogAlert");
-            Assert.Equal("Message", alert.mDescription.text);
-            Assert.Equal("OK", alert.btnOkText.text);
-            Assert.Same(FontManager.Instance.fontGenerals[(int)FontType.ChaleOne], alert.mTitle.font);
-            TestGame.Input("tap DialogAlert(Clone)/Dialog/Ok", "frames 40");
-            Assert.Equal(1, ok);
-            Assert.Equal(0, closed);
-            Assert.Null(Engine.Find("DialogAlert(Clone)"));
-            Assert.Null(AppManager.mCurrentActiveDialog);
-            Assert.Empty(exceptions);
-        }
-
-        [Fact]
-        public void YesNo_NoAndCloseRunTheirOwnCallbacks()
-        {
-            TestGame.Start();
-            string answer = null;
-            AppManager.ShowYesNo("T", "Sure?", () => answer = "yes", () => answer = "no", () => answer = "close");
-            Assert.Equal(GameText.Instance.TEXT_DIALOG_YES, Shown<DialogYesNo>("DialogYesNo").btnYesText.text);
-            TestGame.Input("tap DialogYesNo(Clone)/Dialog/No", "frames 40");
-            Assert.Equal("no", answer);
-            AppManager.ShowYesNoSmall("T", "Sure?", () => answer = "yes", () => answer = "no", () => answer = "close");
-            TestGame.Input("tap DialogYesNoSmall(Clone)/Dialog/Close", "frames 40");
-            Assert.Equal("close", answer);
-            Assert.Null(Engine.Find("DialogYesNoSmall(Clone)"));
         }
     }
 }

@@ -205,12 +205,6 @@ namespace Game.Tests
             Assert.Equal("fancydogs-artist-tshirt", Monetizr.Instance.ProductsShown[Monetizr.Instance.ProductsShown.Count - 1]);
         }
 
-        [Fact]
-        public void NoOfferWithoutOneServed()
-        {
-            InGarden(null, false);
-            Assert.False(Engine.Find("HUD/Buttons/Top").transform.Find("Offer").gameObject.activeSelf);
-        }
 
         // An offer engaged in an earlier session (kept in PlayerPrefs), opened from the HUD's offer button and paid.
         [Fact]

@@ -4,12 +4,11 @@ using System;
 
 namespace Ads
 {
-    public enum AdResult { Finished, Skipped, Failed }
+    public enum AdResult { Finished, Failed }
 
     public static class AdNetwork
     {
         public static int AdsLoaded;
-        public static bool WatchedToEnd = true;
 
         public static bool IsReady(string placementId)
         {
@@ -24,7 +23,7 @@ namespace Ads
                 return;
             }
             AdsLoaded--;
-            onClosed(WatchedToEnd ? AdResult.Finished : AdResult.Skipped);
+            onClosed(AdResult.Finished);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the DeltaDNA SDK's DDNA singleton: events are kept in memory (RecordedEvents) once the SDK has
-// started; engagements are kept too and answered with an empty response: no offer is ever served.
+// started; engagements are answered with an empty response: no offer is ever served.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,7 +10,6 @@ namespace DeltaDNA
     {
         private static DDNA instance;
         public readonly List<GameEvent> RecordedEvents = new List<GameEvent>();
-        public readonly List<Engagement> RequestedEngagements = new List<Engagement>();
 
         public static DDNA Instance
         {
@@ -29,12 +28,10 @@ namespace DeltaDNA
         public bool HasStarted { get; private set; }
         public string UserID { get; private set; }
         public string ClientVersion { get; set; }
-        public Logger.Level LoggingLevel { get; private set; }
         public AndroidNotifications AndroidNotifications { get; } = new AndroidNotifications();
 
         public void SetLoggingLevel(Logger.Level level)
         {
-            LoggingLevel = level;
         }
 
         // The user id is made once and kept in PlayerPrefs, as the SDK does (from the engine's seedable Random).
@@ -70,7 +67,6 @@ namespace DeltaDNA
             {
                 throw new ArgumentNullException("engagement");
             }
-            RequestedEngagements.Add(engagement);
             callback(new Dictionary<string, object>());
         }
     }

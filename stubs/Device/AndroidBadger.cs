@@ -1,10 +1,7 @@
-// Stand-in for the Android app-icon badge plug-in: keeps the badge number asked for.
+// Stand-in for the Android app-icon badge plug-in: there is no app icon here.
 public static class AndroidBadger
 {
-    public static int BadgeNumber;
-
     public static void SetBadgeNumber(int number)
     {
-        BadgeNumber = number;
     }
 }

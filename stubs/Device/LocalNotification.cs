@@ -1,11 +1,10 @@
 // Stand-in for the local-notification plug-in: keeps the notifications scheduled (kind, seconds from now);
-// CancelPush drops them, ClearNotification counts how often the shown ones were cleared.
+// CancelPush drops them; ClearNotification has no shown ones to clear here.
 using System.Collections.Generic;
 
 public static class LocalNotification
 {
     public static readonly List<KeyValuePair<string, long>> Scheduled = new List<KeyValuePair<string, long>>();
-    public static int ClearCount;
 
     public static void SendHungryNotification(long seconds)
     {
@@ -29,6 +28,5 @@ public static class LocalNotification
 
     public static void ClearNotification()
     {
-        ClearCount++;
     }
 }

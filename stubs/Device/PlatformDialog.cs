@@ -1,4 +1,4 @@
-// Stand-in for the native dialog plug-in: keeps the dialog shown (title, message, button labels); nobody answers it.
+// Stand-in for the native dialog plug-in: there is no native dialog here; nobody answers it.
 using System;
 
 public static class PlatformDialog
@@ -8,19 +8,11 @@ public static class PlatformDialog
         OKCancel
     }
 
-    public static string Title, Message, PositiveLabel, NegativeLabel;
-    public static bool IsShowing;
-
     public static void SetButtonLabel(string positive, string negative)
     {
-        PositiveLabel = positive;
-        NegativeLabel = negative;
     }
 
     public static void Show(string title, string message, Type type, Action positive, Action negative)
     {
-        Title = title;
-        Message = message;
-        IsShowing = true;
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for the native share plug-in: neither the Facebook nor the Twitter app is installed (a test may say
-// otherwise); shares and fan-page openings asked for are kept.
-using System.Collections.Generic;
-
+// otherwise); sharing and the fan page do nothing here.
 public static class ShareApp
 {
     public enum ShareAppProvider
@@ -10,8 +8,6 @@ public static class ShareApp
     }
 
     public static bool FacebookAppInstalled, TwitterAppInstalled;
-    public static int FanpageOpenCount;
-    public static readonly List<string> Shares = new List<string>();
 
     public static bool IsFacebookAppInstalled()
     {
@@ -25,11 +21,9 @@ public static class ShareApp
 
     public static void OpenFanpageFacebook()
     {
-        FanpageOpenCount++;
     }
 
     public static void Share(ShareAppProvider provider, string subject, string message, string imagePath, string url, bool withScreenshot = false)
     {
-        Shares.Add(provider + ": " + message + (string.IsNullOrEmpty(url) ? string.Empty : " " + url));
     }
 }

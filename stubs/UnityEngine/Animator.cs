@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Animator: no clips or state machine (the art is missing); it keeps the state played and the
-// parameters. The animation events that the missing clips held can be given per state (clipEvents, e.g. from a prefab
+// Stand-in for UnityEngine.Animator: no clips or state machine (the art is missing). The animation events that the missing clips held can be given per state (clipEvents, e.g. from a prefab
 // manifest's "values"): playing the state calls the method on the object's scripts after the event's time, as Unity does.
 using System;
 using System.Collections.Generic;
@@ -16,17 +15,12 @@ namespace UnityEngine
             public string functionName;
         }
 
-        Dictionary<string, object> mParameters = new Dictionary<string, object>();
-
         public List<ClipEvent> clipEvents = new List<ClipEvent>();
         // The controller's default state, played whenever the object is enabled (as Unity's Animator does).
         public string defaultState;
-        // The state last given to Play (null before any).
-        public string playedState { get; private set; }
 
         public void Play(string stateName)
         {
-            playedState = stateName;
             if (!isActiveAndEnabled) return;
             foreach (ClipEvent e in clipEvents)
                 if (e.state == stateName)
@@ -40,8 +34,7 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(defaultState)) Play(defaultState);
         }
 
-        public void SetBool(string name, bool value) { mParameters[name] = value; }
-        public void SetTrigger(string name) { mParameters[name] = true; }
-        public bool GetBool(string name) => mParameters.TryGetValue(name, out object v) && v is bool b && b;
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for unity-webview's WebViewObject: there is no browser nor network here, so a page never loads and the
-// error callback says so. The URL, margins and visibility asked for are kept.
+// error callback says so. The URL asked for is kept.
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
@@ -8,8 +8,6 @@ public class WebViewObject : MonoBehaviour
 
     private Callback onError;
     public string Url;
-    public bool Visible;
-    public int[] Margins = new int[4];
 
     public void Init(Callback cb = null, bool transparent = false, string ua = "", Callback err = null, Callback ld = null, bool enableWKWebView = false)
     {
@@ -18,12 +16,10 @@ public class WebViewObject : MonoBehaviour
 
     public void SetMargins(int left, int top, int right, int bottom)
     {
-        Margins = new[] { left, top, right, bottom };
     }
 
     public void SetVisibility(bool v)
     {
-        Visible = v;
     }
 
     public void LoadURL(string url)
