@@ -63,7 +63,7 @@ namespace Host
             return "scene: " + SceneName + " | dialog: " + (dialog != null ? dialog.name : "none");
         }
 
-        // One command line; false on quit.
+        // One command line; false on quit (the command, or the game's Application.Quit).
         public static bool Run(string line)
         {
             string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -87,16 +87,23 @@ namespace Host
                     if (go == null || !go.activeInHierarchy) Console.WriteLine("no active object at that path");
                     else Tap(go);
                     break;
+                case "type":
+                    // "type <path> <text>": the text is the rest of the line after the path and one space.
+                    string[] pt = line.TrimStart().Substring(4).TrimStart().Split(' ', 2);
+                    InputField field = Engine.Find(pt[0])?.GetComponent<InputField>();
+                    if (field == null || !field.gameObject.activeInHierarchy) Console.WriteLine("no active input field at that path");
+                    else TypeText(field, pt.Length > 1 ? pt[1] : "");
+                    break;
                 case "swipe":
                     float[] p = new float[4];
                     for (int i = 0; i < 4; i++) p[i] = float.Parse(w[i + 1], CultureInfo.InvariantCulture);
                     Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), w.Length > 5 ? int.Parse(w[5]) : SwipeFrames);
                     break;
                 default:
-                    Console.WriteLine("commands: tap <path> | swipe <x1> <y1> <x2> <y2> [frames] | key escape | frames <n> | quit");
+                    Console.WriteLine("commands: tap <path> | type <path> <text> | swipe <x1> <y1> <x2> <y2> [frames] | key escape | frames <n> | quit");
                     break;
             }
-            return true;
+            return !Application.quitRequested;
         }
 
         // A tap on an object: its pointer click handlers (Button.onClick among them), else Unity's mouse messages.
@@ -112,6 +119,20 @@ namespace Host
                 Engine.Send(go, "OnMouseUp");
                 Engine.Send(go, "OnMouseUpAsButton");
             }
+            Engine.Step(2);
+        }
+
+        // A player types into a field: the tap selects it, the text replaces its text (onValueChanged), the edit ends (onEndEdit).
+        public static void TypeText(InputField field, string text)
+        {
+            Tap(field.gameObject);
+            if (!field.isFocused)
+            {
+                Console.WriteLine("the field takes no input");
+                return;
+            }
+            field.text = text;
+            field.DeactivateInputField();
             Engine.Step(2);
         }
 

@@ -225,18 +225,43 @@ namespace UnityEngine
             return roots.ToArray();
         }
 
-        // An object by path "Root/Child/Grandchild" from the roots of RootObjects(), active or not.
+        // An object by path "Root/Child/Grandchild" from the roots of RootObjects(), active or not. A segment "Name[n]" is
+        // the n-th (from 1) object of that name under its parent (among the roots: of the roots); "Name" the first.
         public static GameObject Find(string path)
         {
-            string[] parts = path.Trim('/').Split('/', 2);
+            string[] parts = path.Trim('/').Split('/');
+            int[] nth = new int[parts.Length];
+            for (int i = 0; i < parts.Length; i++) nth[i] = Nth(ref parts[i]);
+            int seen = 0;
             foreach (GameObject root in RootObjects())
             {
-                if (root.name != parts[0]) continue;
-                if (parts.Length == 1) return root;
-                Transform t = root.transform.Find(parts[1]);
+                if (root.name != parts[0] || (nth[0] > 0 && ++seen != nth[0])) continue;
+                Transform t = root.transform;
+                for (int i = 1; i < parts.Length && t != null; i++)
+                {
+                    if (nth[i] == 0)
+                    {
+                        t = t.Find(parts[i]);
+                        continue;
+                    }
+                    Transform next = null;
+                    int n = nth[i];
+                    foreach (Transform child in t.mChildren)
+                        if (child.name == parts[i] && !child.mDestroyed && --n == 0) { next = child; break; }
+                    t = next;
+                }
                 if (t != null) return t.gameObject;
             }
             return null;
+        }
+
+        // The n of a path segment "Name[n]", the segment cut to "Name"; 0 for a segment without it.
+        static int Nth(ref string part)
+        {
+            int open = part.LastIndexOf('[');
+            if (open < 0 || !part.EndsWith("]") || !int.TryParse(part.Substring(open + 1, part.Length - open - 2), out int n) || n < 1) return 0;
+            part = part.Substring(0, open);
+            return n;
         }
 
         // Unity's SendMessage: calls the method on every component of the object that has it; false if none did.
