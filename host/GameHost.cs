@@ -60,7 +60,7 @@ namespace Host
         public static string Status()
         {
             Dialog dialog = AppManager.mCurrentActiveDialog;
-            return "scene: " + SceneName + " | dialog: " + (dialog != null ? dialog.name : "none");
+            return "scene: " + SceneName + " | dialog: " + (dialog != null ? dialog.transform.root.name : "none");
         }
 
         // One command line; false on quit (the command, or the game's Application.Quit).

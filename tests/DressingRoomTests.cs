@@ -160,11 +160,8 @@ namespace Game.Tests
         public void RenameGivesTheDogTheTypedName()
         {
             OpenRoom();
-            TestGame.Input("tap DressingRoom/Panel/Name");
-            UnityEngine.UI.InputField field = Engine.Find("DressingRoom/Panel/Name").GetComponent<UnityEngine.UI.InputField>();
-            field.text = "Biscuit";
-            field.DeactivateInputField();
-            Assert.Equal("Biscuit", Data.gardens[0].dogList[0].name);
+            TestGame.Input("type DressingRoom/Panel/Name Sir Biscuit");
+            Assert.Equal("Sir Biscuit", Data.gardens[0].dogList[0].name);
         }
 
         [Fact]

@@ -156,7 +156,7 @@ namespace Game.Tests
             Server.LoadJson("getsocial_user/rex", "null");
             InGarden();
             Visit("Rex");
-            Assert.Equal("State_Simulation | dialog: Dialog", GameHost.Status().Substring(7));
+            Assert.Equal("State_Simulation | dialog: DialogAlert(Clone)", GameHost.Status().Substring(7));
             Input("tap DialogAlert(Clone)/Dialog/Ok", "frames 30");
             Assert.True(Engine.Find("VisitorAndFriend/Navi").activeSelf);
         }
@@ -177,23 +177,14 @@ namespace Game.Tests
             Assert.Equal(("Me", "So cute!", 4), (review.displayName, review.comment, review.rating));
         }
 
-        // Typing: a tap on the field, the text, then the edit ends.
-        static void Type(string path, string text)
-        {
-            Input("tap " + path);
-            InputField field = Engine.Find(path).GetComponent<InputField>();
-            field.text = text;
-            field.DeactivateInputField();
-        }
-
         [Fact]
         public void ChangeNickname_ShortNameRevertsAndBadWordsMasked()
         {
             InGarden();
             Input("tap HUD/Buttons/Top/Option", "frames 20", "tap DialogOption(Clone)/Dialog/Nickname", "frames 30");
-            Type("DialogChangeNickName(Clone)/Dialog/Name", "Al");
+            Input("type DialogChangeNickName(Clone)/Dialog/Name Al");
             Assert.Equal(Singleton<GameText>.Instance.TEXT_DEFAULT_NICKNAME, Engine.Find("DialogChangeNickName(Clone)/Dialog/Name").GetComponent<InputField>().text);
-            Type("DialogChangeNickName(Clone)/Dialog/Name", "Rex shit");
+            Input("type DialogChangeNickName(Clone)/Dialog/Name Rex shit");
             Input("tap DialogChangeNickName(Clone)/Dialog/Yes", "frames 30");
             Assert.Equal("Rex ****", PlayerPrefs.GetString("FBName"));
             Assert.Null(Engine.Find("DialogChangeNickName(Clone)"));

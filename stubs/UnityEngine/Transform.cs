@@ -57,6 +57,7 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) => mLocalRotation = mLocalRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
 
         public Transform parent { get => mParent; set => SetParent(value, true); }
+        public Transform root => mParent == null ? this : mParent.root;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
