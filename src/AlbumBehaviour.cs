@@ -1,9 +1,8 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 // The photo dialog opened after a picture is taken with the camera button (CameraBehaviour): it shows the shot,
-// which used one camera battery, and lets the player save it or share it (the "share a photo" mission).
+// which used one camera battery, and lets the player save it or share it.
 public class AlbumBehaviour : Dialog
 {
     public Image picture;
@@ -41,17 +40,17 @@ public class AlbumBehaviour : Dialog
     public void OnTouchSaveButton()
     {
         Singleton<SoundController>.Instance.playButtonSound();
-        SavePhoto("SAVE", null);
+        SavePhoto("SAVE");
     }
 
     public void OnTouchShareButton()
     {
         Singleton<SoundController>.Instance.playButtonSound();
-        SavePhoto("SHARE", () => EventDispatcher.Instance.PostEvent(EventID.OnSharePic));
+        SavePhoto("SHARE");
     }
 
     // Writes the photo as a PNG under the game's save folder.
-    private void SavePhoto(string action, Action done)
+    private void SavePhoto(string action)
     {
         if (photo == null)
         {
@@ -59,7 +58,7 @@ public class AlbumBehaviour : Dialog
         }
         Singleton<AnalyticManager>.Instance.SetSharePhotoEvent(action);
         string path = GameUtils.SavePath + "/photo_" + GameUtils.getCurrentTimeSecond() + ".png";
-        MonoSingleton<AppManager>.Instance.SaveFile(photo, path, done);
+        MonoSingleton<AppManager>.Instance.SaveFile(photo, path, null);
     }
 
     public override void OnTouchCloseButton()

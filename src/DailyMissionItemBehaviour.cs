@@ -488,6 +488,9 @@ public class DailyMissionItemBehaviour : MonoBehaviour
 
 		if (missionData.missionType == DailyMissionType.TimePlay) {
 			imgProgress.DOFillAmount ((float)(PlayerDataManager.Instance.Current.totalTimePlay - PlayerDataManager.Instance.Current.timeStartMission) / 3600, 0.5f);
+			if (PlayerDataManager.Instance.Current.totalTimePlay > PlayerDataManager.Instance.Current.timeStartMission + 3600 && !CanClaimReward ()) {
+				EventDispatcher.Instance.PostEvent (EventID.OnTimePlay);
+			}
 		} else {
 			CancelInvoke ("UpdateTimeProgress");
 		}

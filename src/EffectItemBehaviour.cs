@@ -8,6 +8,9 @@ public class EffectItemBehaviour : Item, IBeginDragHandler, IDragHandler, IEndDr
     // Key of GameText.MEOW_EFFECT_SPEECH the dog says when the item is used on it.
     public string speech = "Dog";
 
+    // The toy's own daily mission events (OnPlayBalloon ...), set on its prefab; a treat has none.
+    public EventID[] playEvents = new EventID[0];
+
     public void OnBeginDrag(PointerEventData eventData)
     {
         ScrollRectBehaviour scroll = PanelItemBehaviour.Instance.scrollRect;
@@ -77,6 +80,10 @@ public class EffectItemBehaviour : Item, IBeginDragHandler, IDragHandler, IEndDr
         substractQuatity(1);
         endDragOnPanel();
         MonoSingleton<SimulationInstanceBehaviour>.Instance.ShowGettingToys();
+        foreach (EventID playEvent in playEvents)
+        {
+            EventDispatcher.Instance.PostEvent(playEvent);
+        }
     }
 
     protected void OnUsed()

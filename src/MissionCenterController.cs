@@ -19,6 +19,11 @@ public class MissionCenterController : Singleton<MissionCenterController>
 	protected override void Awake()
 	{
 		base.Awake();
+		// The event bus outlives the scene: the listeners of the garden before this one go.
+		foreach (DailyMissionType type in System.Enum.GetValues(typeof(DailyMissionType)))
+		{
+			this.RemoveListener(type);
+		}
 		this.missionData = PlayerDataManager.Instance.Current.dailyMissionData;
 		this.ShowCurrentDailyMissionAtFirstTime();
 	}

@@ -124,6 +124,79 @@ namespace Game.Tests
             Assert.Empty(exceptions);
         }
 
+        // A player holding today's mission (and a toy in the inventory), in the garden once its first notification is gone.
+        static void PlayerWith(DailyMissionData mission, string toy = null)
+        {
+            Player(p =>
+            {
+                p.dailyMissionData = mission;
+                p.timeToRefreshDailyMission = GameUtils.getTomorrowTimeSecond();
+                if (toy != null) { p.toys[toy] = 1; p.toyList.Add(toy); }
+            });
+            TestGame.Input("frames 150");
+        }
+
+        // The inventory's first toy dragged up onto the beagle, put under the drop point.
+        static void DragToyOntoDog()
+        {
+            TestGame.Input("tap HUD/Buttons/Bot/Inventory", "frames 30", "tap HUD/InventoryPanel/Tabs/Toys", "frames 30");
+            Engine.Find("Gardens/Garden0/Dogs/Beagle(Clone)").transform.position = new Vector3(0, 1.1f, 0);
+            TestGame.Input("swipe 90 100 360 900", "frames 30");
+        }
+
+        [Fact]
+        public void DailyMission_TwoLevelsAndBackToTheGarden_ToyCountsOnce()
+        {
+            PlayerWith(Mission(DailyMissionType.UseToy), "SpringBoard");
+            for (int i = 0; i < 2; i++)
+                TestGame.Input("tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/Play", "frames 200", "tap Menu/InGameMenu/Setting", "frames 10",
+                    "tap Menu/InGameMenu/Quit", "frames 30", "tap DialogYesNo(Clone)/Dialog/Yes", "frames 350");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
+            DragToyOntoDog();
+            Assert.Equal(1, Data.dailyMissionData.progress);
+            Assert.Equal("1/3", RowText<DailyMissionItemBehaviour>("txtProgress"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void DailyMission_BalloonUsedOnADog_Completes()
+        {
+            PlayerWith(Mission(DailyMissionType.PlayBalloon), "Candy");
+            Data.coin = 0;
+            DragToyOntoDog();
+            TestGame.Input("frames 300");
+            Assert.True(Data.dailyMissionData.isFinish);
+            Assert.Equal(200, Data.coin);
+            Assert.Empty(exceptions);
+        }
+
+        // Ten seconds short of the hour: the row checks every ten seconds.
+        [Fact]
+        public void DailyMission_PlayedAnHour_CompletesWithUnlimitedLives()
+        {
+            PlayerWith(Mission(DailyMissionType.TimePlay));
+            Data.timeStartMission = (int)Data.totalTimePlay - 3590;
+            TestGame.Input("frames 150");
+            Assert.False(Data.dailyMissionData.isFinish);
+            TestGame.Input("frames 450");
+            Assert.True(Data.dailyMissionData.isFinish);
+            Assert.True(GameUtils.IsUnlimitedHeart());
+            Assert.Empty(exceptions);
+        }
+
+        // Two photos asked for, so that a photo counted twice would show.
+        [Fact]
+        public void DailyMission_PhotoTakenAndShared_CountsOnce()
+        {
+            DailyMissionData mission = Mission(DailyMissionType.SharePic);
+            mission.quantity = 2;
+            PlayerWith(mission);
+            TestGame.Input("swipe 610 260 360 700 15", "frames 60", "tap DialogAlbum(Clone)/Dialog/Share", "frames 30", "tap DialogAlbum(Clone)/Dialog/Close", "frames 60");
+            Assert.Equal(1, Data.dailyMissionData.progress);
+            Assert.Equal("1/2", RowText<DailyMissionItemBehaviour>("txtProgress"));
+            Assert.Empty(exceptions);
+        }
+
         [Fact]
         public void DressUpMission_DogWearingTheOutfit_CompletesAndPaysDiamonds()
         {
