@@ -537,10 +537,13 @@ namespace Game.Tests
         {
             Garden(p => p.listBuildingProgress[0].progress = new[] { 3, 3, 3, 3 });
             Do("tap HUD/Buttons/Bot/Building", "tap Dialogs/Building/Dialog/LocationsTab");
+            Assert.False(Engine.Find("Dialogs/Building/Dialog/Decorations").activeSelf);
             Do("tap " + BarkleyBayTile, "frames 100");
+            Assert.Equal("WooferDelta", Data.currentSpaceLoading);
+            Assert.True(Engine.Find(BarkleyBayTile).activeInHierarchy);
             Assert.Equal("State_Simulation", GameHost.SceneName);
             Assert.True(Engine.Find(BarkleyBayTile + "/UIMask").activeSelf);
-            Assert.True(Engine.Find(BarkleyBayTile + "/Descriptions").activeSelf);
+            Assert.Empty(exceptions);
         }
 
         [Fact]

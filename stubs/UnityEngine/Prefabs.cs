@@ -4,7 +4,8 @@
 // Manifest node: { "name": "X", "active": true, "tag": "t", "components": ["RectTransform", "Image", "GameType"],
 //   "fields": { "Comp.field": "child/path" | "child/path:CompType" | "res:<Resources path>" | [ ...those ] },
 //   "values": { "Comp.fieldOrProperty": <JSON value> },
-//   "onClick": "child/path:Comp.Method" | "Comp.Method" | "Comp.Method(argument)",
+//   "onClick": "child/path:Comp.Method" | "Comp.Method" | "Comp.Method(argument)" (a value, an enum name, or for a
+//     GameObject/Transform/component parameter the path of that object),
 //   "onEndEdit" / "onValueChanged": the same, for an InputField's events,
 //   "onPointerDown" / "onPointerUp" / "onDrag": the same, for an EventTrigger's entries,
 //   "events": { "Comp.unityEventField": "child/path:Comp.Method" } (a UnityEvent's listener set in the Inspector),
@@ -159,7 +160,7 @@ namespace UnityEngine
             if (dot < 0) throw Error(path, "onClick '" + spec + "' is not Component.Method");
             Component c = FindComponent(target, call.Substring(0, dot)) ?? throw Error(path, "no component for " + spec);
             string method = call.Substring(dot + 1);
-            if (Engine.FindMethod(c.GetType(), method, argument == null ? 0 : 1) == null) throw Error(path, "no method for " + spec);
+            MethodInfo m = Engine.FindMethod(c.GetType(), method, argument == null ? 0 : 1) ?? throw Error(path, "no method for " + spec);
             Type needs = evt == "onClick" ? typeof(Button) : evt != null && (evt.StartsWith("onPointer") || evt == "onDrag") ? typeof(EventSystems.EventTrigger) : typeof(InputField);
             if (evt != null && go.GetComponent(needs) == null) throw Error(path, go.name + " has " + evt + " but no " + needs.Name);
             ManifestClick click = go.AddComponent<ManifestClick>();
@@ -167,6 +168,8 @@ namespace UnityEngine
             click.target = c;
             click.method = method;
             click.argument = argument;
+            if (argument != null && typeof(Object).IsAssignableFrom(m.GetParameters()[0].ParameterType))
+                click.objectArgument = (Object)Resolve(argument, m.GetParameters()[0].ParameterType, s => root.transform.Find(s), path);
             return click;
         }
 
@@ -210,6 +213,7 @@ namespace UnityEngine
         internal Component target;
         internal string method;
         internal string argument;
+        internal Object objectArgument;
         internal string evt;
         internal Component owner;
         internal string field;
@@ -243,7 +247,8 @@ namespace UnityEngine
             if (argument != null)
             {
                 Type p = m.GetParameters()[0].ParameterType;
-                args = new[] { p.IsEnum ? Enum.Parse(p, argument) : Convert.ChangeType(argument, p, CultureInfo.InvariantCulture) };
+                args = new[] { typeof(Object).IsAssignableFrom(p) ? objectArgument
+                    : p.IsEnum ? Enum.Parse(p, argument) : Convert.ChangeType(argument, p, CultureInfo.InvariantCulture) };
             }
             Engine.Call(target, m, args);
         }
