@@ -235,6 +235,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Inventory_MiddleThenFirstItemDraggedIntoGarden()
+        {
+            Garden(p => { Pug(p); p.dogs.Add(new DogProperties("Shiba")); p.dogs.Add(new DogProperties("Husky")); });
+            Do("tap HUD/Buttons/Bot/Inventory", "swipe 370 100 360 900", DragFirstItemToGarden);
+            Assert.Equal(new[] { DogSkin.Shiba }, Data.dogs.Select(d => d.skin));
+            Assert.Equal(new[] { DogSkin.Beagle, DogSkin.Husky, DogSkin.Pug }, Data.gardens[0].dogList.Values.Select(d => d.skin));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void Inventory_FullGarden_OffersMorePlaces()
         {
             Garden(p => { Pug(p); p.gardens[0].mCapacity = 1; });
