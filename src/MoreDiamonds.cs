@@ -18,6 +18,7 @@ public class MoreDiamonds : MonoBehaviour
             int index = i;
             UIBuyButtons[i].onClick.AddListener(() => BuyPack(index));
         }
+        CompleteAction();
     }
 
     private void OnDestroy()
@@ -25,7 +26,7 @@ public class MoreDiamonds : MonoBehaviour
         if (Instance == this) Instance = null;
     }
 
-    // Shows each pack's diamonds and localized price (ShopManager calls it whenever the shop opens).
+    // Shows each pack's diamonds and localized price (ShopManager calls it whenever the shop opens, Awake the first time).
     public void CompleteAction()
     {
         for (int i = 0; i < UIPrices.Length && i < IAPController.diamondPackIDs.Length; i++)
