@@ -3,7 +3,7 @@
 /// </summary>
 public enum FontType
 {
-    PoesenOne,
     ChaleOne,
+    PoesenOne,
     Pony
 }
