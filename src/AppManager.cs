@@ -597,6 +597,10 @@ public class AppManager : MonoSingleton<AppManager>
 	{
 		foreach (int index in path)
 		{
+			if (index < 0)
+			{
+				break;
+			}
 			if (index >= parent.childCount)
 			{
 				return default (T);
