@@ -133,6 +133,17 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         OpenFullChest();
         CheckUnlockChest(true);
         StartTutorial();
+        Singleton<AnalyticManager>.Instance.CheckCurrentOffer();
+        Singleton<AnalyticManager>.Instance.CheckUpdateOnLauch();
+    }
+
+    // Back from the background: asks for an update announcement.
+    void OnApplicationPause(bool pause)
+    {
+        if (!pause)
+        {
+            Singleton<AnalyticManager>.Instance.CheckUpdateOnResume();
+        }
     }
 
     #region Gardens
