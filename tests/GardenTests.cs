@@ -235,6 +235,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Inventory_MiddleThenFirstItemDraggedIntoGarden()
+        {
+            Garden(p => { Pug(p); p.dogs.Add(new DogProperties("Shiba")); p.dogs.Add(new DogProperties("Husky")); });
+            Do("tap HUD/Buttons/Bot/Inventory", "swipe 370 100 360 900", DragFirstItemToGarden);
+            Assert.Equal(new[] { DogSkin.Shiba }, Data.dogs.Select(d => d.skin));
+            Assert.Equal(new[] { DogSkin.Beagle, DogSkin.Husky, DogSkin.Pug }, Data.gardens[0].dogList.Values.Select(d => d.skin));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void Inventory_FullGarden_OffersMorePlaces()
         {
             Garden(p => { Pug(p); p.gardens[0].mCapacity = 1; });
@@ -537,10 +547,13 @@ namespace Game.Tests
         {
             Garden(p => p.listBuildingProgress[0].progress = new[] { 3, 3, 3, 3 });
             Do("tap HUD/Buttons/Bot/Building", "tap Dialogs/Building/Dialog/LocationsTab");
+            Assert.False(Engine.Find("Dialogs/Building/Dialog/Decorations").activeSelf);
             Do("tap " + BarkleyBayTile, "frames 100");
+            Assert.Equal("WooferDelta", Data.currentSpaceLoading);
+            Assert.True(Engine.Find(BarkleyBayTile).activeInHierarchy);
             Assert.Equal("State_Simulation", GameHost.SceneName);
             Assert.True(Engine.Find(BarkleyBayTile + "/UIMask").activeSelf);
-            Assert.True(Engine.Find(BarkleyBayTile + "/Descriptions").activeSelf);
+            Assert.Empty(exceptions);
         }
 
         [Fact]
