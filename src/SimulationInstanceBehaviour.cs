@@ -908,15 +908,26 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
     #endregion
 
     #region Tutorial
-    // Goes on with the garden part of the first tutorial where the player left it.
+    // Goes on with the garden part of the first tutorial where the player left it. Steps are recorded as they start, so
+    // until Tutorial1 is won the save may hold steps the player quit during: they run again, from the greeting, or from
+    // the Play step once the dogs have eaten (Play then leads to Tutorial1).
     private void StartTutorial()
     {
         TutorialManager tutorial = Singleton<TutorialManager>.Instance;
+        if (!Data.IsFinishTutorial(TutorialStep.ShowTipSwap))
+        {
+            TutorialStep from = Data.IsFinishTutorial(TutorialStep.TapPlayButtonTut) ? TutorialStep.TapPlayButtonTut : TutorialStep.Dog1_SayHello;
+            foreach (TutorialStep step in Data.listTutorialStepDone.FindAll(s => s >= from))
+            {
+                Data.listTutorialStepDone.Remove(step);
+                tutorial.RegistTutorialListener(step);
+            }
+            tutorial.phase = TutorialPhase.SimulationPhase1;
+            tutorial.PostTutorialEvent(from);
+            return;
+        }
         switch (tutorial.phase)
         {
-            case TutorialPhase.SimulationPhase1:
-                tutorial.PostTutorialEvent(TutorialStep.Dog1_SayHello);
-                break;
             case TutorialPhase.SimulationPhase2:
                 tutorial.PostTutorialEvent(TutorialStep.OpenInvenory);
                 break;

@@ -32,12 +32,28 @@ namespace Game.Tests
             Assert.False(Tutorial.tutorialBox.gameObject.activeSelf);
         }
 
+        // The player quits (as the host does) and starts the game again on the same save, which holds savedSteps steps.
+        static void Restart(int savedSteps)
+        {
+            string dir = Application.persistentDataPath;
+            GameHost.Quit();
+            TestGame.Start(dir);
+            Assert.Equal(savedSteps, Data.listTutorialStepDone.Count);
+            TestGame.Input("tap Splash/RestorePanel/NewGame");
+        }
+
         // A new player's garden part: the first dog greets and begs, the player drags food to it, the second dog comes,
         // both eat and thank, the hand shows Play; Play opens the play dialog with the chest's speech box.
-        static void GardenSteps()
+        // quit: the player quits during the greeting and comes back.
+        static void GardenSteps(bool quit = false)
         {
             TestGame.Start();
             TestGame.Input("tap Splash/RestorePanel/NewGame");
+            if (quit)
+            {
+                Until(() => Done(TutorialStep.Dog1_SayHello));
+                Restart(1);
+            }
             Until(() => Done(TutorialStep.ShowDragFoodTut));
             Assert.True(Tutorial.tutorialHand.gameObject.activeSelf);
             Assert.False(Active("HUD/Buttons/Bot"));
@@ -74,13 +90,25 @@ namespace Game.Tests
             return p.x.ToString("0") + " " + p.y.ToString("0");
         }
 
-        // The first level, as the tutorial guides it, back to the garden.
-        static void FirstLevel()
+        // The first level, as the tutorial guides it, back to the garden. quit: the player quits during the greeting and
+        // again as the level starts, and comes back through Play to the level.
+        static void FirstLevel(bool quit = false)
         {
-            GardenSteps();
+            GardenSteps(quit);
             ReadBox();
             TestGame.Input("tap Play/Dialog/Play");
             Until(() => GameHost.SceneName == "State_Game" && Done(TutorialStep.ShowGoalTut));
+            if (quit)
+            {
+                Restart(6);
+                Until(() => Tutorial.tutorialHand.gameObject.activeSelf);
+                Assert.True(Active("HUD/Buttons/Bot/Play"));
+                Assert.False(Active("HUD/Buttons/Bot/Inventory"));
+                TestGame.Input("tap HUD/Buttons/Bot/Play");
+                ReadBox();
+                TestGame.Input("tap Play/Dialog/Play");
+                Until(() => GameHost.SceneName == "State_Game" && Done(TutorialStep.ShowGoalTut));
+            }
             Assert.Equal("Tutorial1", Tutorial.GetTutorialMapID());
             ReadBox();
             Until(() => Done(TutorialStep.ShowTipSwap));
@@ -99,6 +127,20 @@ namespace Game.Tests
         public void NewPlayer_FirstLevel_GuidedSwapsWinAndLeadBackToGarden()
         {
             FirstLevel();
+            Assert.Empty(exceptions);
+        }
+
+        // Quit during the greeting and during the first level: after each restart the tutorial goes on where it was, and
+        // after the level the cloth goes on a dog and the photo ends the basic tutorial.
+        [Fact]
+        public void QuitDuringGreetingAndFirstLevel_RestartedTutorialReachesItsEnd()
+        {
+            FirstLevel(true);
+            Until(() => Active("HUD/Buttons/Bot/Inventory"));
+            TestGame.Input("tap HUD/Buttons/Bot/Inventory");
+            DragFirstItemToDog();
+            Until(() => Done(TutorialStep.TakePhoto));
+            Assert.True(Data.IsFinishBasicTutorial);
             Assert.Empty(exceptions);
         }
 
