@@ -475,6 +475,7 @@ public class DressingRoomBehaviour : Singleton<DressingRoomBehaviour>
 			{
 				clothItemBehaviour.substractQuatity(1);
 			}
+			this.SetOldClothByType((ShopType)Enum.Parse(typeof(ShopType), type), id);
 			this.CurrentSlot.ClearPrice();
 			this.UpdateCost();
 		}

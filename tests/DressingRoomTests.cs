@@ -198,6 +198,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClothFromTheInventoryThenAnotherBought_BothOldClothesBackInTheInventory()
+        {
+            OpenRoom(p =>
+            {
+                p.gardens[0].dogList[0].hatId = "WinterHat";
+                p.diamond = 50;
+                p.cloths["Hat"]["CurlyHair"] = 1;
+                p.clothsList.Add(new FancyDogs.ClothId("Hat", "CurlyHair"));
+            });
+            TestGame.Input("tap DressingRoom/Panel/Slots/Hat", "frames 60");
+            TapCloth(ShopType.Hat, "CurlyHair");
+            TapCloth(ShopType.Hat, "Crown");
+            TestGame.Input("tap DressingRoom/Panel/Buy", "frames 30");
+            Assert.Equal("Crown", Data.gardens[0].dogList[0].hatId);
+            Assert.Equal((1, 1), (InInventory("Hat", "WinterHat"), InInventory("Hat", "CurlyHair")));
+        }
+
+        [Fact]
         public void CancelTakesOffWhatWasTriedOn()
         {
             OpenRoom(p => p.gardens[0].dogList[0].faceId = "PurpleGlasses");
