@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
+using Firebase.Database;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -18,11 +19,13 @@ namespace Host
         // Frames a swipe's move takes.
         const int SwipeFrames = 6;
 
-        // Starts the game with its save in dataPath; steps until the boot scene has handed over, or maxFrames.
-        public static void Boot(string dataPath, int maxFrames = 300)
+        // Starts the game with its save in dataPath and the Firebase server's tree in the JSON file server (null: in memory,
+        // empty); steps until the boot scene has handed over, or maxFrames.
+        public static void Boot(string dataPath, string server = null, int maxFrames = 300)
         {
             Engine.Reset();
             ResetStatics();
+            FirebaseDatabase.DefaultInstance.Open(server);
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
             Engine.SceneBuilder = Scenes.Build;

@@ -9,10 +9,13 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            string data = "save";
+            string data = "save", server = null;
             for (int i = 0; i + 1 < args.Length; i++)
+            {
                 if (args[i] == "--data") data = args[i + 1];
-            GameHost.Boot(Path.GetFullPath(data));
+                if (args[i] == "--server") server = Path.GetFullPath(args[i + 1]);
+            }
+            GameHost.Boot(Path.GetFullPath(data), server);
             Console.WriteLine(GameHost.Status());
             string line;
             while ((line = Console.ReadLine()) != null)

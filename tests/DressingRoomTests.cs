@@ -213,6 +213,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HudClothPanelButtons_OpenTheShopThenCloseTheRoom()
+        {
+            OpenRoom();
+            TestGame.Input("tap HUD/PanelCloth/Open", "frames 60");
+            Assert.Equal(DressingRoomBehaviour.DressingRoomState.ShowShop, Room.state);
+            TestGame.Input("tap HUD/PanelCloth/Close", "frames 60");
+            Assert.Equal(DressingRoomBehaviour.DressingRoomState.Disappear, Room.state);
+            Assert.True(Engine.Find("HUD/Buttons").activeInHierarchy);
+        }
+
+        [Fact]
         public void CancelTakesOffWhatWasTriedOn()
         {
             OpenRoom(p => p.gardens[0].dogList[0].faceId = "PurpleGlasses");

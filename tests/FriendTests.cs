@@ -1,8 +1,9 @@
 // Friends and social: publishing the player's house, visiting another player's gardens, reviews, the friend and visitor
-// panel, the Facebook requests (nobody signed in), deep links, web sign-in and the nickname. The Firebase stand-in is the
-// server: each test puts the other players there in the shape FirebaseManager publishes them.
+// panel, the Facebook requests (nobody signed in), deep links, web sign-in and the nickname. The server is a file (the
+// host's --server) that each test writes with two other players, Rex (first space) and Ann (second space), in the shape
+// FirebaseManager publishes them; the player is the install's anonymous GetSocial user.
 using System;
-using Firebase.Database;
+using System.IO;
 using GetSocialSdk.Core;
 using Host;
 using UnityEngine;
@@ -14,7 +15,14 @@ namespace Game.Tests
 {
     public class FriendTests : LogWatch, IDisposable
     {
-        static FirebaseDatabase Server => FirebaseDatabase.DefaultInstance;
+        const string Friends = "VisitorAndFriend/Panel/Friends/Content/";
+
+        public FriendTests()
+        {
+            ServerFile = Path.Combine(NewSave(), "server.json");
+            PutPlayer("rex", "Rex");
+            PutPlayer("ann", "Ann", "BarkleyBay");
+        }
 
         // Another player's house: three gardens (a Beagle in the first), building levels, and the summary for lists.
         static void PutPlayer(string id, string name, string space = "WooferDelta")
@@ -23,23 +31,17 @@ namespace Game.Tests
                 + "{\"mID\":\"Tea House\",\"mIndex\":1,\"isUnblock\":true},{\"mID\":\"River City\",\"mIndex\":2}]";
             string progress = "[{\"progress\":[1,2,0,3]},{\"progress\":[0,1,0,0]},{\"progress\":[0,0,0,0]}]";
             string info = "\"displayName\":\"" + name + "\",\"avatarUrl\":\"\",\"level\":7,\"totalRating\":12,\"totalDog\":1,\"getSocialId\":\"" + id + "\",\"lastGarden\":\"Tea House\"";
-            Server.LoadJson("getsocial_user/" + id, "{\"gardens\":" + gardens + ",\"listBuildingProgress\":" + progress + ",\"gardens2\":" + gardens
+            PutOnServer("getsocial_user/" + id, "{\"gardens\":" + gardens + ",\"listBuildingProgress\":" + progress + ",\"gardens2\":" + gardens
                 + ",\"listBuildingProgress2\":" + progress + "," + info + ",\"currentSpaceLoading\":\"" + space + "\"}");
-            Server.LoadJson("basic_user_info/" + id, "{" + info + "}");
-        }
-
-        static void SignIn(string id, string name)
-        {
-            GetSocial.User.Id = id;
-            GetSocial.User.DisplayName = name;
-            GetSocial.User.IsAnonymous = false;
+            PutOnServer("basic_user_info/" + id, "{" + info + "}");
         }
 
         public new void Dispose()
         {
             base.Dispose();
-            Server.LoadJson("", "null");
-            GetSocial.User.Id = GetSocial.User.DisplayName = string.Empty;
+            ServerFile = null;
+            Facebook.Unity.FB.IsLoggedIn = false;
+            GetSocial.User.DisplayName = string.Empty;
             GetSocial.User.IsAnonymous = true;
         }
 
@@ -50,35 +52,21 @@ namespace Game.Tests
         static PlayerData Player => PlayerDataManager.Instance.Current;
 
         // A player who finished the tutorial and saw this version's news, in the garden, in a week that has begun (a new
-        // week clears the reviews).
-        static void InGarden(Action<PlayerData> edit = null)
+        // week clears the reviews); the save's folder.
+        static string InGarden(Action<PlayerData> edit = null)
         {
-            StartPlayer(p =>
+            string dir = StartPlayer(p =>
             {
                 PlayerPrefs.SetString("[WhatNew] Version", Version.strVersionNumber);
                 p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
                 edit?.Invoke(p);
             });
             Input("frames 60");
+            return dir;
         }
 
-        static Transform Rows(string page) => Engine.Find("VisitorAndFriend/Panel/" + page + "/Content").transform;
-
-        // The row of that player on the panel's Friends page (friends first, then suggested players).
-        static Transform Row(string name)
-        {
-            foreach (Transform row in Rows("Friends"))
-                if (row.Find("txtName") != null && row.Find("txtName").GetComponent<Text>().text == name) return row;
-            return null;
-        }
-
-        // Opens the visitors and friends panel, its Friends page, and taps that player's Visit.
-        static void Visit(string name)
-        {
-            Input("tap VisitorAndFriend/Navi", "tap VisitorAndFriend/Panel/Tabs/Friends", "frames 40");
-            GameHost.Tap(Row(name).Find("Visit").gameObject);
-            Input("frames 150");
-        }
+        // Opens the visitors and friends panel on its Friends page: friends first, then the line and suggested players.
+        static void OpenFriends() => Input("tap VisitorAndFriend/Navi", "tap VisitorAndFriend/Panel/Tabs/Friends", "frames 40");
 
         [Fact]
         public void PublishHouseWhenTheGameIsLeft_OnlyWhenSignedIn()
@@ -86,42 +74,53 @@ namespace Game.Tests
             InGarden(p => p.level = 9);
             GameHost.Quit();
             Input("frames 2");
-            Assert.Null(Server.GetJson("basic_user_info"));
-            SignIn("me", "Me");
+            Assert.Null(OnServer("basic_user_info/" + GetSocial.User.Id));
+            GetSocial.User.Id = "me";
+            GetSocial.User.DisplayName = "Me";
+            GetSocial.User.IsAnonymous = false;
             GameHost.Quit();
             Input("frames 2");
-            FriendInfo info = JsonUtility.FromJson<FriendInfo>(Server.GetJson("basic_user_info/me"));
+            FriendInfo info = JsonUtility.FromJson<FriendInfo>(OnServer("basic_user_info/me"));
             Assert.Equal(("Me", 9, "me"), (info.displayName, info.level, info.getSocialId));
-            FriendData house = JsonUtility.FromJson<FriendData>(Server.GetJson("getsocial_user/me"));
+            FriendData house = JsonUtility.FromJson<FriendData>(OnServer("getsocial_user/me"));
             Assert.Equal(Player.gardens[0].dogList.Keys, house.gardens[0].dogList.Keys);
             Assert.Equal("WooferDelta", house.currentSpaceLoading);
         }
 
         [Fact]
-        public void PanelListsVisitorsFriendsAndSuggestions_AddSuggestedFriend()
+        public void SuggestedPlayers_AddFriend_StillAFriendAfterARestart()
         {
-            SignIn("me", "Me");
-            PutPlayer("rex", "Rex");
-            PutPlayer("ann", "Ann");
-            Server.LoadJson("review/me/ann", "{\"getSocialId\":\"ann\",\"displayName\":\"Ann\",\"comment\":\"Wow\",\"rating\":5,\"level\":3}");
-            InGarden(p => p.listFriendId.Add("rex"));
+            string dir = InGarden();
+            OpenFriends();
+            Assert.Equal(("Ann", "Rex"), (Text(Friends + "FriendItem(Clone)[1]/txtName"), Text(Friends + "FriendItem(Clone)[2]/txtName")));
+            Input("tap " + Friends + "FriendItem(Clone)[2]/AddFriend");
+            Assert.Equal(new[] { "rex" }, Player.listFriendId);
+            GameHost.Quit();
+            Start(dir);
+            Input("frames 60");
+            OpenFriends();
+            Assert.Equal("Rex", Text(Friends + "FriendItem(Clone)[1]/txtName"));
+            Assert.Equal(0, Engine.Find(Friends + "FriendItem(Clone)[1]").transform.GetSiblingIndex());
+            Assert.False(Engine.Find(Friends + "FriendItem(Clone)[1]/AddFriend").activeSelf);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ReviewsForThisInstall_ShowAsVisitorsAndCountTowardsTheRating()
+        {
+            InGarden(p => PutOnServer("review/" + GetSocial.User.Id + "/ann", "{\"getSocialId\":\"ann\",\"displayName\":\"Ann\",\"comment\":\"Wow\",\"rating\":5,\"level\":3}"));
             Input("tap VisitorAndFriend/Navi", "frames 30");
-            Assert.Equal("Ann", Rows("Visitors").GetChild(0).Find("txtName").GetComponent<Text>().text);
+            Assert.Equal("Ann", Text("VisitorAndFriend/Panel/Visitors/Content/FriendItem(Clone)[1]/txtName"));
             Assert.Equal(5, Player.totalRating);
-            Input("tap VisitorAndFriend/Panel/Tabs/Friends", "frames 40");
-            Assert.Equal(0, Row("Rex").GetSiblingIndex());
-            Assert.False(Row("Rex").Find("AddFriend").gameObject.activeSelf);
-            GameHost.Tap(Row("Ann").Find("AddFriend").gameObject);
-            Assert.Equal(new[] { "rex", "ann" }, Player.listFriendId);
             Assert.Empty(exceptions);
         }
 
         [Fact]
         public void VisitAFriend_GardensDogsBuildings_UnfriendAndGoHome()
         {
-            PutPlayer("rex", "Rex");
             InGarden(p => p.listFriendId.Add("rex"));
-            Visit("Rex");
+            OpenFriends();
+            Input("tap " + Friends + "FriendItem(Clone)[1]/Visit", "frames 150");
             Assert.Equal("State_FriendZone", GameHost.SceneName);
             Assert.Equal(("Rex", "7", "12"), (Text("FriendZone/UI/FriendInfo/txtName"), Text("FriendZone/UI/FriendInfo/txtLevel"), Text("FriendZone/UI/FriendInfo/txtTotalRating")));
             Assert.Equal("RS_Decor2_Lv3_Idle", Anim(Engine.Find("Gardens/Garden0/Decor1").transform));
@@ -142,9 +141,9 @@ namespace Game.Tests
         [Fact]
         public void VisitAPlayerInTheSecondSpace()
         {
-            PutPlayer("rex", "Rex", "BarkleyBay");
             InGarden();
-            Visit("Rex");
+            OpenFriends();
+            Input("tap " + Friends + "FriendItem(Clone)[1]/Visit", "frames 150");
             Assert.Equal("State_FriendZone_II", GameHost.SceneName);
             Assert.Equal("RB_Decor2_Lv3_Idle", Anim(Engine.Find("Gardens/Garden0/Decor1").transform));
         }
@@ -152,10 +151,10 @@ namespace Game.Tests
         [Fact]
         public void VisitAHouseNotPublishedYet_Alerts()
         {
-            PutPlayer("rex", "Rex");
-            Server.LoadJson("getsocial_user/rex", "null");
+            PutOnServer("getsocial_user/rex", "null");
             InGarden();
-            Visit("Rex");
+            OpenFriends();
+            Input("tap " + Friends + "FriendItem(Clone)[2]/Visit", "frames 150");
             Assert.Equal("State_Simulation | dialog: DialogAlert(Clone)", GameHost.Status().Substring(7));
             Input("tap DialogAlert(Clone)/Dialog/Ok", "frames 30");
             Assert.True(Engine.Find("VisitorAndFriend/Navi").activeSelf);
@@ -164,17 +163,51 @@ namespace Game.Tests
         [Fact]
         public void RateAndCommentAVisitedGarden()
         {
-            SignIn("me", "Me");
-            PutPlayer("rex", "Rex");
             InGarden();
-            Visit("Rex");
+            OpenFriends();
+            Input("tap " + Friends + "FriendItem(Clone)[2]/Visit", "frames 150");
             Input("tap FriendZone/UI/Review/Input", "frames 2");
             Assert.True(Engine.Find("FriendZone/UI/Review/QuickMessages").activeSelf);
             Input("tap FriendZone/UI/Review/QuickMessages/Message1", "tap FriendZone/UI/Review/Okie", "frames 30");
             Assert.False(Engine.Find("FriendZone/UI/Review/QuickMessages").activeSelf);
             Input("tap FriendZone/UI/Review/Paws/Paw3", "tap FriendZone/UI/Home", "frames 5");
-            VisitorReview review = JsonUtility.FromJson<VisitorReview>(Server.GetJson("review/rex/me"));
-            Assert.Equal(("Me", "So cute!", 4), (review.displayName, review.comment, review.rating));
+            VisitorReview review = JsonUtility.FromJson<VisitorReview>(OnServer("review/rex/" + GetSocial.User.Id));
+            Assert.Equal((Player.getSocialId, "So cute!", 4), (review.getSocialId, review.comment, review.rating));
+        }
+
+        [Fact]
+        public void ReviewCommentWithBadWords_MaskedWhenTheEditEnds()
+        {
+            InGarden();
+            OpenFriends();
+            Input("tap " + Friends + "FriendItem(Clone)[2]/Visit", "frames 150");
+            Input("type FriendZone/UI/Review/Input Rex shit");
+            Assert.Equal("Rex ****", Engine.Find("FriendZone/UI/Review/Input").GetComponent<InputField>().text);
+        }
+
+        [Fact]
+        public void AskFriendsFromThePlayDialog_LoginOfferedAndFails()
+        {
+            InGarden();
+            Input("tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/AskFriend", "frames 30");
+            Assert.NotNull(Engine.Find("DialogYesNo(Clone)"));
+            Input("tap DialogYesNo(Clone)/Dialog/Yes", "frames 30");
+            Assert.Equal("State_Simulation | dialog: DialogAlert(Clone)", GameHost.Status().Substring(7));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AskFriendsWithFacebook_FriendsTabSendsTheRequest()
+        {
+            InGarden();
+            Facebook.Unity.FB.IsLoggedIn = true;
+            Input("tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/AskFriend", "frames 30", "tap DialogAskFriends(Clone)/Dialog/Tabs/FC", "frames 2");
+            Assert.True(Engine.Find("DialogAskFriends(Clone)/Dialog/Tabs/FC/On").activeSelf);
+            Assert.True(Engine.Find("DialogAskFriends(Clone)/Dialog/FCFriends").activeSelf);
+            Input("tap DialogAskFriends(Clone)/Dialog/Send", "frames 30");
+            Assert.Equal(Singleton<GameText>.Instance.TEXT_SEND_MESSAGE_ASKFOR, Facebook.Unity.FB.SentRequests[^1].Key);
+            Assert.Null(Engine.Find("DialogAskFriends(Clone)"));
+            Assert.Empty(exceptions);
         }
 
         [Fact]

@@ -206,15 +206,13 @@ namespace Game.Tests
         [Fact]
         public void RatingReward_LastWeeksMilestonesPaid_ThenANewWeek()
         {
-            GetSocialSdk.Core.GetSocial.User.Id = "me";
-            for (int i = 0; i < 6; i++) Firebase.Database.FirebaseDatabase.DefaultInstance.LoadJson("review/me/v" + i, "{\"getSocialId\":\"v" + i + "\",\"rating\":5}");
+            TestGame.ServerFile = System.IO.Path.Combine(TestGame.NewSave(), "server.json");
             Player(p => { p.coin = 0; p.diamond = 0; p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() - 60;
-                p.currentListRatingReward = new System.Collections.Generic.List<RatingReward>(Resources.Load<RatingRewardConfig>("RatingRewardConfig").listRatingReward); });
-            Firebase.Database.FirebaseDatabase.DefaultInstance.LoadJson("", "null");
-            GetSocialSdk.Core.GetSocial.User.Id = string.Empty;
+                p.currentListRatingReward = new System.Collections.Generic.List<RatingReward>(Resources.Load<RatingRewardConfig>("RatingRewardConfig").listRatingReward);
+                for (int i = 0; i < 6; i++) TestGame.PutOnServer("review/" + p.getSocialId + "/v" + i, "{\"getSocialId\":\"v" + i + "\",\"rating\":5}"); });
+            TestGame.ServerFile = null;
             Assert.Equal(30, Data.totalRating);
-            Singleton<DialogVisitorAndFriendController>.Instance.OpenRatingRewardDialog();
-            TestGame.Input("frames 60");
+            TestGame.Input("tap VisitorAndFriend/Navi", "frames 30", "tap VisitorAndFriend/Panel/WeeklyReward", "frames 60");
             Assert.False(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward1/Cancel").activeSelf);
             Assert.True(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward2/Cancel").activeSelf);
             TestGame.Input("tap DialogRatingReward(Clone)/Dialog/Claim", "frames 90");

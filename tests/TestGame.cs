@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Host;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -35,11 +36,33 @@ namespace Game.Tests
             return dir;
         }
 
+        // The Firebase server's file the game starts with (the host's --server), null for an empty server in memory.
+        public static string ServerFile;
+
+        // Puts JSON ("null": nothing) at a path of the server file's tree, as a user edits the file.
+        public static void PutOnServer(string path, string json)
+        {
+            JObject tree = File.Exists(ServerFile) ? JObject.Parse(File.ReadAllText(ServerFile)) : new JObject();
+            JObject node = tree;
+            string[] keys = path.Split('/');
+            for (int i = 0; i < keys.Length - 1; i++) node = (JObject)(node[keys[i]] ??= new JObject());
+            node[keys[keys.Length - 1]] = JToken.Parse(json);
+            File.WriteAllText(ServerFile, tree.ToString());
+        }
+
+        // The JSON that the server file holds at a path, null when nothing is there.
+        public static string OnServer(string path)
+        {
+            JToken token = JObject.Parse(File.ReadAllText(ServerFile));
+            foreach (string key in path.Split('/')) token = token?[key];
+            return token?.ToString(Newtonsoft.Json.Formatting.None);
+        }
+
         // Starts the game as the host does, with the save in dir (a new player when dir is new).
         public static void Start(string dir = null)
         {
             Engine.LogToConsole = false;
-            GameHost.Boot(dir ?? NewSave());
+            GameHost.Boot(dir ?? NewSave(), ServerFile);
         }
 
         // Starts a saved player: a new player's save, changed by edit and saved, then the game started again on it.

@@ -1,5 +1,7 @@
-// Stand-in for Firebase.Database.FirebaseDatabase: the Realtime Database as an in-memory JSON tree by path, a small
-// working replacement of the server. Reads and writes run on a later frame (FirebaseTask). LoadJson / GetJson are
+// Stand-in for Firebase.Database.FirebaseDatabase: the Realtime Database as a JSON tree by path, a small working
+// replacement of the server. Reads and writes run on a later frame (FirebaseTask). The tree is kept in memory, or in the
+// JSON file that Open (stand-in only: the host's --server option) points it at: read at the start, written back on
+// every change, so that the data outlasts a run and installs using the same file share it. LoadJson / GetJson are
 // stand-in only: a test or the host fills or reads the tree at once.
 using System;
 using System.Collections.Generic;
@@ -15,6 +17,7 @@ namespace Firebase.Database
         public static FirebaseDatabase DefaultInstance { get; } = new FirebaseDatabase();
 
         private JToken root;
+        private string file;
 
         public DatabaseReference RootReference
         {
@@ -24,6 +27,14 @@ namespace Firebase.Database
         public DatabaseReference GetReference(string path)
         {
             return new DatabaseReference(this, Normalize(path));
+        }
+
+        // Stand-in only: the server as a program start finds it: the tree in that JSON file (written back on each change),
+        // or, with no file, an empty tree in memory.
+        public void Open(string path)
+        {
+            file = path;
+            root = file != null && File.Exists(file) ? Parse(File.ReadAllText(file)) : null;
         }
 
         // Stand-in only: puts JSON (or "null" to remove) at a path now.
@@ -102,6 +113,7 @@ namespace Firebase.Database
             if (keys.Length == 0)
             {
                 root = value;
+                Write();
                 return;
             }
             if (!(root is JObject))
@@ -126,6 +138,15 @@ namespace Firebase.Database
                 parent[keys[keys.Length - 1]] = value;
             }
             root = Prune(root);
+            Write();
+        }
+
+        private void Write()
+        {
+            if (file != null)
+            {
+                File.WriteAllText(file, root == null ? "{}" : root.ToString(Formatting.Indented));
+            }
         }
 
         private sealed class KeyOrder : IComparer<string>

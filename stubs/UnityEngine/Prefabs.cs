@@ -5,7 +5,7 @@
 //   "fields": { "Comp.field": "child/path" | "child/path:CompType" | "res:<Resources path>" | [ ...those ] },
 //   "values": { "Comp.fieldOrProperty": <JSON value> },
 //   "onClick": "child/path:Comp.Method" | "Comp.Method" | "Comp.Method(argument)",
-//   "onEndEdit" / "onValueChanged": the same, for an InputField's events,
+//   "onEndEdit" / "onValueChanged": the same, for an InputField's events (onValueChanged: a Toggle's too),
 //   "onPointerDown" / "onPointerUp" / "onDrag": the same, for an EventTrigger's entries,
 //   "events": { "Comp.unityEventField": "child/path:Comp.Method" } (a UnityEvent's listener set in the Inspector),
 //   "children": [ nodes ] }
@@ -160,7 +160,8 @@ namespace UnityEngine
             Component c = FindComponent(target, call.Substring(0, dot)) ?? throw Error(path, "no component for " + spec);
             string method = call.Substring(dot + 1);
             if (Engine.FindMethod(c.GetType(), method, argument == null ? 0 : 1) == null) throw Error(path, "no method for " + spec);
-            Type needs = evt == "onClick" ? typeof(Button) : evt != null && (evt.StartsWith("onPointer") || evt == "onDrag") ? typeof(EventSystems.EventTrigger) : typeof(InputField);
+            Type needs = evt == "onClick" ? typeof(Button) : evt != null && (evt.StartsWith("onPointer") || evt == "onDrag") ? typeof(EventSystems.EventTrigger)
+                : evt == "onValueChanged" && go.GetComponent<Toggle>() != null ? typeof(Toggle) : typeof(InputField);
             if (evt != null && go.GetComponent(needs) == null) throw Error(path, go.name + " has " + evt + " but no " + needs.Name);
             ManifestClick click = go.AddComponent<ManifestClick>();
             click.evt = evt;
@@ -233,6 +234,7 @@ namespace UnityEngine
                 entry.callback.AddListener(data => Click(null));
                 GetComponent<EventSystems.EventTrigger>().triggers.Add(entry);
             }
+            else if (GetComponent<Toggle>() != null) GetComponent<Toggle>().onValueChanged.AddListener(isOn => Click(null));
             else GetComponent<InputField>().onValueChanged.AddListener(Click);
         }
 
