@@ -211,6 +211,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FacebookRequestsFromTheHud_NoneWithoutFacebook_CloseOffersPlay()
+        {
+            InGarden();
+            Input("tap HUD/Buttons/Top/Requests", "frames 30");
+            Assert.Equal(0, Engine.Find("DialogFBRequests(Clone)/Dialog/Requests/Content").transform.childCount);
+            Input("tap DialogFBRequests(Clone)/Dialog/Close", "frames 30");
+            Assert.Null(Engine.Find("DialogFBRequests(Clone)"));
+            Assert.True(Engine.Find("Play/Dialog").activeInHierarchy);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void ChangeNickname_ShortNameRevertsAndBadWordsMasked()
         {
             InGarden();

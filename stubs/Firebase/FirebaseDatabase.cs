@@ -1,8 +1,7 @@
 // Stand-in for Firebase.Database.FirebaseDatabase: the Realtime Database as a JSON tree by path, a small working
 // replacement of the server. Reads and writes run on a later frame (FirebaseTask). The tree is kept in memory, or in the
 // JSON file that Open (stand-in only: the host's --server option) points it at: read at the start, written back on
-// every change, so that the data outlasts a run and installs using the same file share it. LoadJson / GetJson are
-// stand-in only: a test or the host fills or reads the tree at once.
+// every change, so that the data outlasts a run and installs using the same file share it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,19 +34,6 @@ namespace Firebase.Database
         {
             file = path;
             root = file != null && File.Exists(file) ? Parse(File.ReadAllText(file)) : null;
-        }
-
-        // Stand-in only: puts JSON (or "null" to remove) at a path now.
-        public void LoadJson(string path, string json)
-        {
-            Set(Normalize(path), Parse(json));
-        }
-
-        // Stand-in only: the JSON at a path now, null when nothing is there.
-        public string GetJson(string path)
-        {
-            JToken token = Get(Normalize(path));
-            return token == null ? null : token.ToString(Formatting.None);
         }
 
         internal static string Normalize(string path)
