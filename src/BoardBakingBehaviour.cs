@@ -206,6 +206,7 @@ public class BoardBakingBehaviour : BoardBehaviours
             if (id == gameModel.BakingConfig.CollectPieces[i].CollectID)
             {
                 collectedList[i]++;
+                MonoSingleton<GameInstanceBehaviour>.Instance.addReward(1);
 
                 //Update Jamjar
                 if (id == 15)

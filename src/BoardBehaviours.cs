@@ -1773,7 +1773,8 @@ public class BoardBehaviours : MonoBehaviour
 			return;
 		}
 
-		collectReward(candy.mID);
+		if (gameModel.currentMode == EGameMode.BAKING)
+			collectReward(candy.mID);
 		candy.disappearSpecial();
 		neutralCandy(candy, id, col, row, bonus);
 	}
@@ -4246,6 +4247,7 @@ public class BoardBehaviours : MonoBehaviour
 	{
 		collectedFishNumber++;
 		PlayerDataManager.Instance.Current.numOfFishCollected++;
+		MonoSingleton<GameInstanceBehaviour>.Instance.addReward(1);
 	}
 
 	public virtual Transform GetDestinatonCollectTransform(int id)

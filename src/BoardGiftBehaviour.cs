@@ -620,6 +620,7 @@ public class BoardGiftBehaviour : BoardBehaviours
     public override void collectReward(int id)
     {
         this.collectedGiftList.Add(id);
+        MonoSingleton<GameInstanceBehaviour>.Instance.addReward(1);
     }
 
     //---------------------------------------------------

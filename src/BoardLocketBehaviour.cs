@@ -455,6 +455,7 @@ public class BoardLocketBehaviour : BoardBehaviours
 	public override void collectReward(int id)
 	{
 		collectedLocketList.Add(id);
+		MonoSingleton<GameInstanceBehaviour>.Instance.addReward(1);
         
 	    updateRewardText();
 	}

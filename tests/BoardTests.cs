@@ -155,8 +155,9 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        // Each mode's goal reached through play wins the level: gifts 1x1, 2x2 and 3x3 dropped to the bottom; lockets
-        // broken by matches beside them; baking pieces collected (jam jars in two waves, a chocolate cat freed from jelly).
+        // Each mode's goal reached through play wins the level, a win and not a loss: gifts 1x1, 2x2 and 3x3 dropped to the
+        // bottom; lockets broken by matches beside them; baking pieces collected (jam jars in two waves, a chocolate cat
+        // freed from jelly).
         [Theory]
         [InlineData("GiftDrop", 3, 6, 2, 6, "1/1 1/1 1/1")]
         [InlineData("LocketBreak", 0, 3, 1, 3, "1/1 1/1 1/1")]
@@ -165,13 +166,31 @@ namespace Game.Tests
         {
             TestGame.StartPlayer();
             EnterLevel(map);
-            int wins = Player.TotalWins;
+            int wins = Player.TotalWins, losses = Player.TotalLoss;
             Swipe(c1, r1, c2, r2);
             Assert.True(Until(() => Game.state == GameInstanceBehaviour.State.END, 2000));
             Assert.Equal(goals, string.Join(" ", new[] { Game.gift1Transform, Game.gift2Transform, Game.gift3Transform }
                 .Where(t => t.gameObject.activeSelf).Select(t => t.GetChild(0).GetComponent<Text>().text)));
             Assert.Equal(wins + 1, Player.TotalWins);
+            Assert.Equal(losses, Player.TotalLoss);
             Assert.True(AppManager.Instance.IsVictory);
+            NoExceptions();
+        }
+
+        // Cat Paw sets off a square candy while the gift stands at the top of the board: no gift is counted, the level
+        // goes on.
+        [Fact]
+        public void SpecialCandyGoingOffIsNoGift()
+        {
+            TestGame.StartPlayer(p => p.powerupbreak = 1);
+            EnterLevel("GiftPaw");
+            BoardGiftBehaviour board = (BoardGiftBehaviour)Board;
+            Assert.Equal(4, At(6, 6).mPow);
+            TestGame.Input("tap PowerUps/CatPaw", "frames 30");
+            Assert.True(Hits("swipe " + Cell(6, 6) + " " + Cell(6, 6), 300, out _)[5, 5]);
+            Assert.True(Until(() => Game.state == GameInstanceBehaviour.State.START, 600));
+            Assert.Single(board.giftList);
+            Assert.False(board.isHaveReward());
             NoExceptions();
         }
 
