@@ -832,6 +832,8 @@ public class CandyBehaviour : BoardObject, IHitable, ICrossable, IDownable, ISwa
         {
             this.state = CandyBehaviour.State.DISCONNECT;
             BoardBehaviours.Instance.updateRewardText();
+            this.changeSortingOrder(0);
+            base.GetComponent<Rigidbody2D>().isKinematic = true;
             BoardBehaviours.Instance.returnToPool(this);
         }
     }
