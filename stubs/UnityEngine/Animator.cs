@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Animator: no clips or state machine (the art is missing). The animation events that the missing clips held can be given per state (clipEvents, e.g. from a prefab
-// manifest's "values"): playing the state calls the method on the object's scripts after the event's time, as Unity does.
+// Stand-in for UnityEngine.Animator: no clips or state machine (the art is missing). The animation events that the
+// missing clips held can be given per state (clipEvents, e.g. from a prefab manifest's "values"): playing the state
+// calls the method on the object's scripts after the event's time, as Unity does.
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.UI.ScrollRect: dragging moves the content with the pointer on the axes allowed (horizontal,
-// vertical); after release it glides and slows down. The content is kept within the view (the ScrollRect's own rect) as
-// Unity's movement types do: Clamped stops at the edge, Elastic stretches past it while dragged and springs back after.
+// Stand-in for UnityEngine.UI.ScrollRect: dragging moves the content with the pointer (vertically too unless turned
+// off); after release it glides and slows down. The content is kept within the view (the ScrollRect's own rect) as
+// Unity's default Elastic movement does: it stretches past the edge while dragged and springs back after.
 using System;
 using UnityEngine.EventSystems;
 
@@ -8,8 +8,6 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
-
         // Unity's defaults: the velocity left after one second; the time an elastic content takes to spring back.
         const float DecelerationRate = 0.135f;
         const float Elasticity = 0.1f;
@@ -19,9 +17,7 @@ namespace UnityEngine.UI
 
         public RectTransform content { get; set; }
         public Vector2 velocity { get; set; }
-        public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
-        public MovementType movementType { get; set; } = MovementType.Elastic;
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
@@ -39,13 +35,9 @@ namespace UnityEngine.UI
             Vector2 before = content.anchoredPosition;
             Vector2 position = mContentStart + mPointerDelta;
             Vector2 offset = Offset(position - before);
-            position += offset;
-            if (movementType == MovementType.Elastic)
-            {
-                Rect view = ((RectTransform)transform).rect;
-                position.x -= RubberDelta(offset.x, view.width);
-                position.y -= RubberDelta(offset.y, view.height);
-            }
+            Rect view = ((RectTransform)transform).rect;
+            position.x += offset.x - RubberDelta(offset.x, view.width);
+            position.y += offset.y - RubberDelta(offset.y, view.height);
             SetContentPosition(position);
             if (Time.deltaTime > 0f) velocity = (content.anchoredPosition - before) / Time.deltaTime;
         }
@@ -64,14 +56,13 @@ namespace UnityEngine.UI
             Glide(ref position.x, ref v.x, offset.x, dt);
             Glide(ref position.y, ref v.y, offset.y, dt);
             velocity = v;
-            if (movementType == MovementType.Clamped) position += Offset(position - content.anchoredPosition);
             SetContentPosition(position);
         }
 
-        // One axis after release: an elastic content out of the view springs back, else it glides and slows down.
-        void Glide(ref float position, ref float speed, float offset, float dt)
+        // One axis after release: a content out of the view springs back, else it glides and slows down.
+        static void Glide(ref float position, ref float speed, float offset, float dt)
         {
-            if (movementType == MovementType.Elastic && offset != 0f)
+            if (offset != 0f)
             {
                 position = SmoothDamp(position, position + offset, ref speed, Elasticity, dt);
                 if (Math.Abs(speed) < 1f) speed = 0f;
@@ -84,20 +75,18 @@ namespace UnityEngine.UI
 
         void SetContentPosition(Vector2 position)
         {
-            if (!horizontal) position.x = content.anchoredPosition.x;
             if (!vertical) position.y = content.anchoredPosition.y;
             content.anchoredPosition = position;
         }
 
-        // The move that brings the content, shifted by delta, back within the view on the axes allowed (none if unrestricted).
+        // The move that brings the content, shifted by delta, back within the view on the axes allowed.
         Vector2 Offset(Vector2 delta)
         {
-            if (movementType == MovementType.Unrestricted) return Vector2.zero;
             Rect view = ((RectTransform)transform).rect, r = content.rect;
             Vector3 a = transform.InverseTransformPoint(content.TransformPoint(new Vector3(r.xMin, r.yMin, 0f)));
             Vector3 b = transform.InverseTransformPoint(content.TransformPoint(new Vector3(r.xMax, r.yMax, 0f)));
             return new Vector2(
-                horizontal ? AxisOffset(Math.Min(a.x, b.x) + delta.x, Math.Max(a.x, b.x) + delta.x, view.xMin, view.xMax, content.pivot.x) : 0f,
+                AxisOffset(Math.Min(a.x, b.x) + delta.x, Math.Max(a.x, b.x) + delta.x, view.xMin, view.xMax, content.pivot.x),
                 vertical ? AxisOffset(Math.Min(a.y, b.y) + delta.y, Math.Max(a.y, b.y) + delta.y, view.yMin, view.yMax, content.pivot.y) : 0f);
         }
 
@@ -115,7 +104,7 @@ namespace UnityEngine.UI
             return 0f;
         }
 
-        // How far an elastic content goes past the edge when dragged overStretching beyond it.
+        // How far the content goes past the edge when dragged overStretching beyond it.
         static float RubberDelta(float overStretching, float viewSize) =>
             (1f - 1f / (Math.Abs(overStretching) * 0.55f / viewSize + 1f)) * viewSize * Math.Sign(overStretching);
 
