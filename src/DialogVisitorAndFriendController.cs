@@ -243,6 +243,7 @@ using UnityEngine.UI;
 
 			if (this.state == State.Close) {
 				this.UpdateText();
+				this.ratingRewardController.Setup();
 
 				this.HideButton.transform.SetParent(this.dialog.transform);
 				this.HideButton.SetSiblingIndex(1);

@@ -129,6 +129,10 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         if (Data.IsFinishBasicTutorial)
         {
             ShowDailyReward();
+            if (Singleton<DialogVisitorAndFriendController>.Instance.IsEndOfWeeklyEvent())
+            {
+                Singleton<DialogVisitorAndFriendController>.Instance.OpenRatingRewardDialog();
+            }
         }
         OpenFullChest();
         CheckUnlockChest(true);

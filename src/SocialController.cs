@@ -34,9 +34,10 @@ public class SocialController : MonoSingleton<SocialController>
         });
     }
 
-    // Publishes the player's info (name, level, gardens) for friends and visitors.
+    // Gives GetSocial the player's name (PlayerPrefs FBName) and publishes the player's info (name, level, gardens) for friends and visitors.
     public void UpdateInfo()
     {
+        GetSocial.User.DisplayName = PlayerPrefs.GetString("FBName", string.Empty);
         Singleton<FirebaseManager>.Instance.SavePlayerDataGetsocial();
     }
 

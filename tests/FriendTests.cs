@@ -176,6 +176,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NicknameSigns_AReviewWrittenAfterARestart()
+        {
+            string dir = InGarden();
+            Input("tap HUD/Buttons/Top/Option", "frames 20", "tap DialogOption(Clone)/Dialog/Nickname", "frames 30");
+            Input("type DialogChangeNickName(Clone)/Dialog/Name Sir Woof", "tap DialogChangeNickName(Clone)/Dialog/Yes", "frames 30");
+            Start(dir);
+            Input("frames 60");
+            OpenFriends();
+            Input("tap " + Friends + "FriendItem(Clone)[2]/Visit", "frames 150", "tap FriendZone/UI/Review/Paws/Paw3", "tap FriendZone/UI/Home", "frames 5");
+            Assert.Equal("Sir Woof", JsonUtility.FromJson<VisitorReview>(OnServer("review/rex/" + GetSocial.User.Id)).displayName);
+        }
+
+        [Fact]
+        public void VisitAPlayerWhoseHouseIsNotOnTheServer_SaidAtOnce()
+        {
+            PutOnServer("basic_user_info/bob", "{\"displayName\":\"Bob\",\"avatarUrl\":\"\",\"level\":3,\"totalRating\":0,\"totalDog\":1,\"getSocialId\":\"bob\",\"lastGarden\":\"River Side\"}");
+            InGarden();
+            OpenFriends();
+            Input("tap " + Friends + "FriendItem(Clone)[2]/Visit", "frames 10");
+            Assert.Equal("scene: State_Simulation | dialog: DialogAlert(Clone)", GameHost.Status());
+        }
+
+        [Fact]
         public void ReviewCommentWithBadWords_MaskedWhenTheEditEnds()
         {
             InGarden();

@@ -277,18 +277,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RatingReward_LastWeeksMilestonesPaid_ThenANewWeek()
+        public void RatingReward_MidWeekOnlyTheRating_OnceTheWeekIsOverTheGardenPaysItsMilestones_ThenANewWeek()
         {
             TestGame.ServerFile = System.IO.Path.Combine(TestGame.NewSave(), "server.json");
-            Player(p => { p.coin = 0; p.diamond = 0; p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() - 60;
+            string dir = Player(p => { p.coin = 0; p.diamond = 0; p.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() + 86400;
                 p.currentListRatingReward = new System.Collections.Generic.List<RatingReward>(Resources.Load<RatingRewardConfig>("RatingRewardConfig").listRatingReward);
                 for (int i = 0; i < 6; i++) TestGame.PutOnServer("review/" + p.getSocialId + "/v" + i, "{\"getSocialId\":\"v" + i + "\",\"rating\":5}"); });
+            Assert.Null(Engine.Find("DialogRatingReward(Clone)"));
+            TestGame.Input("tap VisitorAndFriend/Navi", "frames 30");
+            Assert.Equal("30", Text("VisitorAndFriend/Panel/Rewards/Total"));
+
+            Data.weekendTime = GameUtils.getCurrentTimeSecondLocalTime() - 60;
+            PlayerDataManager.Instance.Save();
+            PlayerPrefs.Save();
+            TestGame.Start(dir);
+            InGarden();
             TestGame.ServerFile = null;
-            Assert.Equal(30, Data.totalRating);
-            TestGame.Input("tap VisitorAndFriend/Navi", "frames 30", "tap VisitorAndFriend/Panel/WeeklyReward", "frames 60");
             Assert.False(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward1/Cancel").activeSelf);
             Assert.True(Engine.Find("DialogRatingReward(Clone)/Dialog/Rewards/Reward2/Cancel").activeSelf);
-            TestGame.Input("tap DialogRatingReward(Clone)/Dialog/Claim", "frames 90");
+            // Claimed once the day's mission notification, shown at the start beside the dialog, has given the HUD back.
+            TestGame.Input("frames 90", "tap DialogRatingReward(Clone)/Dialog/Claim", "frames 90");
             Assert.Equal(500, Data.coin);
             Assert.Equal(10, Data.diamond);
             Assert.Null(Engine.Find("DialogRatingReward(Clone)"));

@@ -1,7 +1,8 @@
 // Stand-in for the GetSocial SDK (GetSocialSdk.Core): as the SDK does, each install has an anonymous user with its own
 // id, made on the first use in that install's folder (Application.persistentDataPath, file GetSocialUser.txt) and kept
-// there. Nobody signs in (no Facebook identity): the user stays anonymous. The members are plain so that a test may set a
-// signed-in user (the id it sets holds until the install's folder changes).
+// there with the display name the game gives the user (the service keeps a user's name). Nobody signs in (no Facebook
+// identity): the user stays anonymous. The members are plain so that a test may set a signed-in user (the id it sets
+// holds until the install's folder changes).
 using System;
 using System.IO;
 using UnityEngine;
@@ -12,32 +13,56 @@ namespace GetSocialSdk.Core
     {
         public static class User
         {
-            static string id, idFolder;
-            public static string DisplayName = string.Empty;
+            static string id, displayName, idFolder;
             public static string AvatarUrl = string.Empty;
             public static bool IsAnonymous = true;
+
+            static string UserFile => Path.Combine(idFolder, "GetSocialUser.txt");
+
+            // The install's user from its file: the id on the first line, the display name on the second.
+            static void Load()
+            {
+                if (idFolder == Application.persistentDataPath)
+                {
+                    return;
+                }
+                idFolder = Application.persistentDataPath;
+                if (!File.Exists(UserFile))
+                {
+                    Directory.CreateDirectory(idFolder);
+                    File.WriteAllText(UserFile, Guid.NewGuid().ToString("N"));
+                }
+                string[] lines = File.ReadAllLines(UserFile);
+                id = lines[0];
+                displayName = lines.Length > 1 ? lines[1] : string.Empty;
+            }
 
             public static string Id
             {
                 get
                 {
-                    if (idFolder != Application.persistentDataPath)
-                    {
-                        idFolder = Application.persistentDataPath;
-                        string file = Path.Combine(idFolder, "GetSocialUser.txt");
-                        if (!File.Exists(file))
-                        {
-                            Directory.CreateDirectory(idFolder);
-                            File.WriteAllText(file, Guid.NewGuid().ToString("N"));
-                        }
-                        id = File.ReadAllText(file);
-                    }
+                    Load();
                     return id;
                 }
                 set
                 {
-                    idFolder = Application.persistentDataPath;
+                    Load();
                     id = value;
+                }
+            }
+
+            public static string DisplayName
+            {
+                get
+                {
+                    Load();
+                    return displayName;
+                }
+                set
+                {
+                    Load();
+                    displayName = value;
+                    File.WriteAllLines(UserFile, new[] { id, value });
                 }
             }
         }

@@ -20,7 +20,8 @@ namespace UnityEngine
 
         public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, sSettings);
 
-        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, sSettings);
+        // Nothing to read (null or empty) gives nothing, as Unity's does.
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonConvert.DeserializeObject<T>(json, sSettings);
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, sSettings);
