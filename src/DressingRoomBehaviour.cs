@@ -851,7 +851,7 @@ public class DressingRoomBehaviour : Singleton<DressingRoomBehaviour>
 		this.SetUp(this.listDog[this.meowIndex], false, string.Empty, string.Empty, string.Empty, string.Empty);
 		this.CurrentPanel.UpdateListStatus();
 		this.CurrentPanel.UpdateName(this.CurrentSlot, new bool[0]);
-		this.CurrentSlot.ClearPrice();
+		Array.ForEach(this.slots, (ButtonSlotBehaviour slot) => slot.ClearPrice());
 		this.UpdateCost();
 		Singleton<SoundController>.Instance.playButtonSound();
 	}
@@ -864,7 +864,7 @@ public class DressingRoomBehaviour : Singleton<DressingRoomBehaviour>
 		this.SetUp(this.listDog[this.meowIndex], false, string.Empty, string.Empty, string.Empty, string.Empty);
 		this.CurrentPanel.UpdateListStatus();
 		this.CurrentPanel.UpdateName(this.CurrentSlot, new bool[0]);
-		this.CurrentSlot.ClearPrice();
+		Array.ForEach(this.slots, (ButtonSlotBehaviour slot) => slot.ClearPrice());
 		this.UpdateCost();
 		Singleton<SoundController>.Instance.playButtonSound();
 	}

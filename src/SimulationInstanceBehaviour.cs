@@ -679,12 +679,12 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         openPanelItem();
     }
 
-    // The dressing room's clothes shop for the dog whose panel is open.
+    // The dressing room's clothes shop, on the current slot's list, for the dog whose panel is open.
     public void openPanelCloth()
     {
         if (Singleton<DressingRoomBehaviour>.Instance.state == DressingRoomBehaviour.DressingRoomState.AppearPanel)
         {
-            Singleton<DressingRoomBehaviour>.Instance.ShowShop();
+            Singleton<DressingRoomBehaviour>.Instance.SelectSlotItem(Singleton<DressingRoomBehaviour>.Instance.currentType);
         }
     }
 

@@ -157,6 +157,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NextDogAfterTryOns_BuyTakesNoCoins()
+        {
+            OpenRoom(p => p.gardens[0].dogList.Add(1, new DogProperties("Pug") { hatId = "CurlyHair" }));
+            TestGame.Input("tap DressingRoom/Panel/Slots/Hat", "frames 60");
+            TapCloth(ShopType.Hat, "WinterHat");
+            TestGame.Input("tap DressingRoom/Panel/Slots/Face", "frames 60");
+            TapCloth(ShopType.Face, "HunterGlasses");
+            TestGame.Input("tap DressingRoom/Panel/Buttons/Next", "frames 30", "tap DressingRoom/Panel/Buy", "frames 30");
+            Assert.Equal(1000, Data.coin);
+        }
+
+        [Fact]
         public void RenameGivesTheDogTheTypedName()
         {
             OpenRoom();
@@ -213,11 +225,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HudClothPanelButtons_OpenTheShopThenCloseTheRoom()
+        public void HudClothPanelButtons_OpenTheShopOnTheSlotsListThenCloseTheRoom()
         {
             OpenRoom();
             TestGame.Input("tap HUD/PanelCloth/Open", "frames 60");
             Assert.Equal(DressingRoomBehaviour.DressingRoomState.ShowShop, Room.state);
+            Assert.True(Engine.Find("DressingRoom/Panel/Panels/Hat").activeSelf);
             TestGame.Input("tap HUD/PanelCloth/Close", "frames 60");
             Assert.Equal(DressingRoomBehaviour.DressingRoomState.Disappear, Room.state);
             Assert.True(Engine.Find("HUD/Buttons").activeInHierarchy);

@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     public class GardenTests : LogWatch
     {
-        const string Building = "Dialogs/Building/Dialog/Gardens/Garden0/";
+        const string Building = "Dialogs/Building/Dialog/Decorations/Gardens/Garden0/";
 
         static PlayerData Data => PlayerDataManager.Instance.Current;
 
@@ -100,6 +100,15 @@ namespace Game.Tests
             TestGame.Start(dir);
             Assert.Equal(1, Data.listBuildingProgress[0].progress[0]);
             Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void Building_LocationsTab_DecorationIsNotTappable()
+        {
+            Garden(p => p.coin = 1000);
+            Do("tap HUD/Buttons/Bot/Building", "tap Dialogs/Building/Dialog/LocationsTab", "tap " + Building + "Item0", "frames 120");
+            Assert.False(Engine.Find(Building + "Item0").activeInHierarchy);
+            Assert.Equal(1000, Data.coin);
         }
 
         [Fact]

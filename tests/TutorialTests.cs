@@ -219,7 +219,7 @@ namespace Game.Tests
             Assert.False(Tutorial.IsTutorialRuning);
             TestGame.Start(Application.persistentDataPath);
             Until(() => Done(TutorialStep.ShowHowToUpgradeBuildingTutorial) && Active("HUD/Buttons/Bot/Building"));
-            TestGame.Input("tap HUD/Buttons/Bot/Building", "frames 120", "tap Dialogs/Building/Dialog/Gardens/Garden0/Item0", "frames 240");
+            TestGame.Input("tap HUD/Buttons/Bot/Building", "frames 120", "tap Dialogs/Building/Dialog/Decorations/Gardens/Garden0/Item0", "frames 240");
             Assert.Equal(16, Data.listTutorialStepDone.Count);
             Assert.False(Done(TutorialStep.ShowDressingRoom));
             TestGame.Input("tap Dialogs/Building/Dialog/Close", "frames 60");

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.UI.ScrollRect: dragging moves the content with the pointer (vertically too unless turned
-// off); after release it glides and slows down. The content is kept within the view (the ScrollRect's own rect) as
-// Unity's default Elastic movement does: it stretches past the edge while dragged and springs back after.
+// Stand-in for UnityEngine.UI.ScrollRect: dragging moves the content by the pointer's delta (vertically too unless turned
+// off); after release it glides and slows down. The content is kept within the view (the ScrollRect's own rect).
 using System;
 using UnityEngine.EventSystems;
 
@@ -8,12 +7,9 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        // Unity's defaults: the velocity left after one second; the time an elastic content takes to spring back.
+        // Unity's default: the velocity left after one second.
         const float DecelerationRate = 0.135f;
-        const float Elasticity = 0.1f;
         bool mDragging;
-        Vector2 mContentStart;
-        Vector2 mPointerDelta;
 
         public RectTransform content { get; set; }
         public Vector2 velocity { get; set; }
@@ -23,23 +19,14 @@ namespace UnityEngine.UI
         {
             if (!IsActive() || content == null) return;
             velocity = Vector2.zero;
-            mContentStart = content.anchoredPosition;
-            mPointerDelta = Vector2.zero;
             mDragging = true;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!mDragging || !IsActive() || content == null) return;
-            mPointerDelta += eventData.delta;
-            Vector2 before = content.anchoredPosition;
-            Vector2 position = mContentStart + mPointerDelta;
-            Vector2 offset = Offset(position - before);
-            Rect view = ((RectTransform)transform).rect;
-            position.x += offset.x - RubberDelta(offset.x, view.width);
-            position.y += offset.y - RubberDelta(offset.y, view.height);
-            SetContentPosition(position);
-            if (Time.deltaTime > 0f) velocity = (content.anchoredPosition - before) / Time.deltaTime;
+            Vector2 d = Move(eventData.delta);
+            if (Time.deltaTime > 0f) velocity = d / Time.deltaTime;
         }
 
         public virtual void OnEndDrag(PointerEventData eventData) { mDragging = false; }
@@ -48,35 +35,20 @@ namespace UnityEngine.UI
 
         protected virtual void LateUpdate()
         {
-            if (mDragging || content == null) return;
-            Vector2 offset = Offset(Vector2.zero);
-            if (offset == Vector2.zero && velocity == Vector2.zero) return;
+            if (mDragging || content == null || velocity == Vector2.zero) return;
             float dt = Time.deltaTime;
-            Vector2 position = content.anchoredPosition, v = velocity;
-            Glide(ref position.x, ref v.x, offset.x, dt);
-            Glide(ref position.y, ref v.y, offset.y, dt);
-            velocity = v;
-            SetContentPosition(position);
+            velocity *= Mathf.Pow(DecelerationRate, dt);
+            if (velocity.magnitude < 1f) velocity = Vector2.zero;
+            Move(velocity * dt);
         }
 
-        // One axis after release: a content out of the view springs back, else it glides and slows down.
-        static void Glide(ref float position, ref float speed, float offset, float dt)
+        // Moves the content by delta on the axes allowed, no further than the view's edges; returns the move made.
+        Vector2 Move(Vector2 delta)
         {
-            if (offset != 0f)
-            {
-                position = SmoothDamp(position, position + offset, ref speed, Elasticity, dt);
-                if (Math.Abs(speed) < 1f) speed = 0f;
-                return;
-            }
-            speed *= Mathf.Pow(DecelerationRate, dt);
-            if (Math.Abs(speed) < 1f) speed = 0f;
-            position += speed * dt;
-        }
-
-        void SetContentPosition(Vector2 position)
-        {
-            if (!vertical) position.y = content.anchoredPosition.y;
-            content.anchoredPosition = position;
+            if (!vertical) delta.y = 0f;
+            Vector2 before = content.anchoredPosition;
+            content.anchoredPosition = before + delta + Offset(delta);
+            return content.anchoredPosition - before;
         }
 
         // The move that brings the content, shifted by delta, back within the view on the axes allowed.
@@ -102,25 +74,6 @@ namespace UnityEngine.UI
             if (viewMin - min < -0.001f) return viewMin - min;
             if (viewMax - max > 0.001f) return viewMax - max;
             return 0f;
-        }
-
-        // How far the content goes past the edge when dragged overStretching beyond it.
-        static float RubberDelta(float overStretching, float viewSize) =>
-            (1f - 1f / (Math.Abs(overStretching) * 0.55f / viewSize + 1f)) * viewSize * Math.Sign(overStretching);
-
-        static float SmoothDamp(float current, float target, ref float speed, float smoothTime, float dt)
-        {
-            float omega = 2f / smoothTime, x = omega * dt;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = current - target, temp = (speed + omega * change) * dt;
-            speed = (speed - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
-            if (target - current > 0f == output > target)
-            {
-                output = target;
-                speed = 0f;
-            }
-            return output;
         }
     }
 }
