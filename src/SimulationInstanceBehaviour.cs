@@ -920,20 +920,23 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
 
     #region Tutorial
     // Goes on with the garden part of the first tutorial where the player left it. Steps are recorded as they start, so
-    // until Tutorial1 is won the save may hold steps the player quit during: they run again, from the greeting, or from
-    // the Play step once the dogs have eaten (Play then leads to Tutorial1).
+    // until Tutorial1 is won the save may hold steps the player quit during: they run again, from the greeting, from the
+    // thanks once the second dog has come (the save holds it and the food left), or from the Play step once the dogs
+    // have eaten (Play then leads to Tutorial1), with the buttons off as the greeting leaves them.
     private void StartTutorial()
     {
         TutorialManager tutorial = Singleton<TutorialManager>.Instance;
         if (!Data.IsFinishTutorial(TutorialStep.ShowTipSwap))
         {
-            TutorialStep from = Data.IsFinishTutorial(TutorialStep.TapPlayButtonTut) ? TutorialStep.TapPlayButtonTut : TutorialStep.Dog1_SayHello;
+            TutorialStep from = Data.IsFinishTutorial(TutorialStep.TapPlayButtonTut) ? TutorialStep.TapPlayButtonTut
+                : Data.IsFinishTutorial(TutorialStep.Dog2_Appear) ? TutorialStep.SayThankMaster : TutorialStep.Dog1_SayHello;
             foreach (TutorialStep step in Data.listTutorialStepDone.FindAll(s => s >= from))
             {
                 Data.listTutorialStepDone.Remove(step);
                 tutorial.RegistTutorialListener(step);
             }
             tutorial.phase = TutorialPhase.SimulationPhase1;
+            tutorial.DisableAllUI();
             tutorial.PostTutorialEvent(from);
             return;
         }

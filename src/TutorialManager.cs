@@ -42,6 +42,9 @@ public class TutorialManager : Singleton<TutorialManager> {
 	{ 
 		listTutorialDone = PlayerDataManager.Instance.Current.listTutorialStepDone;
 		listTutorialStep = new List<TutorialStep>();
+		if (!listTutorialDone.Contains(TutorialStep.ShowToyTutorial)) {
+			listTutorialDone.Remove(TutorialStep.UsePowerup);
+		}
 
 		if (listTutorialDone.Count < 6) {
 			phase = TutorialPhase.SimulationPhase1;
@@ -318,6 +321,8 @@ public class TutorialManager : Singleton<TutorialManager> {
 	IEnumerator SayThankMaster ()
 	{
 		IsTutorialRuning = true;
+		dog1 = MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.dogList[0];
+		dog2 = MonoSingleton<SimulationInstanceBehaviour>.Instance.currentGarden.dogList[1];
 
 		// Chờ TẤT CẢ các cún ăn xong
 		while(dog1.dogState == DogState.Eating) {

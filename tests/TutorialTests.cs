@@ -44,12 +44,13 @@ namespace Game.Tests
 
         // A new player's garden part: the first dog greets and begs, the player drags food to it, the second dog comes,
         // both eat and thank, the hand shows Play; Play opens the play dialog with the chest's speech box.
-        // quit: the player quits during the greeting and comes back.
-        static void GardenSteps(bool quit = false)
+        // quit: the step during which the player quits and comes back: the greeting (Dog1_SayHello), or the thanks
+        // (SayThankMaster: the first dog has eaten, the save holds the second dog and the food left).
+        static void GardenSteps(TutorialStep quit = TutorialStep.NONE)
         {
             TestGame.Start();
             TestGame.Input("tap Splash/RestorePanel/NewGame");
-            if (quit)
+            if (quit == TutorialStep.Dog1_SayHello)
             {
                 Until(() => Done(TutorialStep.Dog1_SayHello));
                 Restart(1);
@@ -60,6 +61,14 @@ namespace Game.Tests
             TestGame.Input("frames 30", "swipe 600 120 360 500");
             Assert.True(Done(TutorialStep.Dog2_Appear));
             Assert.Equal(2, Data.gardens[0].dogList.Count);
+            if (quit == TutorialStep.SayThankMaster)
+            {
+                Until(() => Done(TutorialStep.SayThankMaster));
+                Restart(4);
+                Assert.Equal(20, Data.fishBowls[0].NumOfFood);
+                Until(() => Done(TutorialStep.SayThankMaster));
+                Assert.False(Active("HUD/Buttons/Bot"));
+            }
             Until(() => Done(TutorialStep.TapPlayButtonTut));
             TestGame.Input("frames 90");
             Assert.True(Active("HUD/Buttons/Bot/Play"));
@@ -90,15 +99,15 @@ namespace Game.Tests
             return p.x.ToString("0") + " " + p.y.ToString("0");
         }
 
-        // The first level, as the tutorial guides it, back to the garden. quit: the player quits during the greeting and
-        // again as the level starts, and comes back through Play to the level.
-        static void FirstLevel(bool quit = false)
+        // The first level, as the tutorial guides it, back to the garden. quit: as GardenSteps; after a quit during the
+        // greeting the player quits again as the level starts, and comes back through Play to the level.
+        static void FirstLevel(TutorialStep quit = TutorialStep.NONE)
         {
             GardenSteps(quit);
             ReadBox();
             TestGame.Input("tap Play/Dialog/Play");
             Until(() => GameHost.SceneName == "State_Game" && Done(TutorialStep.ShowGoalTut));
-            if (quit)
+            if (quit == TutorialStep.Dog1_SayHello)
             {
                 Restart(6);
                 Until(() => Tutorial.tutorialHand.gameObject.activeSelf);
@@ -135,12 +144,31 @@ namespace Game.Tests
         [Fact]
         public void QuitDuringGreetingAndFirstLevel_RestartedTutorialReachesItsEnd()
         {
-            FirstLevel(true);
+            FirstLevel(TutorialStep.Dog1_SayHello);
             Until(() => Active("HUD/Buttons/Bot/Inventory"));
             TestGame.Input("tap HUD/Buttons/Bot/Inventory");
             DragFirstItemToDog();
             Until(() => Done(TutorialStep.TakePhoto));
             Assert.True(Data.IsFinishBasicTutorial);
+            Assert.Empty(exceptions);
+        }
+
+        // Quit after the second dog came: the restarted tutorial goes on from the thanks, on to the toy and building steps.
+        [Fact]
+        public void QuitAfterSecondDog_RestartedTutorialReachesItsEnd()
+        {
+            FirstLevel(TutorialStep.SayThankMaster);
+            StepsAfterFirstLevel();
+            Assert.Empty(exceptions);
+        }
+
+        // Quit during the second level: after the restart Play leads to Tutorial2 again, and its win to the toy and
+        // building steps.
+        [Fact]
+        public void QuitDuringSecondLevel_RestartedTutorialReachesItsEnd()
+        {
+            FirstLevel();
+            StepsAfterFirstLevel(TutorialStep.UsePowerup);
             Assert.Empty(exceptions);
         }
 
@@ -188,10 +216,9 @@ namespace Game.Tests
 
         // After the first level: the chest opened, its cloth goes on a dog, a photo, the second level (power-up step, then
         // swaps until it is won), the toy onto a dog, and at the next start the building upgrade: the tutorial ends.
-        [Fact]
-        public void NewPlayer_StepsAfterFirstLevel_ClothPhotoSecondLevelToyBuilding_EndFinished()
+        // quit: UsePowerup: the player quits during the second level and comes back through Play to it.
+        static void StepsAfterFirstLevel(TutorialStep quit = TutorialStep.NONE)
         {
-            FirstLevel();
             Until(() => Active("HUD/Buttons/Bot/Inventory"));
             Assert.Single(Data.clothsList);
             Assert.Empty(Data.listChestCanOpen);
@@ -204,6 +231,17 @@ namespace Game.Tests
             Assert.True(Done(TutorialStep.TapPlayButtonTut2));
             TestGame.Input("frames 120", TapScreen, "tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/Play");
             Until(() => GameHost.SceneName == "State_Game" && Done(TutorialStep.UsePowerup));
+            if (quit == TutorialStep.UsePowerup)
+            {
+                string dir = Application.persistentDataPath;
+                GameHost.Quit();
+                TestGame.Start(dir);
+                Until(() => GameHost.SceneName == "State_Simulation");
+                Assert.Equal(TutorialPhase.SimulationPhase2, Tutorial.phase);
+                TestGame.Input("frames 60", "tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120", "tap HUD/Buttons/Bot/Play", "frames 30", "tap Play/Dialog/Play");
+                Until(() => GameHost.SceneName == "State_Game" && Done(TutorialStep.UsePowerup));
+            }
+            Assert.Equal("Tutorial2", Tutorial.GetTutorialMapID());
             TestGame.Input("frames 60", TapScreen, "frames 120", TapScreen);
             ReadBox();
             TestGame.Input("tap PowerUps/CatPaw", "frames 60", "swipe " + Cell(4, 4) + " " + Cell(4, 4), "frames 60");
@@ -213,7 +251,10 @@ namespace Game.Tests
             TestGame.Input("tap DialogPlay/Dialog/Close");
             Until(() => GameHost.SceneName == "State_Simulation" && Done(TutorialStep.ShowToyTutorial));
             Assert.Equal(TutorialPhase.SimulationPhase3, Tutorial.phase);
-            TestGame.Input("frames 60", "tap DialogDailyReward(Clone)/Dialog/Claim", "frames 120", "tap HUD/Buttons/Bot/Inventory", "frames 60", "tap HUD/InventoryPanel/Tabs/Toys");
+            // Today's login reward comes at the first garden start after the basic tutorial (after a quit, the restart's).
+            TestGame.Input("frames 60");
+            if (quit != TutorialStep.UsePowerup) TestGame.Input("tap DialogDailyReward(Clone)/Dialog/Claim");
+            TestGame.Input("frames 120", "tap HUD/Buttons/Bot/Inventory", "frames 60", "tap HUD/InventoryPanel/Tabs/Toys");
             DragFirstItemToDog();
             Assert.Empty(Data.toyList);
             Assert.False(Tutorial.IsTutorialRuning);
@@ -225,6 +266,13 @@ namespace Game.Tests
             TestGame.Input("tap Dialogs/Building/Dialog/Close", "frames 60");
             Assert.False(Tutorial.IsTutorialRuning);
             Assert.True(Active("HUD/Buttons/Top") && Active("HUD/Buttons/Bot/Inventory"));
+        }
+
+        [Fact]
+        public void NewPlayer_StepsAfterFirstLevel_ClothPhotoSecondLevelToyBuilding_EndFinished()
+        {
+            FirstLevel();
+            StepsAfterFirstLevel();
             Assert.Empty(exceptions);
         }
 
