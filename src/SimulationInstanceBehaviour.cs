@@ -956,6 +956,7 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
                 }
                 else
                 {
+                    tutorial.RegistTutorialListener(TutorialStep.ShowToyTutorial);
                     tutorial.PostTutorialEvent(TutorialStep.ShowToyTutorial);
                 }
                 break;

@@ -172,6 +172,22 @@ namespace Game.Tests
             Assert.Empty(exceptions);
         }
 
+        // A building upgraded before the second level records its two steps, so the next start counts phase 3 before the toy
+        // step was ever registered: the garden's start registers it and the toy step comes.
+        [Fact]
+        public void BuildingUpgradedBeforeSecondLevel_NextStartGivesTheToyStep()
+        {
+            TestGame.StartWith(p =>
+            {
+                for (int i = 0; i < 12; i++) p.SetFinishTutorial((TutorialStep)i);
+                p.SetFinishTutorial(TutorialStep.ShowHowToUpgradeBuildingTutorial);
+                p.SetFinishTutorial(TutorialStep.UpgradeBuilding);
+                p.gardens[0].dogList[1] = new DogProperties("Pug");
+            });
+            Until(() => GameHost.SceneName == "State_Simulation" && Done(TutorialStep.ShowToyTutorial));
+            Assert.True(Tutorial.IsTutorialRuning);
+        }
+
         // Screen pixels of a point in the garden.
         static string At(Vector3 world)
         {
