@@ -41,7 +41,6 @@ namespace Game.Tests
             base.Dispose();
             ServerFile = null;
             Facebook.Unity.FB.IsLoggedIn = false;
-            GetSocial.User.DisplayName = string.Empty;
             GetSocial.User.IsAnonymous = true;
         }
 

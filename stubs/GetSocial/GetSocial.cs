@@ -62,7 +62,7 @@ namespace GetSocialSdk.Core
                 {
                     Load();
                     displayName = value;
-                    File.WriteAllLines(UserFile, new[] { id, value });
+                    File.WriteAllLines(UserFile, new[] { File.ReadAllLines(UserFile)[0], value });
                 }
             }
         }
