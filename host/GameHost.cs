@@ -75,7 +75,8 @@ namespace Host
                 case "quit":
                     return false;
                 case "frames":
-                    Engine.Step(int.Parse(w[1]));
+                    if (w.Length < 2 || !int.TryParse(w[1], out int n)) Console.WriteLine("usage: frames <n>");
+                    else Engine.Step(n);
                     break;
                 case "key":
                     if (w.Length < 2 || w[1] != "escape") Console.WriteLine("unknown key");
@@ -99,8 +100,12 @@ namespace Host
                     break;
                 case "swipe":
                     float[] p = new float[4];
-                    for (int i = 0; i < 4; i++) p[i] = float.Parse(w[i + 1], CultureInfo.InvariantCulture);
-                    Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), w.Length > 5 ? int.Parse(w[5]) : SwipeFrames);
+                    bool ok = w.Length >= 5;
+                    for (int i = 0; ok && i < 4; i++) ok = float.TryParse(w[i + 1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out p[i]);
+                    int sf = SwipeFrames;
+                    if (ok && w.Length > 5) ok = int.TryParse(w[5], out sf);
+                    if (!ok) Console.WriteLine("usage: swipe <x1> <y1> <x2> <y2> [frames]");
+                    else Swipe(new Vector2(p[0], p[1]), new Vector2(p[2], p[3]), sf);
                     break;
                 default:
                     Console.WriteLine("commands: tap <path> | type <path> <text> | swipe <x1> <y1> <x2> <y2> [frames] | key escape | frames <n> | quit");

@@ -27,6 +27,8 @@ namespace Game.Tests
             TestGame.Start(dir);
             Assert.Equal("State_Splash", GameHost.SceneName);
             Assert.True(Find("Splash/RestorePanel").activeSelf);
+            // A command missing its numbers only gets its usage: the host goes on.
+            TestGame.Input("frames", "swipe 1 2");
             TestGame.Input("tap Splash/RestorePanel/NewGame", "frames 30");
             Assert.Equal("State_Simulation", GameHost.SceneName);
             Assert.Equal("WooferDelta", PlayerDataManager.Instance.Current.currentSpaceLoading);
