@@ -206,7 +206,7 @@ public class AppManager : MonoSingleton<AppManager>
             {
                 this.FadeTexture.gameObject.SetActive(true);
                 this.FadeTexture.sprite = createSprite(result);
-                GameObject.Destroy(result);
+                fadeTexture = result;
 
                 SceneManager.LoadScene(mCurrentState);
             }, 1);
