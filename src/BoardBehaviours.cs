@@ -2325,6 +2325,7 @@ public class BoardBehaviours : MonoBehaviour
 					List<int> rands = getNumberOfRandomTypeOnBoard(2);
 					if (rands == null)
 					{
+						MonoSingleton<GameInstanceBehaviour>.Instance.switchToRunState();
 						return;
 					}
 
@@ -2801,17 +2802,17 @@ public class BoardBehaviours : MonoBehaviour
 	public int getRandomIdOnBoard()
 	{
 		int start = Random.Range(0, boardColumn - 1);
-		for (int left = start, right = start + 1; left >= 0 && right < boardColumn; left--, right++)
+		for (int left = start, right = start + 1; left >= 0 || right < boardColumn; left--, right++)
 		{
 			for (int row = 0; row < boardRow; row++)
 			{
-				CandyBehaviour candy = getCandyScriptWithColRow(left, row);
+				CandyBehaviour candy = getCandyScriptWithColRowEnsure(left, row);
 				if (candy != null)
 				{
 					return candy.mID;
 				}
 
-				candy = getCandyScriptWithColRow(right, row);
+				candy = getCandyScriptWithColRowEnsure(right, row);
 				if (candy != null)
 				{
 					return candy.mID;
