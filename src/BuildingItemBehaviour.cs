@@ -328,7 +328,8 @@ public class BuildingItemBehaviour : MonoBehaviour
 
     private void OnUpgradeSuccess()
     {
-        PlayerDataManager.Instance.Current.coin -= CurrentPrice;
+        int spentPrice = CurrentPrice;
+        PlayerDataManager.Instance.Current.coin -= spentPrice;
         MonoSingleton<SimulationInstanceBehaviour>.Instance.updateCoin(true);
         if (progress + 1 < levelImage.Length)
         {
@@ -341,7 +342,7 @@ public class BuildingItemBehaviour : MonoBehaviour
         EventDispatcher.Instance.PostEvent(EventID.OnUpgradeBuilding);
         TutorialManager.Instance.PostTutorialEvent(TutorialStep.UpgradeBuilding);
         
-        AnalyticManager.Instance.SetCoinUseEvent(CurrentPrice, "NONE","DECORATION", string.Empty);
+        AnalyticManager.Instance.SetCoinUseEvent(spentPrice, "NONE","DECORATION", string.Empty);
         AnalyticManager.Instance.SetBuildDecorationEvents(GetDecorString());
 
         if (!PlayerDataManager.Instance.Current.IsFirstTimePressTutorialBuilding)
