@@ -62,7 +62,10 @@ public class ClothShopPanelLoader : MonoBehaviour
         }
         var cloth_comparison = new ClothShopItemBasedComparer();
         listClothItem.Sort(cloth_comparison);
-        LazyLoad(type);
+        while (currentIndexItemLoaded < listClothItem.Count)
+        {
+            LazyLoad(type);
+        }
     }
 
     private void LazyLoad(string type)
