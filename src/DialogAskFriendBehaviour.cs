@@ -325,22 +325,26 @@ public class DialogAskFriendBehaviour : Dialog
             {
                 for (int i = 0; i < _FBFriendObjectList.Count; i++)
                 {
-                    if (_FBFriendObjectList[i].Data.Name != Search.text)
+                    if (!_FBFriendObjectList[i].Data.Name.Contains(Search.text))
                     {
                         _FBFriendObjectList[i].Check.isOn = false;
                         _FBFriendObjectList[i].gameObject.SetActive(false);
                     }
+                    else
+                        _FBFriendObjectList[i].gameObject.SetActive(true);
                 }
                 return;
             } else
             {
                 for (int i = 0; i < _FCFriendObjectList.Count; i++)
                 {
-                    if (_FCFriendObjectList[i].Data.Name != Search.text)
+                    if (!_FCFriendObjectList[i].Data.Name.Contains(Search.text))
                     {
                         _FCFriendObjectList[i].Check.isOn = false;
                         _FCFriendObjectList[i].gameObject.SetActive(false);
                     }
+                    else
+                        _FCFriendObjectList[i].gameObject.SetActive(true);
                 }
                 return;
             }
