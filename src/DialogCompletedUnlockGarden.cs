@@ -76,7 +76,7 @@ public class DialogCompletedUnlockGarden : Dialog
                         currentGarden.dogList[0].dogProperties.skin.ToString());
                 } catch {
                     UIDogRenderer.skeleton.SetSkin(defaultSkin);
-                    throw new UnityException(string.Format("[Completed Unlock garden] "));
+                    Debug.LogWarning(string.Format("[Completed Unlock garden] "));
                 }
             }
         }
