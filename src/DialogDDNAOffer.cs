@@ -259,6 +259,16 @@ public class DialogDDNAOffer : Dialog
         {
           _buyButton.interactable = false;
           CloseButton.interactable = false;
+          AppManager.ShowAlert(GameText.Instance.TEXT_DIALOG_NOT_ENOUGH_COIN_TITLE, GameText.Instance.TEXT_DIALOG_NOT_ENOUGH_COIN_DESC,
+            () =>
+            {
+              _buyButton.interactable = true;
+              CloseButton.interactable = true;
+            },
+            () =>
+            {
+              OnTouchCloseButton();
+            });
         }
         break;
       case OfferCurrency.DIAMOND:
