@@ -502,6 +502,7 @@ public class DialogDailyReward : Dialog
     public override void disable()
     {
         base.disable();
+        IsWaiting = false;
         if (SimulationInstanceBehaviour.Instance.dialogMission.dogMissionItem.IsReceiveDogs == false)
         {
             SimulationInstanceBehaviour.Instance.showUI();
