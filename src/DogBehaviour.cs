@@ -112,6 +112,7 @@ public class DogBehaviour : MonoBehaviour
     private void Go(Vector3 worldTarget, float speed, float distance, Action arrive, DogAnimation anim)
     {
         chaseTarget = null;
+        targetFood = null;
         moveTarget = new Vector3(worldTarget.x, worldTarget.y, transform.position.z);
         moveSpeed = speed;
         stopDistance = distance;
@@ -290,8 +291,8 @@ public class DogBehaviour : MonoBehaviour
 
     public void GoEat(FishBowlBehavior food)
     {
-        targetFood = food;
         RunTo(food.transform.position, () => stateMachine.ChangeState<DogEatState>(), 1f, RUN_SPEED);
+        targetFood = food;
     }
 
     // Called by DogEatState when the meal is over: takes what the stomach holds from the food.
