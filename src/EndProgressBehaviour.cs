@@ -184,6 +184,10 @@ public class EndProgressBehaviour : SpineAnimationBehaviour {
             StartCoroutine(updateSingleStar(stararr[tempStarArrIndex], last.position, numofstar));
             yield return new WaitForSeconds(0.5f);
         }
+
+        if (numofstar <= 0) {
+            StartCoroutine(addScoreProcess());
+        }
     }
 
     private IEnumerator updateSingleStar(SpineAnimationBehaviour star, Vector3 des, int numofstar) {
