@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading;
 using Firebase;
 using Firebase.Database;
 using Firebase.Unity.Editor;
@@ -283,9 +284,10 @@ public class FirebaseManager : Singleton<FirebaseManager>
 		});
 	}
 
+	private Timer reviewTimer;
 	void ReCheckReviewer()
 	{
-		Invoke("EnableCheckReview", 600f);
+		reviewTimer = new Timer(_ => EnableCheckReview(), null, 600000, Timeout.Infinite);
 	}
 
 	public void EnableCheckReview()
@@ -344,6 +346,7 @@ public class FirebaseManager : Singleton<FirebaseManager>
 		isGetAllFriendDone = false;
 		listFriendInfo.Clear();
 		List<string> listFriendID = PlayerDataManager.Instance.Current.listFriendId;
+		int pendingFriend = listFriendID.Count;
 
 		foreach (string idFriend in listFriendID)
 		{
@@ -366,7 +369,10 @@ public class FirebaseManager : Singleton<FirebaseManager>
 					listFriendInfo.Add(fi);
 				}
 
-				isGetAllFriendDone = true;
+				if (Interlocked.Decrement(ref pendingFriend) == 0)
+				{
+					isGetAllFriendDone = true;
+				}
 			});
 		}
 	}
@@ -444,9 +450,10 @@ public class FirebaseManager : Singleton<FirebaseManager>
 		});
 	}
 
+	private Timer suggestFriendTimer;
 	void ResetSuggestFriend()
 	{
-		Invoke("EnableCheckSuggestFriend", 600f);
+		suggestFriendTimer = new Timer(_ => EnableCheckSuggestFriend(), null, 600000, Timeout.Infinite);
 	}
 
 	void EnableCheckSuggestFriend()
@@ -466,7 +473,7 @@ public class FirebaseManager : Singleton<FirebaseManager>
 			else if (task.IsCompleted)
 			{
 				string datastr = task.Result.GetRawJsonValue();
-				datastr = datastr.Replace("\"", string.Empty);
+				datastr = datastr == null ? string.Empty : datastr.Replace("\"", string.Empty);
 				success(datastr);
 			}
 		});
