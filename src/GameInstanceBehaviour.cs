@@ -318,6 +318,7 @@ public class GameInstanceBehaviour : MonoSingleton<GameInstanceBehaviour>
 
         InitAction();
 
+        showMoreTurnCoroutine = null;
         this.state = State.RELOAD;
     }
 
