@@ -39,7 +39,7 @@ public class ItemTeleport : MonoBehaviour {
 		if (this.nameOfSpace == NameOfSpace.BarkleyBay) {
 			this.UIDescription.text = string.Format(
 				Singleton<GameText>.Instance.TEXT_DES_CONDITIONS_UNLOCK, Singleton<GameText>.Instance.TEXT_SPACENAME_WOOFERDELTA);
-		} else if (this.nameOfSpace == NameOfSpace.BarkleyBay) {
+		} else if (this.nameOfSpace == NameOfSpace.WooferDelta) {
 			this.UIDescription.text = string.Format(
 				Singleton<GameText>.Instance.TEXT_DES_CONDITIONS_UNLOCK, Singleton<GameText>.Instance.TEXT_SPACENAME_BARKLEYBAY);
 		} else {
