@@ -178,7 +178,7 @@ public class PanelItemBehaviour : Panel
     {
         if ( scrollRect.IsItemInList ( id, type ) )
         {
-            scrollRect.addClothToList ( type, id, 1 );
+            scrollRect.addClothToList ( type, id, -1 );
         }
     }
 
