@@ -256,6 +256,6 @@ public class PowerUpManager : MonoBehaviour
 
     public void ShowPowerUp(bool isShow)
     {
-        animator.SetBool("Show", !isShow);
+        animator.SetBool("Show", isShow);
     }
 }
