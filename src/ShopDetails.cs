@@ -133,6 +133,8 @@ public class ShopDetails : Dialog
             UISellOriginPrice.font = m_Font;
             UISellPrices.text = sellPrice.ToString();
             UISellPrices.font = m_Font;
+            UIToyPrice.text = sellPrice.ToString();
+            UIToyPrice.font = m_Font;
             UILine.fillAmount = 0;
             UILine.rectTransform.sizeDelta = new Vector2(originPrice.ToString().Length * 40, UILine.rectTransform.sizeDelta.y);
         }
