@@ -32,7 +32,8 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour {
   }
     
   protected virtual void OnDestroy() {
-    _instance = null;
+    if (_instance == this as T)
+      _instance = null;
   }
 }
 
