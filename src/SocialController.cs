@@ -16,6 +16,19 @@ public class SocialController : MonoSingleton<SocialController>
     // Signs in with the Facebook session: its profile gives the player's name (PlayerPrefs FBName, unless renamed) and GetSocial's identity.
     public void loginWithGetSocial(Action onSuccess, Action onFail)
     {
+        if (!FB.IsLoggedIn)
+        {
+            FB.LogInWithReadPermissions(new[] { "public_profile", "user_friends" }, login =>
+            {
+                if (login.Cancelled || login.Error != null || !FB.IsLoggedIn)
+                {
+                    AppManager.SafeCall(onFail);
+                    return;
+                }
+                loginWithGetSocial(onSuccess, onFail);
+            });
+            return;
+        }
         FB.API("/me?fields=id,name", HttpMethod.GET, result =>
         {
             object name;

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): nobody is logged in, so Graph API calls and app requests answer
 // with an error through the callback. IsLoggedIn is a plain field a test may set; then the Graph API answers with
-// no data (no friends) and app requests are kept in SentRequests.
+// no data (no friends) and app requests are kept in SentRequests. A login asks nobody and answers with that error.
 using System.Collections.Generic;
 
 namespace Facebook.Unity
@@ -14,6 +14,7 @@ namespace Facebook.Unity
 
     public interface IResult
     {
+        bool Cancelled { get; }
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
     }
@@ -26,8 +27,13 @@ namespace Facebook.Unity
     {
     }
 
-    internal sealed class Result : IGraphResult, IAppRequestResult
+    public interface ILoginResult : IResult
     {
+    }
+
+    internal sealed class Result : IGraphResult, IAppRequestResult, ILoginResult
+    {
+        public bool Cancelled { get; set; }
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
     }
@@ -48,6 +54,14 @@ namespace Facebook.Unity
             if (callback != null)
             {
                 callback(result);
+            }
+        }
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            if (callback != null)
+            {
+                callback(Answer(new Dictionary<string, object>()));
             }
         }
 
