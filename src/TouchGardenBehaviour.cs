@@ -54,6 +54,7 @@ public class TouchGardenBehaviour : Singleton<TouchGardenBehaviour>
 			touchEffect = MonoSingleton<EffectPool>.Instance.getFromPool(EffectPool.effectsIndex.touch_II);
 			break;
 		case NameOfSpace.WooferDelta:
+		case NameOfSpace.BarksPark:
 			touchEffect = MonoSingleton<EffectPool>.Instance.getFromPool(EffectPool.effectsIndex.touch);
 			break;
 		}
@@ -99,6 +100,7 @@ public class TouchGardenBehaviour : Singleton<TouchGardenBehaviour>
 					MonoSingleton<EffectPool>.Instance.returnToPool(touchEffect, EffectPool.effectsIndex.touch_II);
 					break;
 				case NameOfSpace.WooferDelta:
+				case NameOfSpace.BarksPark:
 					MonoSingleton<EffectPool>.Instance.returnToPool(touchEffect, EffectPool.effectsIndex.touch);
 					break;
 				}
@@ -154,6 +156,7 @@ public class TouchGardenBehaviour : Singleton<TouchGardenBehaviour>
 				MonoSingleton<EffectPool>.Instance.returnToPool(go, EffectPool.effectsIndex.touch_II);
 				break;
 			case NameOfSpace.WooferDelta:
+			case NameOfSpace.BarksPark:
 				MonoSingleton<EffectPool>.Instance.returnToPool(go, EffectPool.effectsIndex.touch);
 				break;
 			}
