@@ -1084,6 +1084,7 @@ public class TutorialManager : Singleton<TutorialManager> {
 		EnableUsePowerupAllCandy();
 		MonoSingleton<GameInstanceBehaviour>.Instance.BreakPieceCatAngle.GetComponent<Collider2D>().enabled = true;
 		MonoSingleton<GameInstanceBehaviour>.Instance.BreakPieceCatGallob.GetComponent<Collider2D>().enabled = true;
+		MonoSingleton<GameInstanceBehaviour>.Instance.menuCanvas.gameObject.SetActive(true);
 		currentStep = TutorialStep.Dog1_SayHello;
 		IsTutorialRuning = false;
 	}

@@ -319,6 +319,9 @@ namespace Game.Tests
             Assert.Equal(paws - 1, Data.powerupbreak);
             ReadBox();
             Assert.True(Board.getCandyScriptWithColRow(0, 0).isTouchable);
+            // The in-game menu, hidden during the step, is back: its quit leads to the garden.
+            TestGame.Input("tap Menu/InGameMenu/Setting", "frames 10", "tap Menu/InGameMenu/Quit", "frames 30", "tap DialogYesNo(Clone)/Dialog/Yes", "frames 200");
+            Assert.Equal("State_Simulation", GameHost.SceneName);
             Assert.Empty(exceptions);
         }
 
