@@ -221,7 +221,7 @@ namespace Game.Tests
             Assert.Equal("1", Game.BreakPieceCatPaw.txtNum.text);
         }
     
-        // Issue 16: the sphere+square combo's effects go back to their own pools, so a later sphere+line combo or a
+        // The sphere+square combo's effects go back to their own pools, so a later sphere+line combo or a
         // plain effect does not get them. The level is set up as the play dialog does (this map is not in the pack).
         [Fact]
         public void ComboEffectsReturnToTheirOwnPools()

@@ -1,4 +1,4 @@
-// Missions and rewards (issue 11): daily login reward, daily/dress-up/dog/cloth missions, spin wheel, achievements.
+// Missions and rewards: daily login reward, daily/dress-up/dog/cloth missions, spin wheel, achievements.
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;

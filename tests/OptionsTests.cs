@@ -1,4 +1,4 @@
-// Options, language and the common dialogs (issue 15). The options dialog opens from the garden HUD's button.
+// Options, language and the common dialogs. The options dialog opens from the garden HUD's button.
 using DeltaDNA;
 using Host;
 using UnityEngine;

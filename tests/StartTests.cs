@@ -1,4 +1,4 @@
-// The start (issue 7): boot, the splash's restore offer, the first garden by the saved space, the save across runs.
+// The start: boot, the splash's restore offer, the first garden by the saved space, the save across runs.
 using AndroidSync;
 using Host;
 using Newtonsoft.Json;
