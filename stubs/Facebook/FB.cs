@@ -33,7 +33,7 @@ namespace Facebook.Unity
 
     internal sealed class Result : IGraphResult, IAppRequestResult, ILoginResult
     {
-        public bool Cancelled { get; set; }
+        public bool Cancelled { get; }
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
     }
