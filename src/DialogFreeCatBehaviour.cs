@@ -150,6 +150,11 @@ public class DialogFreeCatBehaviour : Dialog
             MonoSingleton<SimulationInstanceBehaviour>.Instance.UpdateCoinAndDiamond();
             MonoSingleton<SimulationInstanceBehaviour>.Instance.ShowDiamondFlyEffect(Vector3.zero, 5, 1, "top", 10);
         }
+        else if (type == FreeStuffType.FOOD)
+        {
+            PlayerDataManager.Instance.Current.fish += quantity;
+            MonoSingleton<SimulationInstanceBehaviour>.Instance.foodBowl.UpdateFoodNumber(PlayerDataManager.Instance.Current.fish);
+        }
 
         PlayerDataManager.Instance.Save();
     }

@@ -521,6 +521,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FreeFood_FromDeepLink_FillsTheBowl()
+        {
+            Garden(p => { p.fish = 100; Branch.PendingLink = new BranchUniversalObject { metadata = { ["+clicked_branch_link"] = "true", ["~id"] = "gift-2", ["REWARD_TYPE"] = "FOOD", ["QUANTITY"] = "30" } }; });
+            Do("frames 30");
+            Assert.True(Engine.Find("DialogFreeCat(Clone)/Dialog/Fish").activeSelf);
+            Do("tap DialogFreeCat(Clone)/Dialog/Close");
+            Assert.Equal(130, Data.fish);
+            Assert.Equal("130", Find<Text>("HUD/FoodBowl/Text").text);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void DogBook_ShowsCollectedDogsInColour()
         {
             Garden(p => p.listDogsCollected = new System.Collections.Generic.List<DogSkin> { DogSkin.Beagle, DogSkin.Pug });
