@@ -51,8 +51,8 @@ public class FireworkShooter : MonoBehaviour
 
     public void Init( int numberShooter )
     {
-        this.gameObject.SetActive(true);
         TimeToShoot = numberShooter;
+        this.gameObject.SetActive(true);
     }
     protected IEnumerator Shooter()
     {
