@@ -875,8 +875,8 @@ public class SimulationInstanceBehaviour : MonoSingleton<SimulationInstanceBehav
         Singleton<LoadChestHelper>.Instance.GenerateNewChest();
     }
 
-    // A chest bought or won without its rewards drawn yet gets the rewards of its stars (Data/RewardGiftConfig),
-    // else one reward a star: a toy, a power-up, a cloth, ...
+    // A chest bought or won without its rewards drawn yet gets the rewards of its stars (Data/RewardGiftConfig, a line
+    // for each kind of chest: 1 to 5 stars).
     private static void FillChest(ChestInfo chest)
     {
         foreach (ItemRewardConfig line in GameModel.Instance.rewardGiftConfig[chest.starToUnlock.ToString()])
